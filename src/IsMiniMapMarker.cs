@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// An empty type used only as a marker.
+/// </summary>
+public class IsMiniMapMarker : MonoBehaviour
+{
+    
+}

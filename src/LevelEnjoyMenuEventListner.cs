@@ -1,0 +1,32 @@
+using UnityEngine;
+
+public class LevelEnjoyMenuEventListner : MonoBehaviour
+{
+
+    private UIPanel hudPanel;
+
+    void Start()
+    {
+        SingeltonBase<SubMenusManager>.Instance.DisableHud();
+    }
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+
+    public void onClickYes()
+    {
+        SingeltonBase<GameManager>.Instance.ChangeState(GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.RATEUS);
+
+    }
+    /// <summary>
+    /// Declining sets RateUsNeverClicked and returns to the state that was active before this
+    /// prompt.
+    /// </summary>
+    public void onClickNo()
+    {
+        UserPrefs.RateUsNeverClicked = true;
+        SingeltonBase<GameManager>.Instance.ChangeState(GameManager.SoundState.BUTTONCLICKSOUND, SingeltonBase<GameManager>.Instance.GetPreviousGameState());
+    }
+}

@@ -1,0 +1,28 @@
+using UnityEngine;
+using DG.Tweening;
+using CarDerby2017;
+
+public class NewVehicleUnlockedListner : MonoBehaviour {
+
+	public NewVehicleUnlockedListner()
+	{}
+
+	void Start () {
+		
+	}
+	
+	
+	void Update () {
+		
+	}
+
+	/// <summary>
+	/// Returns to whatever state was active before the popup, then removes the popup.
+	/// </summary>
+	public void OnClickCross()
+	{
+
+		SingeltonBase<GameManager>.Instance.ChangeState(SingeltonBase<GameManager>.Instance.GetPreviousGameState());
+		Destroy(gameObject);
+	}
+}
