@@ -24,10 +24,10 @@ public class LevelOutOfCoins : MonoBehaviour
 
     public void No()
     {
-        // This guard skips the call when the scene has no VehicleMenuManager.
-        if(FindObjectOfType<VehicleMenuManager>())
+        // This guard skips the call when the scene has no MultiplayerVehicleMenuManager.
+        if(FindObjectOfType<MultiplayerVehicleMenuManager>())
         {
-            FindObjectOfType<VehicleMenuManager>().disableColliders(true);
+            FindObjectOfType<MultiplayerVehicleMenuManager>().disableColliders(true);
         }
         
         Destroy(gameObject);

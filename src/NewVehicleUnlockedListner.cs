@@ -1,5 +1,4 @@
 using UnityEngine;
-using DG.Tweening;
 using CarDerby2017;
 
 public class NewVehicleUnlockedListner : MonoBehaviour {

@@ -16,9 +16,9 @@ public class NoIntenetConnection : MonoBehaviour
     /// </summary>
     public void No()
     {
-        if (FindObjectOfType<VehicleMenuManager>())
+        if (FindObjectOfType<MultiplayerVehicleMenuManager>())
         {
-            FindObjectOfType<VehicleMenuManager>().disableColliders(true);
+            FindObjectOfType<MultiplayerVehicleMenuManager>().disableColliders(true);
         }
 
         Destroy(gameObject);

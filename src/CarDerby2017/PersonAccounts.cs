@@ -126,7 +126,7 @@ namespace CarDerby2017 {
 	        if (ManagerOperations.instance.spawningOutsideMainArena) {
                 // An on-foot player is put into the nearest car before the spawning area is
                 // switched on.
-                if (player.personMode == PersonController.PersonMode.OnFoot && UserPrefs.currentLevel != 2) {
+                if (player.personMode == PersonMode.FreeWalk && UserPrefs.currentLevel != 2) {
 	                player.CheckForNearestCarAndEnterit ();
 					Camera.main.GetComponent<CameraController> ().ChangeCameraType (CameraType.FollowPerson, player.transform);
 				}
@@ -236,7 +236,7 @@ namespace CarDerby2017 {
 		void CheckAnyEnemyAlive()
         {
 			for (int i = 0; i < enemies.Length; i++) {
-				if (enemies[i].IsAlive () && enemies [i].personController.personMode != PersonController.PersonMode.OnFoot) {
+				if (enemies[i].IsAlive () && enemies [i].personController.personMode != PersonMode.FreeWalk) {
 					return;
 				}
 			}

@@ -1,0 +1,7 @@
+// The player's level side: the derby scenes and the cars and fighters they spawn.
+static class Levels
+{
+    public static void Register()
+    {
+    }
+}

@@ -1,0 +1,27 @@
+using UnityEngine;
+
+/// <summary>
+/// The episode carousel of the level selection: each episode's overlay shows while it is locked.
+/// </summary>
+public class CarouselEventListenerNew : MonoBehaviour
+{
+	public GameObject[] episodeLockedOverlays;
+
+	void Start()
+	{
+		updateOverlay();
+	}
+
+	public void UnlockEpisdoe(int episode)
+	{
+		UserPrefs.episodeUnlockArray[episode - 1] = true;
+		UserPrefs.isNewEpisodeUnlocked = false;
+		UserPrefs.Save();
+	}
+
+	public void updateOverlay()
+	{
+		for (int i = 0; i < episodeLockedOverlays.Length && i < UserPrefs.episodeUnlockArray.Length; i++)
+			episodeLockedOverlays[i].SetActive(!UserPrefs.episodeUnlockArray[i]);
+	}
+}

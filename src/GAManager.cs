@@ -1,0 +1,28 @@
+using GameAnalyticsSDK;
+using UnityEngine;
+
+/// <summary>
+/// Sends the game's analytics events.
+/// </summary>
+public class GAManager : SingeltonBase<GAManager>
+{
+	public void LogDesignEvent(string eventName)
+	{
+		GameAnalytics.NewDesignEvent(eventName);
+	}
+
+	public void LogErrorEvent(string message)
+	{
+		GameAnalytics.NewErrorEvent(GAErrorSeverity.Error, message);
+	}
+
+	public void LogProgressionEvent(GAProgressionStatus status, string progression01, string progression02, string progression03)
+	{
+		LogProgressionEvent(status, progression01, progression02, progression03, 0);
+	}
+
+	public void LogProgressionEvent(GAProgressionStatus status, string progression01, string progression02, string progression03, int score)
+	{
+		GameAnalytics.NewProgressionEvent(status, progression01, progression02, progression03, score);
+	}
+}

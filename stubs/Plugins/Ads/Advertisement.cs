@@ -1,0 +1,20 @@
+// Stand-in of the ads SDK: no ad network. A shown ad "plays" at once and tells its callback that it
+// finished, so the game's reward paths run.
+using System;
+using UnityEngine;
+
+namespace AdsSdk
+{
+    public enum ShowResult { Failed, Skipped, Finished }
+
+    public static class Advertisement
+    {
+        public static bool IsReady(string placement) => true;
+
+        public static void Show(string placement, Action<ShowResult> resultCallback)
+        {
+            Debug.Log("Ad shown: " + placement);
+            resultCallback?.Invoke(ShowResult.Finished);
+        }
+    }
+}
