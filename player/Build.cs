@@ -44,7 +44,10 @@ static class Build
 
     /// <summary>
     /// Gives every unset public field of the script a blank object: a child named after the field for a
-    /// GameObject or component, a blank asset for a sprite, clip or material, and arrays of the given sizes.
+    /// GameObject, and for an engine component or an NGUI widget one under a container of its own (bars
+    /// are shown and hidden through their parent), a blank asset for a sprite, clip or material, and
+    /// arrays of the given sizes. Fields of the game's own scripts and of the vehicle assets stay for the
+    /// builder to wire.
     /// </summary>
     public static T Fill<T>(T script, params (string field, int size)[] sizes) where T : Component
     {
@@ -92,13 +95,8 @@ static class Build
             return Obj(name, owner);
         if (type == typeof(Transform))
             return Obj(name, owner).transform;
-        if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
-        {
-            Component c = Obj(name, owner).AddComponent(type);
-            if (IsScriptType(type) && depth < 2)
-                FillObject(c, type, c.gameObject, sizes, depth + 1);
-            return c;
-        }
+        if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && (type.Assembly == typeof(GameObject).Assembly || type.Assembly == typeof(UILabel).Assembly && type.Name.StartsWith("UI")))
+            return Obj(name, Obj(name + "Root", owner)).AddComponent(type);
         if (type == typeof(Sprite) || type == typeof(AudioClip) || type == typeof(Material) || type == typeof(Texture2D) || type == typeof(Texture))
         {
             UnityEngine.Object asset = (UnityEngine.Object)Activator.CreateInstance(type);

@@ -107,14 +107,7 @@ public static class PlayerHost
                     alive ? car.carHealth.currHealth : 0, alive ? car.carHealth.GetArmorRatio() : 0,
                     car.occupied && car.occupyingPersonStatus ? car.occupyingPersonStatus.name.Replace("(Clone)", "") : "none");
             }
-            var fighters = new List<PersonController>();
-            if (mo.personAccounts.player && mo.personAccounts.player.gameObject.activeInHierarchy)
-                fighters.Add(mo.personAccounts.player);
-            if (mo.personAccounts.enemies != null)
-                foreach (PersonStatus e in mo.personAccounts.enemies)
-                    if (e != null && e.personController)
-                        fighters.Add(e.personController);
-            foreach (PersonController p in fighters)
+            foreach (PersonController p in UnityEngine.Object.FindObjectsOfType<PersonController>())
                 s.AppendFormat("fighter {0}: {1} mode {2} health {3:0} at {4}\n", p.name.Replace("(Clone)", ""), p.isPlayer ? "player" : "enemy",
                     p.personMode, p.currHealth, p.transform.position);
         }
