@@ -32,8 +32,8 @@ static class Levels
         for (int i = 0; i < Heroes.Length; i++)
         {
             int index = i;
-            heroPrefabs[i] = Build.Prefab("Fighters/" + Heroes[i], () => Fighter(Heroes[index]));
-            enemyPrefabs[i] = Build.Prefab("Fighters/Enemy" + Heroes[i], () => Fighter("Enemy" + Heroes[index]));
+            heroPrefabs[i] = Build.Prefab("Fighters/" + Heroes[i], () => Fighter(Heroes[index], "Player", "Enemy"));
+            enemyPrefabs[i] = Build.Prefab("Fighters/Enemy" + Heroes[i], () => Fighter("Enemy" + Heroes[index], "Enemy", "Player"));
         }
         Host.RegisterScene("Wirepool_01", () => Derby(SceneType.Rectangle, false, false));
         Host.RegisterScene("Derby Arena", () => Derby(SceneType.Circular, false, false));
@@ -57,7 +57,7 @@ static class Levels
         car.layer = LayerMask.NameToLayer("Vehicles");
         Rigidbody body = Build.Add<Rigidbody>(car);
         body.mass = 1000;
-        body.drag = 0.1f;
+        body.drag = 0.3f;
         body.angularDrag = 2f;
         Box(car, new Vector3(2, 1.5f, 4), new Vector3(0, 0.75f, 0));
         VehicleControl control = Build.Add<VehicleControl>(car);
@@ -65,11 +65,11 @@ static class Levels
         Build.Add<AudioSource>(Build.Obj("Crash", car));
         Build.Add<CarDamage>(car);
         CarController controller = Build.Add<CarController>(car);
-        controller.beforeDoorOpeningPos = Build.Obj("beforeDoorOpeningPos", car, new Vector3(-1.6f, 0, 0.4f)).transform;
-        controller.afterDoorOpeningPos = Build.Obj("afterDoorOpeningPos", car, new Vector3(-1.1f, 0.2f, 0.4f)).transform;
+        controller.beforeDoorOpeningPos = Build.Obj("beforeDoorOpeningPos", car, new Vector3(-2.7f, 0, 0.4f)).transform;
+        controller.afterDoorOpeningPos = Build.Obj("afterDoorOpeningPos", car, new Vector3(-1.4f, 0.2f, 0.4f)).transform;
         controller.driversPos = Build.Obj("driversPos", car, new Vector3(-0.4f, 0.5f, 0.3f)).transform;
-        controller.frontLeftCorner = Build.Obj("frontLeftCorner", car, new Vector3(-1.6f, 0, 2.3f)).transform;
-        controller.backLeftCorner = Build.Obj("backLeftCorner", car, new Vector3(-1.6f, 0, -2.3f)).transform;
+        controller.frontLeftCorner = Build.Obj("frontLeftCorner", car, new Vector3(-2.7f, 0, 3.2f)).transform;
+        controller.backLeftCorner = Build.Obj("backLeftCorner", car, new Vector3(-2.7f, 0, -3.2f)).transform;
         Build.Fill(controller);
         CarHealth health = Build.Add<CarHealth>(car);
         health.maxHealth = 100;
@@ -120,9 +120,10 @@ static class Levels
         };
     }
 
-    static GameObject Fighter(string name)
+    static GameObject Fighter(string name, string layer, string opponents)
     {
         GameObject fighter = Build.Obj(name);
+        fighter.layer = LayerMask.NameToLayer(layer);
         Rigidbody body = Build.Add<Rigidbody>(fighter);
         body.mass = 70;
         body.constraints = RigidbodyConstraints.FreezeRotation;
@@ -143,6 +144,7 @@ static class Levels
         powers.TargetLayers = LayerMask.GetMask("Enemy", "Vehicles", "Player");
         powers.InterruptionLayers = LayerMask.GetMask("Ground");
         powers.RaycastLength = 2;
+        powers.AttackMask = LayerMask.GetMask(opponents, "Vehicles");
         powers.NailPoints = new[] { Build.Obj("NailPoint", fighter, new Vector3(0, 1.2f, 0.6f)) };
         Build.Fill(powers, ("Claws", 2), ("FootNailPoints", 2), ("SprintEffects", 0));
         GrapplingHook grapple = Build.Add<GrapplingHook>(fighter);
@@ -169,6 +171,7 @@ static class Levels
         person.specialPH = powers;
         person.powersPH = fighter.GetComponent<PowersPoseHandler>();
         person.m_Character = fighter.GetComponent<ThirdPersonCharacter>();
+        person.maxHealth = person.currHealth = 100;
         person.fullColor = Color.green;
         person.emptyColor = new Color(1, 0, 0, 1);
         Build.Fill(person, ("ObjectsToHideInCar", 1));

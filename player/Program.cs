@@ -103,9 +103,10 @@ public static class PlayerHost
                 if (car == null)
                     continue;
                 bool alive = car.IsAlive();
-                s.AppendFormat("car {0}: {1} health {2:0} armour {3:0.00} driver {4}\n", i, alive ? "alive" : "wrecked",
+                s.AppendFormat("car {0}: {1} health {2:0} armour {3:0.00} driver {4}{5}\n", i, alive ? "alive" : "wrecked",
                     alive ? car.carHealth.currHealth : 0, alive ? car.carHealth.GetArmorRatio() : 0,
-                    car.occupied && car.occupyingPersonStatus ? car.occupyingPersonStatus.name.Replace("(Clone)", "") : "none");
+                    car.occupied && car.occupyingPersonStatus ? car.occupyingPersonStatus.name.Replace("(Clone)", "") : "none",
+                    alive ? " mode " + car.carController.carAIMode + " at " + car.carController.transform.position : "");
             }
             foreach (PersonController p in UnityEngine.Object.FindObjectsOfType<PersonController>())
                 s.AppendFormat("fighter {0}: {1} mode {2} health {3:0} at {4}\n", p.name.Replace("(Clone)", ""), p.isPlayer ? "player" : "enemy",

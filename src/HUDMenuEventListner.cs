@@ -82,6 +82,10 @@ public class HUDMenuEventListner : MonoBehaviour {
 
         UserPrefs.Save();
         SitButtonRoot.SetActive(false);
+        seatbeltTween = btnseatBeltOff.GetComponent<TweenScale>();
+        leftindiTween = btnleftIndiOff.GetComponent<TweenScale>();
+        rightindiTween = btnrightIndiOff.GetComponent<TweenScale>();
+        engineTween = btnengineOn.GetComponent<TweenScale>();
         GameManager.isShowTapDaq = true;
         respawnButtonCoroutine = RespawnButtonCoroutine();
 
@@ -723,8 +727,8 @@ public class HUDMenuEventListner : MonoBehaviour {
         if (Constants.GameMode != Constants.GAME_MODE.PARKING)
             StartCoroutine(SeatBelt_check());
 
-        // With isBackDrive set, the accelerate button drives in reverse. Note that onClickFwdDrive
-        // sets it true and onClickRwdDrive sets it false.
+        // With isBackDrive set, the accelerate button drives in reverse; onClickRwdDrive sets it and
+        // onClickFwdDrive clears it.
         if (!isBackDrive)
             isAccel = true;
         else
@@ -763,13 +767,13 @@ public class HUDMenuEventListner : MonoBehaviour {
     {
         if (GameManager.Instance.GetCurrentGameState() != GameManager.GameState.GAMEPLAY)
             return;
-        isBackDrive = true;
+        isBackDrive = false;
     }
     public void onClickRwdDrive()
     {
         if (GameManager.Instance.GetCurrentGameState() != GameManager.GameState.GAMEPLAY)
             return;
-        isBackDrive = false;
+        isBackDrive = true;
     }
     #endregion
     #region Steering Control

@@ -56,6 +56,7 @@ namespace CarDerby2017 {
 			}
 			player = SpawnNewPerson (personSpawningTransforms[0], true);
 			player.isPlayer = true;
+			player.personStatus = new PersonStatus (0, player);
 			if(CameraObject.instance){CameraObject.instance.InitPlayer ();}
 			Camera.main.GetComponent<CameraController> ().ChangeCameraType (CameraType.FollowPerson, player.transform);
 		}
@@ -159,8 +160,11 @@ namespace CarDerby2017 {
                         int spawnPoint = UnityEngine.Random.Range(0, personSpawningTransforms.Length);
                          PersonController temp = SpawnNewPerson (personSpawningTransforms[spawnPoint], false);
                         temp.isPlayer = false;
+                        temp.transform.gameObject.layer = LayerMask.NameToLayer("Enemy");
+                        temp.GetComponent<SpecialPowersHandler>().AttackMask = LayerMask.GetMask(new string[] { "Player", "Vehicles" });
                         enemies[i] = new PersonStatus (i, temp);
                         temp.personStatus = enemies[i];
+                        temp.InitializeHealth();
                     }
 				}
 			}
@@ -193,6 +197,7 @@ namespace CarDerby2017 {
 				temp.isPlayer = false;
 			} else {
 				temp.isPlayer = true;
+				temp.personStatus = new PersonStatus (0, temp);
 				Camera.main.GetComponent<CameraController> ().ChangeCameraType (CameraType.FollowPerson, temp.transform);
 			}
 			player = temp;

@@ -25,6 +25,8 @@ public class VehicleControl : MonoBehaviour
     public CarSetting carSetting = new CarSetting();
     public CarSounds carSounds = new CarSounds();
     public float accel, steer, brake, handbrake;
+    /// <summary>The slowing of a rolling car with no throttle, m/s².</summary>
+    public float rollingResistance = 2f;
 
     /// <summary>Throttle first, as the car asset takes them: throttle and steer -1..1, brakes 0..1.</summary>
     public void setInputs(float throttleInput, float steerInput, float brakeInput, float handbrakeInput)
@@ -46,7 +48,7 @@ public class VehicleControl : MonoBehaviour
         float limit = (accel >= 0 ? carSetting.LimitForwardSpeed : carSetting.LimitBackwardSpeed) / 3.6f;
         if (accel != 0 && (Mathf.Abs(along) < limit || Mathf.Sign(along) != Mathf.Sign(accel)))
             along += accel * carSetting.carPower / 10f * dt;
-        float stopping = (brake + handbrake) * carSetting.brakePower / Mathf.Max(rb.mass, 1f) * dt;
+        float stopping = ((brake + handbrake) * carSetting.brakePower / Mathf.Max(rb.mass, 1f) + (accel == 0 ? rollingResistance : 0)) * dt;
         along = Mathf.MoveTowards(along, 0, stopping);
         along = Mathf.Clamp(along, -carSetting.LimitBackwardSpeed / 3.6f, carSetting.LimitForwardSpeed / 3.6f);
         Vector3 velocity = rb.velocity - forward * Vector3.Dot(rb.velocity, forward);
