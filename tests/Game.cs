@@ -1,7 +1,9 @@
 // The tests' start: a fresh player in a folder of its own (PlayerPrefs live in the working folder),
 // with the game's static progress put back to a first run, then taps and frames as the player gives them.
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -19,10 +21,30 @@ static class Game
             Directory.CreateDirectory(folder);
             Environment.CurrentDirectory = folder;
         }
-        foreach (Type t in statics)
-            t.TypeInitializer?.Invoke(null, null);
+        RestoreStatics();
+        Host.ThrowExceptions = true;
         PlayerHost.Boot(seed);
     }
+
+    static List<(FieldInfo field, object value)> firstValues;
+
+    /// <summary>Puts the static fields of the game's classes back to their values at the first start.</summary>
+    static void RestoreStatics()
+    {
+        const BindingFlags all = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+        if (firstValues == null)
+        {
+            firstValues = new List<(FieldInfo, object)>();
+            foreach (Type t in statics)
+                foreach (FieldInfo f in t.GetFields(all))
+                    if (!f.IsLiteral && !f.IsInitOnly)
+                        firstValues.Add((f, Copy(f.GetValue(null))));
+        }
+        foreach (var (field, value) in firstValues)
+            field.SetValue(null, Copy(value));
+    }
+
+    static object Copy(object value) => value is Array a ? a.Clone() : value is WheelControllerGenericNew.Status ? new WheelControllerGenericNew.Status() : value;
 
     public static void Tap(string objectName, string method, string argument = null)
     {
@@ -36,4 +58,25 @@ static class Game
     public static GameManager.GameState State => SingeltonBase<GameManager>.Instance.GetCurrentGameState();
 
     public static T Menu<T>() where T : Component => UnityEngine.Object.FindObjectOfType<T>();
+}
+
+static class Play
+{
+    /// <summary>From the main menu through level selection and the vehicle menu into a level, past its countdown.</summary>
+    public static void Level(int level)
+    {
+        if (UserPrefs.unlockLevelsArrays[0] < level)
+            UserPrefs.unlockLevelsArrays[0] = level;
+        Game.Tap("Play", "OnClick");
+        Game.Tap(level.ToString(), "OnClick");
+        Game.Tap("VehicleSelection", "Play");
+        Game.Wait(1.5f);
+        if (level < 3)
+            Game.Tap("HUD", "OnClickSkipTutorial2");
+        Game.Wait(4.5f);
+    }
+
+    public static CarDerby2017.ManagerOperations Manager => CarDerby2017.ManagerOperations.instance;
+
+    public static CarDerby2017.PersonController Player => Manager.personAccounts.player;
 }
