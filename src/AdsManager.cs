@@ -7,9 +7,15 @@ public class AdsManager : SingeltonBase<AdsManager>
 {
 	public bool isLevelStart;
 
+	/// <summary>
+	/// Without a connection no ad is ready: the no-internet popup says so instead.
+	/// </summary>
 	public void ShowRewardedVideo()
 	{
-		UnityAdsHelper.ShowAd("rewardedVideo");
+		if (AdsSdk.Advertisement.IsReady("rewardedVideo"))
+			UnityAdsHelper.ShowAd("rewardedVideo");
+		else
+			Instantiate(Resources.Load("MenusNew/NoInternet"));
 	}
 
 	public void ShowInterstitial()
