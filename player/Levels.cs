@@ -1,7 +1,6 @@
 // The player's level side: the derby scenes ("Wirepool_01" rectangular, "Derby Arena" circular, "Whirlpool
 // Scene" spawning outside the arena, "RCC City Photon" with an EVP car), a demo variant, and the cars and
 // fighters they spawn, built from blank objects as the scripts expect them.
-using System;
 using CarDerby2017;
 using UnityEngine;
 using UnityEngine.AI;
@@ -329,9 +328,18 @@ static class Levels
         start.gameObjectGO.SetActive(false);
     }
 
-    /// <summary>The multiplayer city: a driven EVP car that the HUD's car buttons work on.</summary>
+    /// <summary>The multiplayer city: a derby of the rectangular kind with an EVP car that the HUD's car buttons work on.</summary>
     static void City()
     {
         Derby(SceneType.Rectangle, false, false);
+        GameObject car = Build.Obj("CityCar", null, new Vector3(0, 0.2f, -30));
+        Build.Add<Rigidbody>(car).mass = 1200;
+        Box(car, new Vector3(2, 1.5f, 4), new Vector3(0, 0.75f, 0));
+        Build.Add<AudioSource>(Build.Obj("Engine", car));
+        Build.Add<WheelControllerGenericNew>(car);
+        Build.Add<EVP.VehicleAudio>(car);
+        Build.Add<EVP.VehicleVisuals>(car);
+        EVP.VehicleController controller = Build.Add<EVP.VehicleController>(car);
+        Object.FindObjectOfType<HUDMenuEventListner>().target = controller;
     }
 }

@@ -1,5 +1,5 @@
-// Stand-in of the EVP vehicle asset: the controller holds its inputs and reports its speed from its
-// Rigidbody; the audio and visuals hold their state and derive gear and RPM from the speed; the manager
+// Stand-in of the EVP vehicle asset: the controller holds its inputs, drives its Rigidbody by them and
+// reports its speed from it; the audio and visuals hold their state and derive gear and RPM from the speed; the manager
 // cycles its vehicles and camera modes. Written from the scripts' calls.
 using UnityEngine;
 
@@ -9,6 +9,23 @@ namespace EVP
     {
         public float throttleInput, brakeInput, steerInput;
         public bool sportsMode;
+        public float maxSpeed = 30f, acceleration = 6f, brakeDeceleration = 12f, steerRate = 60f;
+
+        /// <summary>Throttle pushes along the car's forward (a sports mode a third harder), brake slows it, steer turns it.</summary>
+        void FixedUpdate()
+        {
+            Rigidbody rb = GetComponent<Rigidbody>();
+            if (!rb || rb.isKinematic)
+                return;
+            float dt = Time.deltaTime;
+            float along = Vector3.Dot(rb.velocity, transform.forward);
+            along += Mathf.Clamp(throttleInput, -1f, 1f) * acceleration * (sportsMode ? 1.33f : 1f) * dt;
+            along = Mathf.MoveTowards(along, 0, Mathf.Clamp01(brakeInput) * brakeDeceleration * dt);
+            along = Mathf.Clamp(along, -maxSpeed / 3, maxSpeed);
+            rb.velocity = transform.forward * along + Vector3.up * rb.velocity.y;
+            if (Mathf.Abs(along) > 0.1f)
+                transform.Rotate(0, steerInput * steerRate * dt * Mathf.Clamp(along / 5f, -1f, 1f), 0);
+        }
 
         /// <summary>Forward speed in m/s.</summary>
         public float speed
