@@ -85,6 +85,12 @@ static class Levels
         Build.Add<Image>(health.healthCanvas.gameObject);
         foreach (string wheel in new[] { "WheelFL", "WheelFR", "WheelRL", "WheelRR" })
             Build.Add<WheelCollider>(Build.Obj(wheel, car));
+        GameObject roof = Build.Obj("RoofCheck", car, new Vector3(0, 1.6f, 0));
+        Box(roof, new Vector3(1.6f, 0.3f, 3), Vector3.zero).isTrigger = true;
+        Build.Add<CarUpsideDownFix>(roof);
+        GameObject standing = Build.Obj("Standing", car);
+        Box(standing, new Vector3(2.2f, 0.6f, 4.2f), new Vector3(0, 0.1f, 0)).isTrigger = true;
+        Build.Add<CarStanding>(standing);
         Build.Add<CarSoundAsst>(car);
         Build.Add<WheelControllerGenericNew>(car);
         return car;
@@ -95,7 +101,7 @@ static class Levels
         GameObject nail = Build.Obj("Nail");
         Build.Add<SphereCollider>(nail).isTrigger = true;
         Build.Add<Rigidbody>(nail).useGravity = false;
-        Build.Add<ProjectileNails>(nail);
+        Build.Add<ProjectileNails>(nail).NailSpeed = 1500;
         return nail;
     }
 
@@ -194,7 +200,13 @@ static class Levels
     {
         GameObject ground = Build.Obj("Ground", null, new Vector3(0, -0.5f, 0));
         ground.layer = LayerMask.NameToLayer("Ground");
-        Box(ground, new Vector3(400, 1, 400), Vector3.zero);
+        ground.tag = "DerbyGround";
+        Box(ground, new Vector3(120, 1, 120), Vector3.zero);
+        GameObject terrain = Build.Obj("Terrain", null, new Vector3(-130, -0.5f, 0));
+        terrain.layer = LayerMask.NameToLayer("Ground");
+        terrain.tag = "Terrain";
+        Box(terrain, new Vector3(140, 1, 120), Vector3.zero);
+        Props();
         GameObject wall = Build.Obj("ClimbableWall", null, new Vector3(0, 5, 45));
         wall.layer = LayerMask.NameToLayer("Climbable");
         Box(wall, new Vector3(10, 10, 2), Vector3.zero);
@@ -206,6 +218,7 @@ static class Levels
         GameObject managerObject = Build.Obj("ManagerOperations");
         managerObject.SetActive(false);
         Build.Add<AudioSource>(managerObject);
+        Build.Add<playerCollisionChecker>(managerObject);
         ManagerOperations manager = Build.Add<ManagerOperations>(managerObject);
         manager.sceneType = shape;
         manager.isDemoScene = demo;
@@ -275,6 +288,35 @@ static class Levels
         Build.Add<UGUICrossHair>(Build.Obj("CrossHair"));
         MainCamera();
         managerObject.SetActive(true);
+    }
+
+    /// <summary>The arena's props: lava, the pole-to-pole shots, a pushed spaceship and a push-away blast.</summary>
+    static void Props()
+    {
+        GameObject lava = Build.Obj("Lava", null, new Vector3(0, -0.4f, 80));
+        Build.Add<MeshRenderer>(lava);
+        Build.Add<LavaLive>(lava);
+        GameObject shot = Build.Template(() =>
+        {
+            GameObject effect = Build.Obj("PoleShot");
+            Build.Add<EffectSettings>(effect);
+            return effect;
+        });
+        PoleToPoleShotsHandler poles = Build.Add<PoleToPoleShotsHandler>(Build.Obj("Poles"));
+        poles.shots = new[] { shot };
+        poles.poles = new Transform[4];
+        for (int i = 0; i < 4; i++)
+            poles.poles[i] = Build.Obj("Pole" + i, poles.gameObject, Quaternion.Euler(0, 90 * i, 0) * new Vector3(0, 8, 55)).transform;
+        GameObject spaceship = Build.Obj("Spaceship", null, new Vector3(40, 1, -40));
+        Build.Add<Rigidbody>(spaceship).mass = 50;
+        Box(spaceship, new Vector3(2, 1, 2), Vector3.zero);
+        AddForce push = Build.Add<AddForce>(spaceship);
+        push.IsDummyForce = true;
+        push.RefObject = Build.Obj("Launcher", null, new Vector3(40, 1, -45));
+        Build.Fill(push);
+        PushAway blast = Build.Add<PushAway>(Build.Obj("PushAway", null, new Vector3(-40, 1, -40)));
+        blast.explosionForce = 500;
+        blast.explosionRadius = 10;
     }
 
     static GameObject Hud(EVP.VehicleController target)

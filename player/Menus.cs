@@ -146,6 +146,7 @@ static class Menus
         GameObject menu = Tagged(Build.Obj("VehicleSelection"), "VehicleSelectionMenu");
         MultiplayerVehicleMenuManager manager = Build.Add<MultiplayerVehicleMenuManager>(menu);
         manager.platform = Build.Obj("platform", menu);
+        Build.Add<RotateCarStand>(Build.Obj("Stand", manager.platform));
         manager.vehicles = new MenuVehicle[VehicleNames.Length];
         manager.stats = new VehicleStats[VehicleNames.Length];
         for (int i = 0; i < VehicleNames.Length; i++)
