@@ -151,6 +151,14 @@ static class Levels
         powers.RaycastLength = 2;
         powers.AttackMask = LayerMask.GetMask(opponents, "Vehicles");
         powers.NailPoints = new[] { Build.Obj("NailPoint", fighter, new Vector3(0, 1.2f, 0.6f)) };
+        powers.LeftEye = Build.Obj("LeftEye", fighter, new Vector3(-0.05f, 1.7f, 0.1f));
+        powers.RightEye = Build.Obj("RightEye", fighter, new Vector3(0.05f, 1.7f, 0.1f));
+        Build.Add<LineRenderer>(powers.LeftEye);
+        Build.Add<LineRenderer>(powers.RightEye);
+        powers.LeftSideRaycaster = Build.Obj("LeftSideRaycaster", fighter, new Vector3(-0.5f, 1, 0));
+        powers.LeftSideRaycaster.transform.rotation = Quaternion.Euler(0, -90, 0);
+        powers.RightSideRaycaster = Build.Obj("RightSideRaycaster", fighter, new Vector3(0.5f, 1, 0));
+        powers.RightSideRaycaster.transform.rotation = Quaternion.Euler(0, 90, 0);
         Build.Fill(powers, ("Claws", 2), ("FootNailPoints", 2), ("SprintEffects", 0));
         GrapplingHook grapple = Build.Add<GrapplingHook>(fighter);
         grapple.GrapplingDistance = 60;
@@ -378,6 +386,8 @@ static class Levels
         Build.Add<Rigidbody>(car).mass = 1200;
         Box(car, new Vector3(2, 1.5f, 4), new Vector3(0, 0.75f, 0));
         Build.Add<AudioSource>(Build.Obj("Engine", car));
+        foreach (string wheel in new[] { "WheelFL", "WheelFR", "WheelRL", "WheelRR" })
+            Build.Add<WheelCollider>(Build.Obj(wheel, car));
         Build.Add<WheelControllerGenericNew>(car);
         Build.Add<EVP.VehicleAudio>(car);
         Build.Add<EVP.VehicleVisuals>(car);

@@ -70,9 +70,12 @@ namespace UnityEngine
         /// <summary>Destroys everything, and forgets the registers and the clock: a fresh player.</summary>
         public static void Reset()
         {
+            bool throwing = ThrowExceptions;
+            ThrowExceptions = false;
             foreach (GameObject go in objects.ToArray())
                 if (go.transform.parent == null)
                     DestroyNow(go);
+            ThrowExceptions = throwing;
             objects.Clear();
             awoken.Clear();
             enabledNow.Clear();
@@ -371,7 +374,7 @@ namespace UnityEngine
                 Exception inner = e.InnerException;
                 Debug.LogError(inner.GetType().Name + ": " + inner.Message + " in " + target.GetType().Name + "." + name + FirstGameFrame(inner));
                 if (ThrowExceptions)
-                    throw inner;
+                    System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(inner).Throw();
                 return null;
             }
         }

@@ -317,6 +317,8 @@ namespace UnityEngine
                     }
                     Vector3 relative = (ra ? ra.velocity : Vector3.zero) - (rb ? rb.velocity : Vector3.zero);
                     Vector3 normal = Resolve(ba, bb, ra, rb, dynA, dynB);
+                    Friction(ra, rb, dynA, normal, dt);
+                    Friction(rb, ra, dynB, -normal, dt);
                     if (isNew)
                     {
                         Vector3 lo = new Vector3(Math.Max(ba.min.x, bb.min.x), Math.Max(ba.min.y, bb.min.y), Math.Max(ba.min.z, bb.min.z));
@@ -370,6 +372,26 @@ namespace UnityEngine
             else
                 rb.velocity += normal * (va - vb);
             return normal;
+        }
+
+        public const float friction = 0.6f;
+
+        /// <summary>
+        /// A body resting on another slides less and less (friction 0.6 against gravity), unless it rolls on
+        /// wheels.
+        /// </summary>
+        static void Friction(Rigidbody body, Rigidbody other, bool dynamic, Vector3 normal, float dt)
+        {
+            if (!dynamic || normal.y < 0.5f || body.GetComponentInChildren<WheelCollider>() != null)
+                return;
+            Vector3 otherVelocity = other ? other.velocity : Vector3.zero;
+            Vector3 relative = body.velocity - otherVelocity;
+            Vector3 tangential = relative - normal * Vector3.Dot(relative, normal);
+            float speed = tangential.magnitude;
+            if (speed < 1e-4f)
+                return;
+            float slowed = Math.Min(speed, friction * -gravity.y * dt);
+            body.velocity -= tangential / speed * slowed;
         }
 
         static void Send(Collider c, string message, object arg)

@@ -16,7 +16,14 @@ public class UILabel : UIWidget
 public class UISprite : UIWidget
 {
     public string spriteName = "";
-    public float fillAmount = 1f;
+    float fill = 1f;
+
+    /// <summary>Kept between 0 and 1.</summary>
+    public float fillAmount
+    {
+        get { return fill; }
+        set { fill = Mathf.Clamp01(value); }
+    }
 }
 
 public class UIPanel : MonoBehaviour
