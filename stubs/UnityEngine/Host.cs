@@ -77,6 +77,7 @@ namespace UnityEngine
                     DestroyNow(go);
             ThrowExceptions = throwing;
             objects.Clear();
+            snapshot = null;
             awoken.Clear();
             enabledNow.Clear();
             coroutines.Clear();
@@ -123,7 +124,7 @@ namespace UnityEngine
 
             Time.deltaTime = scaled;
             SendAll("Update");
-            foreach (GameObject go in objects.ToArray())
+            foreach (GameObject go in SceneObjects())
                 if (go.Alive && go.activeInHierarchy)
                     foreach (Component c in go.components.ToArray())
                         if (c is Behaviour b && !(c is MonoBehaviour) && b.enabled && b.Alive)
@@ -180,14 +181,27 @@ namespace UnityEngine
 
         // ---- objects ---------------------------------------------------------------------------
 
-        internal static void Register(GameObject go) => objects.Add(go);
+        static GameObject[] snapshot;
 
-        internal static IEnumerable<GameObject> SceneObjects() => objects.Where(o => o.Alive).ToArray();
+        internal static void Register(GameObject go)
+        {
+            objects.Add(go);
+            snapshot = null;
+        }
+
+        /// <summary>The scene's objects in the order they were made (a snapshot, safe to change the scene while reading).</summary>
+        internal static GameObject[] SceneObjects()
+        {
+            if (snapshot == null)
+                snapshot = objects.ToArray();
+            return snapshot;
+        }
 
         internal static void MarkAsset(GameObject go)
         {
             go.isAsset = true;
             objects.Remove(go);
+            snapshot = null;
             foreach (Transform child in go.transform.children)
                 MarkAsset(child.gameObject);
         }
@@ -255,6 +269,7 @@ namespace UnityEngine
                 if (go.transform.parent != null)
                     go.transform.parent.children.Remove(go.transform);
                 objects.Remove(go);
+                snapshot = null;
             }
             else if (obj is Transform t)
             {
@@ -293,7 +308,7 @@ namespace UnityEngine
         static List<MonoBehaviour> Running()
         {
             List<MonoBehaviour> list = new List<MonoBehaviour>();
-            foreach (GameObject go in objects.ToArray())
+            foreach (GameObject go in SceneObjects())
                 if (go.Alive && go.activeInHierarchy)
                     foreach (Component c in go.components)
                         if (c is MonoBehaviour b && b.enabled && b.Alive)

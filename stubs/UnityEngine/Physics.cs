@@ -288,18 +288,21 @@ namespace UnityEngine
             }
 
             Collider[] all = Colliders().ToArray();
+            Bounds[] bounds = all.Select(c => c.bounds).ToArray();
+            Rigidbody[] bodies = all.Select(c => c.attachedRigidbody).ToArray();
+            var rolling = new Dictionary<Rigidbody, bool>();
             var now = new HashSet<(Collider, Collider)>();
             var events = new List<Action>();
             for (int i = 0; i < all.Length; i++)
                 for (int j = i + 1; j < all.Length; j++)
                 {
-                    Collider a = all[i], b = all[j];
-                    Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+                    Rigidbody ra = bodies[i], rb = bodies[j];
                     if ((!ra && !rb) || (ra && ra == rb))
                         continue;
-                    Bounds ba = a.bounds, bb = b.bounds;
+                    Bounds ba = bounds[i], bb = bounds[j];
                     if (!ba.Intersects(bb))
                         continue;
+                    Collider a = all[i], b = all[j];
                     bool trigger = a.isTrigger || b.isTrigger;
                     bool dynA = ra && !ra.isKinematic, dynB = rb && !rb.isKinematic;
                     if (!trigger && !dynA && !dynB)
@@ -317,8 +320,8 @@ namespace UnityEngine
                     }
                     Vector3 relative = (ra ? ra.velocity : Vector3.zero) - (rb ? rb.velocity : Vector3.zero);
                     Vector3 normal = Resolve(ba, bb, ra, rb, dynA, dynB);
-                    Friction(ra, rb, dynA, normal, dt);
-                    Friction(rb, ra, dynB, -normal, dt);
+                    Friction(ra, rb, dynA, normal, dt, rolling);
+                    Friction(rb, ra, dynB, -normal, dt, rolling);
                     if (isNew)
                     {
                         Vector3 lo = new Vector3(Math.Max(ba.min.x, bb.min.x), Math.Max(ba.min.y, bb.min.y), Math.Max(ba.min.z, bb.min.z));
@@ -380,9 +383,13 @@ namespace UnityEngine
         /// A body resting on another slides less and less (friction 0.6 against gravity), unless it rolls on
         /// wheels.
         /// </summary>
-        static void Friction(Rigidbody body, Rigidbody other, bool dynamic, Vector3 normal, float dt)
+        static void Friction(Rigidbody body, Rigidbody other, bool dynamic, Vector3 normal, float dt, Dictionary<Rigidbody, bool> rolling)
         {
-            if (!dynamic || normal.y < 0.5f || body.GetComponentInChildren<WheelCollider>() != null)
+            if (!dynamic || normal.y < 0.5f)
+                return;
+            if (!rolling.TryGetValue(body, out bool onWheels))
+                rolling[body] = onWheels = body.GetComponentInChildren<WheelCollider>() != null;
+            if (onWheels)
                 return;
             Vector3 otherVelocity = other ? other.velocity : Vector3.zero;
             Vector3 relative = body.velocity - otherVelocity;
