@@ -163,8 +163,9 @@ static class Levels
         GrapplingHook grapple = Build.Add<GrapplingHook>(fighter);
         grapple.GrapplingDistance = 60;
         grapple.MaximumWeight = 200;
+        grapple.FlySpeed = 0.5f;
         grapple.LayersToCheckForGrapple = LayerMask.GetMask("Enemy", "Vehicles", "Climbable", "Dynamic", "Ground");
-        grapple.LayersToGraple = LayerMask.GetMask("Dynamic", "Enemy");
+        grapple.LayersToGraple = LayerMask.GetMask("Dynamic", "Enemy", "Climbable");
         grapple.DestinationLayer = LayerMask.GetMask("Climbable");
         Build.Fill(grapple);
         ClimbingMechanics climbing = Build.Add<ClimbingMechanics>(fighter);
@@ -172,6 +173,7 @@ static class Levels
         climbing.ClimbRaycaster = Build.Obj("ClimbRaycaster", fighter, new Vector3(0, 1.2f, 0));
         climbing.ClimbUpRaycaster = Build.Obj("ClimbUpRaycaster", fighter, new Vector3(0, 2.2f, 0));
         climbing.ObjectDistance = 1;
+        climbing.ClimbForwardOffset = 1.2f;
         climbing.TopTrackingRange = 1;
         Build.Fill(climbing);
         Build.Add<GrappleAndClimbingAnimationHandler>(fighter);
@@ -215,12 +217,12 @@ static class Levels
         terrain.tag = "Terrain";
         Box(terrain, new Vector3(140, 1, 120), Vector3.zero);
         Props();
-        GameObject wall = Build.Obj("ClimbableWall", null, new Vector3(0, 5, 45));
+        GameObject wall = Build.Obj("ClimbableWall", null, new Vector3(0, 1, 45));
         wall.layer = LayerMask.NameToLayer("Climbable");
-        Box(wall, new Vector3(10, 10, 2), Vector3.zero);
-        GameObject crate = Build.Obj("Crate", null, new Vector3(15, 0.5f, 0));
+        Box(wall, new Vector3(10, 2, 2), Vector3.zero);
+        GameObject crate = Build.Obj("Crate", null, new Vector3(15, 0.75f, 0));
         crate.layer = LayerMask.NameToLayer("Dynamic");
-        Box(crate, Vector3.one, Vector3.zero);
+        Box(crate, new Vector3(1, 1.5f, 1), Vector3.zero);
         Build.Add<Rigidbody>(crate).mass = 20;
 
         GameObject managerObject = Build.Obj("ManagerOperations");

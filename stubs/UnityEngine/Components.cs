@@ -238,11 +238,11 @@ namespace UnityEngine
 
         public void ResetTrigger(string name) => parameters[name] = false;
 
-        /// <summary>Starts the controller's clip of that name, if it has one.</summary>
+        /// <summary>Starts the controller's clip of that name, if it has one and it is not already playing.</summary>
         public void Play(string clipName)
         {
             AnimationClip clip = runtimeAnimatorController?.animationClips.FirstOrDefault(c => c != null && c.name == clipName);
-            if (clip == null)
+            if (clip == null || clip == playing)
                 return;
             if (parameters == null)
                 parameters = new Dictionary<string, object>();

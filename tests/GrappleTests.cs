@@ -1,0 +1,59 @@
+using CarDerby2017;
+using UnityEngine;
+using Xunit;
+
+public class GrappleTests
+{
+    /// <summary>Level 4, the player on foot, standing still, facing along +z from where he stands.</summary>
+    static PersonController OnFootAt(Vector3 position, float yaw)
+    {
+        Game.Boot();
+        Play.Level(4);
+        Game.Wait(3);
+        Game.Tap("HUD", "ToggleSitButton");
+        Game.Wait(2.5f);
+        PersonController enemy = Play.Manager.personAccounts.enemies[0].personController;
+        enemy.enabled = false;
+        enemy.transform.position = new Vector3(-40, 0, -40);
+        PersonController player = Play.Player;
+        player.transform.position = position;
+        player.transform.rotation = Quaternion.Euler(0, yaw, 0);
+        Game.Wait(1);
+        return player;
+    }
+
+    [Fact]
+    public void GrappleAtALightBodyPullsItToTheHero()
+    {
+        PersonController player = OnFootAt(new Vector3(11, 0, 0), 90);
+        Rigidbody crate = PlayerHost.Find("Crate").GetComponent<Rigidbody>();
+        PlayerHost.Run("button Grapple");
+        Game.Wait(0.3f);
+        Assert.Equal(GrappleMovement.Drag, player.GetComponent<GrapplingHook>().grappleMovementType);
+        Game.Wait(0.3f);
+        Assert.True(crate.velocity.x < -1);
+    }
+
+    [Fact]
+    public void GrappleAtAWallFliesTheHeroThereToClimbOntoItsTopAndDownAgain()
+    {
+        PersonController player = OnFootAt(new Vector3(0, 0, 40), 0);
+        ClimbingMechanics climbing = player.GetComponent<ClimbingMechanics>();
+        PlayerHost.Run("button Grapple");
+        Game.Wait(0.5f);
+        Assert.True(climbing.IsClimbing);
+        Assert.True(player.transform.position.z > 43);
+
+        PlayerHost.Run("axis Vertical 1");
+        Game.Wait(0.5f);
+        PlayerHost.Run("axis Vertical 0");
+        Assert.True(player.transform.position.z > 44.5f);
+        Assert.True(player.transform.position.y > 1.9f);
+
+        player.transform.position = new Vector3(0, 0, 42);
+        PlayerHost.Run("axis Vertical -1");
+        Game.Wait(0.2f);
+        PlayerHost.Run("axis Vertical 0");
+        Assert.False(climbing.IsClimbing);
+    }
+}
