@@ -24,6 +24,7 @@ public static class PlayerHost
     public static void Boot(int seed = 1)
     {
         Host.Reset();
+        CnInputManager.Clear();
         UnityEngine.Random.InitState(seed);
         Menus.Register();
         Levels.Register();

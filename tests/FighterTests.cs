@@ -17,9 +17,10 @@ public class FighterTests
         Assert.Equal(PersonMode.Combat, enemy.personMode);
         enemy.enabled = false;
         enemy.GetComponent<NavMeshController>().enabled = false;
-        player.transform.position = new Vector3(0, 0, 40);
+        enemy.GetComponent<UnityEngine.AI.NavMeshAgent>().enabled = false;
+        player.transform.position = new Vector3(20, 0, 40);
         player.transform.rotation = Quaternion.identity;
-        enemy.transform.position = new Vector3(0, 0, 40 + distance);
+        enemy.transform.position = new Vector3(20, 0, 40 + distance);
         Game.Wait(0.1f);
         return (player, enemy);
     }

@@ -16,4 +16,11 @@ public static class CnInputManager
     public static void SetAxis(string axisName, float value) => axes[axisName] = value;
 
     public static void PressButton(string buttonName) => pressedInFrame[buttonName] = Time.frameCount + 1;
+
+    /// <summary>Lets go of the stick and every button, as at the player's start.</summary>
+    public static void Clear()
+    {
+        axes.Clear();
+        pressedInFrame.Clear();
+    }
 }
