@@ -70,12 +70,10 @@ namespace UnityEngine
         /// <summary>Destroys everything, and forgets the registers and the clock: a fresh player.</summary>
         public static void Reset()
         {
-            bool throwing = ThrowExceptions;
-            ThrowExceptions = false;
-            foreach (GameObject go in objects.ToArray())
+            foreach (GameObject go in objects.ToArray().Reverse())
                 if (go.transform.parent == null)
                     DestroyNow(go);
-            ThrowExceptions = throwing;
+            failure = null;
             objects.Clear();
             snapshot = null;
             awoken.Clear();
@@ -152,6 +150,7 @@ namespace UnityEngine
                     destroyQueue.Remove(entry);
                     DestroyNow(entry.target);
                 }
+            ThrowFailure();
         }
 
         // ---- scene and prefab registers -------------------------------------------------------
@@ -163,7 +162,7 @@ namespace UnityEngine
                 Debug.LogError("Scene '" + name + "' couldn't be loaded: it is not registered.");
                 return;
             }
-            foreach (GameObject go in objects.ToArray())
+            foreach (GameObject go in objects.ToArray().Reverse())
                 if (go && go.transform.parent == null && !go.keepOnLoad)
                     DestroyNow(go);
             loadedLevel = sceneOrder.IndexOf(name);
@@ -388,14 +387,31 @@ namespace UnityEngine
             {
                 Exception inner = e.InnerException;
                 Debug.LogError(inner.GetType().Name + ": " + inner.Message + " in " + target.GetType().Name + "." + name + FirstGameFrame(inner));
-                if (ThrowExceptions)
-                    System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(inner).Throw();
+                Failed(inner);
                 return null;
             }
         }
 
-        /// <summary>Unity logs an exception of a script and goes on; tests set this to see it thrown.</summary>
+        /// <summary>
+        /// Unity logs an exception of a script and goes on; tests set this to have the first one of a frame
+        /// thrown once the frame is over.
+        /// </summary>
         public static bool ThrowExceptions;
+        static System.Runtime.ExceptionServices.ExceptionDispatchInfo failure;
+
+        static void Failed(Exception e)
+        {
+            if (ThrowExceptions && failure == null)
+                failure = System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e);
+        }
+
+        /// <summary>Throws the exception a script raised during the frame, where ThrowExceptions asks for it.</summary>
+        public static void ThrowFailure()
+        {
+            var pending = failure;
+            failure = null;
+            pending?.Throw();
+        }
 
         static string FirstGameFrame(Exception e)
         {
@@ -481,8 +497,7 @@ namespace UnityEngine
                 catch (Exception e)
                 {
                     Debug.LogError(e.GetType().Name + ": " + e.Message + " in coroutine of " + co.owner.GetType().Name + FirstGameFrame(e));
-                    if (ThrowExceptions)
-                        throw;
+                    Failed(e);
                     more = false;
                     co.stack.Clear();
                     break;
