@@ -10,7 +10,7 @@ static class Levels
 {
     public static readonly string[] Heroes = { "Catman", "SkullHero", "Panther", "SuperHero" };
     static GameObject[] carPrefabs, enemyCarPrefabs, heroPrefabs, enemyPrefabs;
-    static GameObject nailPrefab, dieCamera;
+    static GameObject nailPrefab, dieCamera, heroRagdoll;
 
     public static void Register()
     {
@@ -26,6 +26,13 @@ static class Levels
         }
         nailPrefab = Build.Prefab("Effects/Nail", Nail);
         dieCamera = Build.Prefab("Effects/DieCamera", () => Build.Obj("DieCamera"));
+        heroRagdoll = Build.Prefab("Effects/HeroRagdoll", () =>
+        {
+            GameObject ragdoll = Build.Obj("HeroRagdoll");
+            Build.Add<Rigidbody>(ragdoll);
+            Box(ragdoll, new Vector3(0.5f, 1.8f, 0.4f), new Vector3(0, 0.9f, 0));
+            return ragdoll;
+        });
         heroPrefabs = new GameObject[Heroes.Length];
         enemyPrefabs = new GameObject[Heroes.Length];
         for (int i = 0; i < Heroes.Length; i++)
@@ -195,6 +202,10 @@ static class Levels
         Build.Add<Rigidbody>(Build.Obj("Spine", person.Ragdoll));
         Box(person.Ragdoll.transform.Find("Spine").gameObject, new Vector3(0.4f, 0.6f, 0.3f), new Vector3(0, 0.8f, 0));
         Build.Add<DeathHelper>(fighter);
+        Build.Add<ThirdPersonUserControl>(fighter);
+        HealthPlayer health = Build.Add<HealthPlayer>(fighter);
+        health.ragdoll = heroRagdoll;
+        Build.Fill(health);
         return fighter;
     }
 

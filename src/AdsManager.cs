@@ -8,14 +8,19 @@ public class AdsManager : SingeltonBase<AdsManager>
 	public bool isLevelStart;
 
 	/// <summary>
-	/// Without a connection no ad is ready: the no-internet popup says so instead.
+	/// Without a connection no ad is ready: the game goes back to the screen it was on and the
+	/// no-internet popup says so.
 	/// </summary>
 	public void ShowRewardedVideo()
 	{
 		if (AdsSdk.Advertisement.IsReady("rewardedVideo"))
+		{
 			UnityAdsHelper.ShowAd("rewardedVideo");
-		else
-			Instantiate(Resources.Load("MenusNew/NoInternet"));
+			return;
+		}
+		GameManager gameManager = SingeltonBase<GameManager>.Instance;
+		gameManager.SetCurrentGameState(gameManager.GetPreviousGameState());
+		gameManager.ShowPopup("NoInternet");
 	}
 
 	public void ShowInterstitial()

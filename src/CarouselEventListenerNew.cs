@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The episode carousel of the level selection: each episode's overlay shows while it is locked.
+/// The episode carousel of the level selection: it opens on the newest unlocked episode, and each
+/// episode's overlay shows while it is locked.
 /// </summary>
 public class CarouselEventListenerNew : MonoBehaviour
 {
@@ -9,6 +10,7 @@ public class CarouselEventListenerNew : MonoBehaviour
 
 	void Start()
 	{
+		UserPrefs.currentFontEpisode = UserPrefs.unlockedEpisodeNumber;
 		updateOverlay();
 	}
 

@@ -75,12 +75,16 @@ public class GameManager : SingeltonBase<GameManager>
 		{
 		case GameState.MAINMENU:
 			OpenMenu("MainMenu");
+			if (previousState == GameState.GAMEPLAYEXIT && !UserPrefs.RateUsNeverClicked)
+				ShowPopup("LevelEnjoy");
 			break;
 		case GameState.MODESELECTIONMENU:
 			OpenMenu("ModeSelection");
 			break;
 		case GameState.EPISODEMENU:
 			OpenMenu("LevelSelection");
+			if (UserPrefs.isNewEpisodeUnlocked)
+				ShowPopup("NewEpisodeUnlocked");
 			break;
 		case GameState.VEHICLESELECTIONMENU:
 			OpenMenu("VehicleSelection");
@@ -135,6 +139,9 @@ public class GameManager : SingeltonBase<GameManager>
 		case GameState.LEVELSKIP:
 			InAppStore.Purchase("levelskip", LevelSkipResult);
 			break;
+		case GameState.RATEUS:
+			ChangeState(previousState);
+			break;
 		case GameState.TWEETDAILOG:
 			Prime31.SocialManager social = FindObjectOfType<Prime31.SocialManager>();
 			if (social && !social.TwitterIsLogedIn())
@@ -186,6 +193,15 @@ public class GameManager : SingeltonBase<GameManager>
 	public void Restore()
 	{
 		InAppStore.RestorePurchases(restored => ShowIAPResult(restored == 0 ? "Nothing to restore" : restored + " purchases restored"));
+	}
+
+	/// <summary>
+	/// Opens a popup over the current screen; closing it back to the previous state returns to that screen.
+	/// </summary>
+	public GameObject ShowPopup(string menuName)
+	{
+		previousState = currentState;
+		return OpenPopup(menuName);
 	}
 
 	void ShowIAPResult(string message)

@@ -22,7 +22,9 @@ public class VehicleUpgradeMenuListener : MonoBehaviour
 		{
 		case GameManager.GameState.VEHICLEUNLOCK:
 			vehicleMenu.VehiclePurchaseSuccessfull();
-			break;
+			No();
+			SingeltonBase<GameManager>.Instance.ShowPopup("NewVehicleUnlocked");
+			return;
 		case GameManager.GameState.CONFIRMENGINEUPGRADE:
 			vehicleMenu.ApplyEngineUpgrade();
 			break;

@@ -60,7 +60,9 @@ public class LevelEndTests
     public void TheLastLevelUnlocksTheNextEpisodeInsteadOfALevel()
     {
         Game.Boot();
-        LevelCompleteMenuLocalize panel = new GameObject("Panel").AddComponent<LevelCompleteMenuLocalize>();
+        GameObject holder = new GameObject("Panel");
+        holder.SetActive(false);
+        LevelCompleteMenuLocalize panel = holder.AddComponent<LevelCompleteMenuLocalize>();
         UserPrefs.currentLevel = 20;
         UserPrefs.unlockLevelsArrays[0] = 20;
         panel.nextLevel();
