@@ -227,7 +227,6 @@ static class Levels
         terrain.layer = LayerMask.NameToLayer("Ground");
         terrain.tag = "Terrain";
         Box(terrain, new Vector3(140, 1, 120), Vector3.zero);
-        Props();
         GameObject wall = Build.Obj("ClimbableWall", null, new Vector3(0, 1, 45));
         wall.layer = LayerMask.NameToLayer("Climbable");
         Box(wall, new Vector3(10, 2, 2), Vector3.zero);
@@ -302,12 +301,14 @@ static class Levels
         }
 
         manager.HUD = Hud(null);
+        manager.HUD.SetActive(!demo);
         manager.CNCControls = Build.Obj("CNCControls");
         manager.Map = Build.Obj("Map");
         CameraObject map = Build.Add<CameraObject>(Build.Obj("MapCamera", manager.Map));
         Build.Fill(map, ("enemyIndicator", 5), ("enemies", 0));
         Build.Add<UGUICrossHair>(Build.Obj("CrossHair"));
         MainCamera();
+        Props();
         managerObject.SetActive(true);
     }
 
@@ -329,7 +330,7 @@ static class Levels
         for (int i = 0; i < 4; i++)
             poles.poles[i] = Build.Obj("Pole" + i, poles.gameObject, Quaternion.Euler(0, 90 * i, 0) * new Vector3(0, 8, 55)).transform;
         GameObject spaceship = Build.Obj("Spaceship", null, new Vector3(40, 1, -40));
-        Build.Add<Rigidbody>(spaceship).mass = 50;
+        Build.Add<Rigidbody>(spaceship).mass = 5;
         Box(spaceship, new Vector3(2, 1, 2), Vector3.zero);
         AddForce push = Build.Add<AddForce>(spaceship);
         push.IsDummyForce = true;

@@ -119,9 +119,12 @@ public static class PlayerHost
 
 public static class Program
 {
+    /// <summary>An argument names a scene to load once the menus have started (the demo arena, say).</summary>
     public static void Main(string[] args)
     {
         PlayerHost.Boot();
+        if (args.Length > 0)
+            Application.LoadLevel(args[0]);
         string line;
         while ((line = Console.ReadLine()) != null)
             Console.Write(PlayerHost.Run(line));

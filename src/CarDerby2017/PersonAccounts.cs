@@ -82,6 +82,7 @@ namespace CarDerby2017 {
                         tempPersonController.isPlayer = false;
                         tempPersonController.transform.gameObject.layer = LayerMask.NameToLayer("Enemy");
                         tempPersonController.GetComponent<SpecialPowersHandler>().AttackMask = LayerMask.GetMask(new string[] { "Player", "Vehicles" });
+                        tempPersonController.personStatus = new PersonStatus(0, tempPersonController);
                         tempPersonController.InitializeHealth();
                     }
                     else {
