@@ -7,11 +7,7 @@ public class FighterTests
     /// <summary>Level 4 with the player out of his car, facing the one enemy, who stands still some metres ahead.</summary>
     static (PersonController player, PersonController enemy) OnFootFacingEnemy(float distance)
     {
-        Game.Boot();
-        Play.Level(4);
-        Game.Wait(3);
-        Game.Tap("HUD", "ToggleSitButton");
-        Game.Wait(2.5f);
+        Play.OnFoot();
         PersonController player = Play.Player, enemy = Play.Manager.personAccounts.enemies[0].personController;
         Assert.Equal(PersonMode.FreeWalk, player.personMode);
         Assert.Equal(PersonMode.Combat, enemy.personMode);
@@ -131,11 +127,7 @@ public class FighterTests
     [Fact]
     public void AFallenPlayerRespawnsWhileRespawnsRemainThenTheLevelFails()
     {
-        Game.Boot();
-        Play.Level(4);
-        Game.Wait(3);
-        Game.Tap("HUD", "ToggleSitButton");
-        Game.Wait(2.5f);
+        Play.OnFoot();
 
         for (int respawn = 0; respawn < Play.Manager.progressionManager.GetNoOfPlayerRespawns(); respawn++)
         {

@@ -76,6 +76,16 @@ static class Play
         Game.Wait(4.5f);
     }
 
+    /// <summary>A fresh start into level 4, the player out of his car once he has boarded it.</summary>
+    public static void OnFoot()
+    {
+        Game.Boot();
+        Level(4);
+        Game.Wait(3);
+        Game.Tap("HUD", "ToggleSitButton");
+        Game.Wait(2.5f);
+    }
+
     public static CarDerby2017.ManagerOperations Manager => CarDerby2017.ManagerOperations.instance;
 
     public static CarDerby2017.PersonController Player => Manager.personAccounts.player;

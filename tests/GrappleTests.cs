@@ -7,11 +7,7 @@ public class GrappleTests
     /// <summary>Level 4, the player on foot, standing still, facing along +z from where he stands.</summary>
     static PersonController OnFootAt(Vector3 position, float yaw)
     {
-        Game.Boot();
-        Play.Level(4);
-        Game.Wait(3);
-        Game.Tap("HUD", "ToggleSitButton");
-        Game.Wait(2.5f);
+        Play.OnFoot();
         PersonController enemy = Play.Manager.personAccounts.enemies[0].personController;
         enemy.enabled = false;
         enemy.transform.position = new Vector3(-40, 0, -40);

@@ -85,11 +85,7 @@ public class PropsAndDemoTests
     [Fact]
     public void HeroHealthTakesHitsReplenishesOnceAndAtZeroLeavesARagdoll()
     {
-        Game.Boot();
-        Play.Level(4);
-        Game.Wait(3);
-        Game.Tap("HUD", "ToggleSitButton");
-        Game.Wait(2.5f);
+        Play.OnFoot();
         HealthPlayer hero = Play.Player.GetComponent<HealthPlayer>();
         Game.Tap("Catman", "ApplyDamage", "30");
         Assert.Equal(70, hero.health);
