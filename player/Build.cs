@@ -103,7 +103,7 @@ static class Build
             asset.name = name;
             return asset;
         }
-        if (type.IsClass && type.IsSerializable && IsScriptType(type) && type.GetConstructor(Type.EmptyTypes) != null)
+        if (type.IsClass && type.IsDefined(typeof(SerializableAttribute), false) && IsScriptType(type) && type.GetConstructor(Type.EmptyTypes) != null)
         {
             object made = Activator.CreateInstance(type);
             FillObject(made, type, owner, sizes, depth + 1);

@@ -106,7 +106,7 @@ namespace UnityEngine
             }
             if (type.IsGenericType && (type.GetGenericTypeDefinition() == typeof(Dictionary<,>) || type.GetGenericTypeDefinition() == typeof(HashSet<>)))
                 return map[value] = Activator.CreateInstance(type, value);
-            if (type.IsClass && type.IsSerializable && type.Namespace?.StartsWith("System") != true)
+            if (type.IsClass && type.IsDefined(typeof(SerializableAttribute), false) && type.Namespace?.StartsWith("System") != true)
             {
                 object copy = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(value, null);
                 map[value] = copy;
