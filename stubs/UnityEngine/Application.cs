@@ -9,7 +9,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum KeyCode { None = 0, Space = 32, A = 97, C = 99, D = 100, S = 115, W = 119, Escape = 27 }
+    public enum KeyCode { None = 0, A = 97, C = 99, D = 100, S = 115, W = 119 }
 
     public enum DeviceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, FaceUp, FaceDown }
 
@@ -29,15 +29,11 @@ namespace UnityEngine
         }
 
         public static void OpenURL(string url) => Debug.Log("OpenURL " + url);
-
-        public static void Quit() => Debug.Log("Application.Quit");
     }
 
     public static class Resources
     {
         public static Object Load(string path) => Host.LoadPrefab(path);
-
-        public static T Load<T>(string path) where T : Object => Host.LoadPrefab(path) as T;
 
         public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation { isDone = true };
     }
@@ -112,10 +108,6 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out string v) ? v : defaultValue;
 
         public static bool HasKey(string key) => Values.ContainsKey(key);
-
-        public static void DeleteKey(string key) => Values.Remove(key);
-
-        public static void DeleteAll() => Values.Clear();
 
         public static void Save()
         {

@@ -34,7 +34,6 @@ namespace UnityEngine
         public void SetTextureOffset(string property, Vector2 offset) => properties[property + "_Offset"] = offset;
         public Vector2 GetTextureOffset(string property) => properties.TryGetValue(property + "_Offset", out object v) ? (Vector2)v : Vector2.zero;
         public void EnableKeyword(string keyword) => keywords.Add(keyword);
-        public bool IsKeywordEnabled(string keyword) => keywords.Contains(keyword);
     }
 
     public class Renderer : Component
@@ -61,8 +60,6 @@ namespace UnityEngine
             get { return materials.Length > 0 ? materials[0] : null; }
             set { materials = new[] { value }; }
         }
-
-        public Material sharedMaterial => sharedMaterials.Length > 0 ? sharedMaterials[0] : null;
     }
 
     public class MeshRenderer : Renderer { }
@@ -102,8 +99,6 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public float fieldOfView = 60f;
-
         /// <summary>The first enabled camera tagged MainCamera.</summary>
         public static Camera main
         {
@@ -125,17 +120,14 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1f;
-        public float pitch = 1f;
         public bool mute;
         public bool loop;
-        public bool playOnAwake;
         bool playing;
         public AudioClip lastOneShot;
 
         public bool isPlaying => playing;
         public void Play() => playing = true;
         public void Stop() => playing = false;
-        public void Pause() => playing = false;
         public void PlayOneShot(AudioClip oneShot) => lastOneShot = oneShot;
         public void PlayOneShot(AudioClip oneShot, float volumeScale) => lastOneShot = oneShot;
     }
@@ -147,9 +139,7 @@ namespace UnityEngine
 
         public bool isPlaying => playing;
         public void Play() => playing = true;
-        public void Play(bool withChildren) => playing = true;
         public void Stop() => playing = false;
-        public void Stop(bool withChildren) => playing = false;
         public void Clear() { }
         public EmissionModule emission => new EmissionModule(this);
 
@@ -163,12 +153,6 @@ namespace UnityEngine
             {
                 get { return new MinMaxCurve(system.emissionRate); }
                 set { system.emissionRate = value.constant; }
-            }
-
-            public MinMaxCurve rateOverTime
-            {
-                get { return rate; }
-                set { rate = value; }
             }
         }
 
@@ -202,10 +186,8 @@ namespace UnityEngine
     public struct AnimatorStateInfo
     {
         internal string clipName;
-        internal float normalized;
 
         public bool IsName(string name) => clipName == name;
-        public float normalizedTime => normalized;
     }
 
     public class Animator : Behaviour
@@ -228,7 +210,6 @@ namespace UnityEngine
         public void SetFloat(string name, float value) => parameters[name] = value;
         public float GetFloat(string name) => parameters.TryGetValue(name, out object v) && v is float f ? f : 0f;
         public void SetInteger(string name, int value) => parameters[name] = value;
-        public int GetInteger(string name) => parameters.TryGetValue(name, out object v) && v is int i ? i : 0;
 
         public void SetTrigger(string name)
         {
@@ -253,7 +234,7 @@ namespace UnityEngine
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
-            return new AnimatorStateInfo { clipName = playing?.name, normalized = playing == null ? 0 : clipTime / Math.Max(playing.length, 1e-4f) };
+            return new AnimatorStateInfo { clipName = playing?.name };
         }
 
         internal override void Tick(float dt)

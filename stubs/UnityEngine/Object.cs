@@ -90,7 +90,6 @@ namespace UnityEngine
         internal bool selfActive = true;
         internal bool keepOnLoad;
         internal bool isAsset;
-        internal bool awakened;
         int objectLayer;
         string objectTag = "Untagged";
 
@@ -250,8 +249,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isActiveAndEnabled => isEnabled && gameObject.activeInHierarchy;
-
         /// <summary>The engine's own per-frame work of a built-in behaviour (Animator, NavMeshAgent).</summary>
         internal virtual void Tick(float dt) { }
     }
@@ -300,8 +297,6 @@ namespace UnityEngine
     }
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
 
     public class AsyncOperation : YieldInstruction
     {

@@ -16,8 +16,6 @@ namespace UnityEngine
         FreezeRotationY = 32, FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
     }
 
-    public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
-
     public class Rigidbody : Component
     {
         public float mass = 1f;
@@ -28,7 +26,6 @@ namespace UnityEngine
         public Vector3 velocity;
         public Vector3 angularVelocity;
         public RigidbodyConstraints constraints;
-        public Vector3 centerOfMass;
         internal Vector3 force, torque;
 
         public void AddForce(Vector3 f) => AddForce(f, ForceMode.Force);
@@ -45,8 +42,6 @@ namespace UnityEngine
                 case ForceMode.VelocityChange: velocity += f; break;
             }
         }
-
-        public void AddRelativeForce(Vector3 f, ForceMode mode) => AddForce(transform.rotation * f, mode);
 
         public void AddTorque(Vector3 t) => AddTorque(t, ForceMode.Force);
 
@@ -67,9 +62,6 @@ namespace UnityEngine
             AddForce(f, mode);
             AddTorque(Vector3.Cross(position - transform.position, f), mode);
         }
-
-        public void MovePosition(Vector3 position) => transform.position = position;
-        public void MoveRotation(Quaternion rotation) => transform.rotation = rotation;
     }
 
     public class Collider : Behaviour
@@ -155,9 +147,6 @@ namespace UnityEngine
 
         public bool Intersects(Bounds o) =>
             min.x <= o.max.x && max.x >= o.min.x && min.y <= o.max.y && max.y >= o.min.y && min.z <= o.max.z && max.z >= o.min.z;
-
-        public bool Contains(Vector3 p) =>
-            p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y && p.z >= min.z && p.z <= max.z;
 
         public Vector3 ClosestPoint(Vector3 p) =>
             new Vector3(Mathf.Clamp(p.x, min.x, max.x), Mathf.Clamp(p.y, min.y, max.y), Mathf.Clamp(p.z, min.z, max.z));
