@@ -102,7 +102,7 @@ namespace UnityEngine
             float scaled = dt * Time.timeScale;
             Time.time += scaled;
 
-            foreach (MonoBehaviour b in Running())
+            foreach (MonoBehaviour b in Enabled<MonoBehaviour>())
                 if (!b.started && IsRunning(b))
                 {
                     b.started = true;
@@ -122,11 +122,9 @@ namespace UnityEngine
 
             Time.deltaTime = scaled;
             SendAll("Update");
-            foreach (GameObject go in SceneObjects())
-                if (go.Alive && go.activeInHierarchy)
-                    foreach (Component c in go.components.ToArray())
-                        if (c is Behaviour b && !(c is MonoBehaviour) && b.enabled && b.Alive)
-                            b.Tick(scaled);
+            foreach (Behaviour b in Enabled<Behaviour>())
+                if (!(b is MonoBehaviour))
+                    b.Tick(scaled);
 
             foreach (Invocation inv in invokes.ToArray())
             {
@@ -304,20 +302,21 @@ namespace UnityEngine
 
         static bool IsRunning(Behaviour b) => b.Alive && b.enabled && b.gameObject.activeInHierarchy && enabledNow.Contains(b);
 
-        static List<MonoBehaviour> Running()
+        /// <summary>The live components of the type on active objects, behaviours only while enabled, as a list.</summary>
+        internal static List<T> Enabled<T>() where T : Component
         {
-            List<MonoBehaviour> list = new List<MonoBehaviour>();
+            List<T> list = new List<T>();
             foreach (GameObject go in SceneObjects())
                 if (go.Alive && go.activeInHierarchy)
                     foreach (Component c in go.components)
-                        if (c is MonoBehaviour b && b.enabled && b.Alive)
-                            list.Add(b);
+                        if (c is T t && c.Alive && (!(c is Behaviour b) || b.enabled))
+                            list.Add(t);
             return list;
         }
 
         static void SendAll(string message)
         {
-            foreach (MonoBehaviour b in Running())
+            foreach (MonoBehaviour b in Enabled<MonoBehaviour>())
                 if (b.started && IsRunning(b))
                     Call(b, message, null);
         }

@@ -238,20 +238,11 @@ namespace UnityEngine
                 touching.RemoveWhere(p => p.Item1 == col || p.Item2 == col);
         }
 
-        static IEnumerable<T> Live<T>() where T : Component
-        {
-            foreach (GameObject go in Host.SceneObjects())
-                if (go.activeInHierarchy)
-                    foreach (Component c in go.components)
-                        if (c is T t && c.Alive && (!(c is Behaviour b) || b.enabled))
-                            yield return t;
-        }
-
-        static IEnumerable<Collider> Colliders() => Live<Collider>().Where(c => !(c is WheelCollider));
+        static IEnumerable<Collider> Colliders() => Host.Enabled<Collider>().Where(c => !(c is WheelCollider));
 
         internal static void Simulate(float dt)
         {
-            foreach (Rigidbody rb in Live<Rigidbody>().ToArray())
+            foreach (Rigidbody rb in Host.Enabled<Rigidbody>())
             {
                 if (rb.isKinematic)
                 {
