@@ -41,7 +41,9 @@ public class EngineRulesTests
         Assert.True(arena.IsWithInTheBoundries(new Vector3(30, 0, 0)));
         Assert.False(arena.IsWithInTheBoundries(new Vector3(0, 0, 50)));
         Assert.Equal(30, arena.circleDistanceFromCenter);
-        Assert.Equal(270, arena.AngleFromCenter(new GameObject("South") { }.transform.Also(t => t.position = new Vector3(0, 0, -5))), 3);
+        Transform south = new GameObject("South").transform;
+        south.position = new Vector3(0, 0, -5);
+        Assert.Equal(270, arena.AngleFromCenter(south), 3);
     }
 
     [Fact]
@@ -153,14 +155,5 @@ public class EngineRulesTests
         hero.transform.position = new Vector3(5, 0.2f, 5);
         Game.Wait(0.05f);
         Assert.False(check.isGrounded);
-    }
-}
-
-static class TransformExtensions
-{
-    public static Transform Also(this Transform t, System.Action<Transform> action)
-    {
-        action(t);
-        return t;
     }
 }

@@ -76,6 +76,14 @@ static class Play
         Game.Wait(4.5f);
     }
 
+    /// <summary>From the main menu through level 1's button to the vehicle menu.</summary>
+    public static MultiplayerVehicleMenuManager VehicleMenu()
+    {
+        Game.Tap("Play", "OnClick");
+        Game.Tap("1", "OnClick");
+        return Game.Menu<MultiplayerVehicleMenuManager>();
+    }
+
     /// <summary>A fresh start into level 4, the player out of his car once he has boarded it.</summary>
     public static void OnFoot()
     {

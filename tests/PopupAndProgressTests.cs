@@ -9,8 +9,7 @@ public class PopupAndProgressTests
     {
         Game.Boot();
         UserPrefs.totalCoins = 5000;
-        Game.Tap("Play", "OnClick");
-        Game.Tap("1", "OnClick");
+        Play.VehicleMenu();
         Game.Tap("VehicleSelection", "NextVehicle");
         Game.Tap("VehicleSelection", "Play");
         Game.Tap("VehicleUpgrade", "Yes");
@@ -74,8 +73,7 @@ public class PopupAndProgressTests
         Game.Tap("Settings", "OnClick");
         Game.Tap("SettingsPanel", "ChangeControlToTilt");
         Game.Tap("SettingsPanel", "ToggleSound");
-        Game.Tap("Play", "OnClick");
-        Game.Tap("1", "OnClick");
+        Play.VehicleMenu();
         Game.Tap("VehicleSelection", "NextVehicle");
         Game.Tap("VehicleSelection", "Play");
         Game.Tap("VehicleUpgrade", "Yes");

@@ -30,8 +30,7 @@ public class PropsAndDemoTests
     public void TheVehicleMenusStandTurns()
     {
         Game.Boot();
-        Game.Tap("Play", "OnClick");
-        Game.Tap("1", "OnClick");
+        Play.VehicleMenu();
         Transform stand = PlayerHost.Find("Stand").transform;
         Game.Wait(1);
         Assert.Equal(10, stand.eulerAngles.y, 0);

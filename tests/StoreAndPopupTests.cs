@@ -37,8 +37,7 @@ public class StoreAndPopupTests
     public void BuyCoinYesOpensTheStoreOverTheVehicleMenuAndBackRebuildsIt()
     {
         Game.Boot();
-        Game.Tap("Play", "OnClick");
-        Game.Tap("1", "OnClick");
+        Play.VehicleMenu();
         Game.Tap("VehicleSelection", "NextVehicle");
         Game.Tap("VehicleSelection", "Play");
         Game.Tap("LevelBuyCoin", "YesBtnOnBuyCoinClicked");
@@ -54,8 +53,7 @@ public class StoreAndPopupTests
     public void OutOfCoinsPopupGoesHomeBackOrToTheStore()
     {
         Game.Boot();
-        Game.Tap("Play", "OnClick");
-        Game.Tap("1", "OnClick");
+        Play.VehicleMenu();
         Game.Tap("VehicleSelection", "UpgradeEngine");
         Game.Tap("LevelBuyCoin", "StoreButton");
         Assert.Equal(GameManager.GameState.STORE, Game.State);
@@ -76,8 +74,7 @@ public class StoreAndPopupTests
     public void NoInternetPopupClosesAndReleasesTheVehicleMenu()
     {
         Game.Boot();
-        Game.Tap("Play", "OnClick");
-        Game.Tap("1", "OnClick");
+        Play.VehicleMenu();
         AdsSdk.Advertisement.isOnline = false;
         try
         {

@@ -7,9 +7,7 @@ public class VehicleMenuTests
     static MultiplayerVehicleMenuManager OpenVehicleMenu()
     {
         Game.Boot();
-        Game.Tap("Play", "OnClick");
-        Game.Tap("1", "OnClick");
-        return Game.Menu<MultiplayerVehicleMenuManager>();
+        return Play.VehicleMenu();
     }
 
     [Fact]
