@@ -1,5 +1,6 @@
 // The player's menu side: the scene "MenusScene" with the managers that live across scenes, and the
 // menu prefabs under "MenusNew/...", built from blank objects wired as the scripts expect.
+using System.Collections.Generic;
 using CarDerby2017;
 using UnityEngine;
 using UnityEngine.UI;
@@ -27,40 +28,49 @@ static class Menus
     public static readonly string[] VehicleNames = { "Rover", "Striker", "Bulldog", "Viper", "Tank", "Hornet", "Titan", "Phantom" };
     public static readonly int[] VehiclePrices = { 0, 1000, 2000, 3000, 4500, 6000, 8000, 10000 };
 
+    /// <summary>The names of the menu prefabs, as `show` lists the open ones.</summary>
+    public static readonly HashSet<string> Names = new HashSet<string>();
+
+    static void Menu(string name, System.Func<GameObject> build)
+    {
+        Names.Add(name);
+        Build.Prefab("MenusNew/" + name, build);
+    }
+
     public static void Register()
     {
         Host.RegisterScene("MenusScene", BuildMenusScene);
-        Build.Prefab("MenusNew/MainMenu", MainMenu);
-        Build.Prefab("MenusNew/ModeSelection", () => Tagged(Build.Obj("ModeSelection"), "ModeSelectionMenu"));
-        Build.Prefab("MenusNew/LevelSelection", LevelSelection);
-        Build.Prefab("MenusNew/VehicleSelection", VehicleSelection);
-        Build.Prefab("MenusNew/Store", () => Build.Fill(Build.Add<StoreMenuEventListner>(Build.Obj("Store")), ("arrayOfCoins", 5)).gameObject);
-        Build.Prefab("MenusNew/LevelBuyCoin", () =>
+        Menu("MainMenu", MainMenu);
+        Menu("ModeSelection", () => Tagged(Build.Obj("ModeSelection"), "ModeSelectionMenu"));
+        Menu("LevelSelection", LevelSelection);
+        Menu("VehicleSelection", VehicleSelection);
+        Menu("Store", () => Build.Fill(Build.Add<StoreMenuEventListner>(Build.Obj("Store")), ("arrayOfCoins", 5)).gameObject);
+        Menu("LevelBuyCoin", () =>
         {
             GameObject popup = Tagged(Build.Obj("LevelBuyCoin"), "LevelBuyCoin");
             Build.Fill(Build.Add<LevelBuyCoinListener>(popup));
             Build.Add<LevelOutOfCoins>(popup);
             return popup;
         });
-        Build.Prefab("MenusNew/VehicleUpgrade", () => Build.Fill(Build.Add<VehicleUpgradeMenuListener>(Build.Obj("VehicleUpgrade"))).gameObject);
-        Build.Prefab("MenusNew/LevelLocked", () =>
+        Menu("VehicleUpgrade", () => Build.Fill(Build.Add<VehicleUpgradeMenuListener>(Build.Obj("VehicleUpgrade"))).gameObject);
+        Menu("LevelLocked", () =>
         {
             GameObject popup = Build.Obj("LevelLocked");
             Build.Add<UILabel>(Build.Obj("Message", popup)).text = "This level is locked";
             Build.Add<NewVehicleUnlockedListner>(popup);
             return popup;
         });
-        Build.Prefab("MenusNew/IAPResult", () => Build.Fill(Build.Add<IAPResultHandler>(Build.Obj("IAPResult"))).gameObject);
-        Build.Prefab("MenusNew/NoInternet", () => Build.Add<NoIntenetConnection>(Build.Obj("NoInternet")).gameObject);
-        Build.Prefab("MenusNew/NewVehicleUnlocked", () => Build.Add<NewVehicleUnlockedListner>(Build.Obj("NewVehicleUnlocked")).gameObject);
-        Build.Prefab("MenusNew/NewEpisodeUnlocked", () => Build.Fill(Build.Add<NewEpisodeUnlocked>(Build.Obj("NewEpisodeUnlocked"))).gameObject);
-        Build.Prefab("MenusNew/LevelEnjoy", () => Build.Add<LevelEnjoyMenuEventListner>(Build.Obj("LevelEnjoy")).gameObject);
-        Build.Prefab("MenusNew/Loading", () => Build.Fill(Build.Add<LoadingMenuEventListner>(Build.Obj("Loading"))).gameObject);
-        Build.Prefab("MenusNew/Pause", () => Build.Fill(Build.Add<PauseMenuEventListner>(Build.Obj("Pause")), ("soundSprite", 2), ("touchSprite", 2), ("steerSprite", 2), ("tiltSprite", 2)).WithImages("soundBtn", "touchControl", "steerControl", "tiltControl"));
-        Build.Prefab("MenusNew/LevelComplete", () => Build.Fill(Build.Add<LevelCompleteMenuLocalize>(Build.Obj("LevelComplete"))).gameObject);
-        Build.Prefab("MenusNew/LevelCrash", () => Build.Fill(Build.Add<LevelCrashMenuLocalize>(Build.Obj("LevelCrash"))).gameObject);
-        Build.Prefab("MenusNew/OutOfTime", () => Build.Add<OutOfTimeEventListner>(Build.Obj("OutOfTime")).gameObject);
-        Build.Prefab("MenusNew/LevelFailUpgradeVehicle", () => Build.Add<LevelFailUpgradeVehicle>(Build.Obj("LevelFailUpgradeVehicle")).gameObject);
+        Menu("IAPResult", () => Build.Fill(Build.Add<IAPResultHandler>(Build.Obj("IAPResult"))).gameObject);
+        Menu("NoInternet", () => Build.Add<NoIntenetConnection>(Build.Obj("NoInternet")).gameObject);
+        Menu("NewVehicleUnlocked", () => Build.Add<NewVehicleUnlockedListner>(Build.Obj("NewVehicleUnlocked")).gameObject);
+        Menu("NewEpisodeUnlocked", () => Build.Fill(Build.Add<NewEpisodeUnlocked>(Build.Obj("NewEpisodeUnlocked"))).gameObject);
+        Menu("LevelEnjoy", () => Build.Add<LevelEnjoyMenuEventListner>(Build.Obj("LevelEnjoy")).gameObject);
+        Menu("Loading", () => Build.Fill(Build.Add<LoadingMenuEventListner>(Build.Obj("Loading"))).gameObject);
+        Menu("Pause", () => Build.Fill(Build.Add<PauseMenuEventListner>(Build.Obj("Pause")), ("soundSprite", 2), ("touchSprite", 2), ("steerSprite", 2), ("tiltSprite", 2)).WithImages("soundBtn", "touchControl", "steerControl", "tiltControl"));
+        Menu("LevelComplete", () => Build.Fill(Build.Add<LevelCompleteMenuLocalize>(Build.Obj("LevelComplete"))).gameObject);
+        Menu("LevelCrash", () => Build.Fill(Build.Add<LevelCrashMenuLocalize>(Build.Obj("LevelCrash"))).gameObject);
+        Menu("OutOfTime", () => Build.Add<OutOfTimeEventListner>(Build.Obj("OutOfTime")).gameObject);
+        Menu("LevelFailUpgradeVehicle", () => Build.Add<LevelFailUpgradeVehicle>(Build.Obj("LevelFailUpgradeVehicle")).gameObject);
     }
 
     static GameObject Tagged(GameObject go, string tag)

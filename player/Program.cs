@@ -12,13 +12,6 @@ public static class PlayerHost
 {
     public const float FrameTime = 1f / 60f;
 
-    static readonly HashSet<string> menuNames = new HashSet<string>
-    {
-        "MainMenu", "ModeSelection", "LevelSelection", "VehicleSelection", "Store", "LevelBuyCoin", "VehicleUpgrade",
-        "LevelLocked", "IAPResult", "NoInternet", "NewVehicleUnlocked", "NewEpisodeUnlocked", "LevelEnjoy", "Loading",
-        "Pause", "LevelComplete", "LevelCrash", "OutOfTime", "LevelFailUpgradeVehicle"
-    };
-
     /// <summary>Starts the game as the player does: registers everything and loads MenusScene.</summary>
     public static void Boot(int seed = 1)
     {
@@ -92,7 +85,7 @@ public static class PlayerHost
         GameManager gm = SingeltonBase<GameManager>.Instance;
         s.AppendFormat("state {0} (previous {1}) coins {2} level {3} episode {4} vehicle {5}\n",
             gm.GetCurrentGameState(), gm.GetPreviousGameState(), UserPrefs.totalCoins, UserPrefs.currentLevel, UserPrefs.currentEpisode, UserPrefs.currentVehicle);
-        var menus = RootList().Select(r => r.name.Replace("(Clone)", "")).Where(menuNames.Contains);
+        var menus = RootList().Select(r => r.name.Replace("(Clone)", "")).Where(Menus.Names.Contains);
         s.AppendLine("menus: " + string.Join(", ", menus));
         ManagerOperations mo = ManagerOperations.instance;
         if (mo && mo.carAccounts.cars != null)
