@@ -99,9 +99,7 @@ public class EngineRulesTests
         Play.Level(4);
         Game.Wait(3);
         Constants.curHealth = 50;
-        foreach (PersonStatus enemy in Play.Manager.personAccounts.enemies)
-            enemy.personController.TakeDamage(1000);
-        Game.Wait(1.2f);
+        Play.DefeatEnemies();
         Assert.Equal(GameManager.GameState.LEVELCOMPLETE, Game.State);
         int stars = UserPrefs.starsAgainstLevel[3];
         Assert.Equal(Constants.curHealth > 60 ? 3 : Constants.curHealth > 20 ? 2 : 1, stars);
@@ -110,9 +108,7 @@ public class EngineRulesTests
         Game.Tap("LevelComplete", "bttnRetry");
         Game.Wait(8.5f);
         Constants.curHealth = 10;
-        foreach (PersonStatus enemy in Play.Manager.personAccounts.enemies)
-            enemy.personController.TakeDamage(1000);
-        Game.Wait(1.2f);
+        Play.DefeatEnemies();
         Assert.Equal(GameManager.GameState.LEVELCOMPLETE, Game.State);
         Assert.Equal(3, UserPrefs.starsAgainstLevel[3]);
     }

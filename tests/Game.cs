@@ -94,6 +94,14 @@ static class Play
         Game.Wait(2.5f);
     }
 
+    /// <summary>Every enemy takes a deadly hit; the level's end follows a second later.</summary>
+    public static void DefeatEnemies()
+    {
+        foreach (CarDerby2017.PersonStatus enemy in Manager.personAccounts.enemies)
+            enemy.personController.TakeDamage(1000);
+        Game.Wait(1.2f);
+    }
+
     public static CarDerby2017.ManagerOperations Manager => CarDerby2017.ManagerOperations.instance;
 
     public static CarDerby2017.PersonController Player => Manager.personAccounts.player;

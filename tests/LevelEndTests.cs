@@ -4,20 +4,13 @@ using Xunit;
 
 public class LevelEndTests
 {
-    static void DefeatEnemies()
-    {
-        foreach (PersonStatus enemy in Play.Manager.personAccounts.enemies)
-            enemy.personController.TakeDamage(1000);
-        Game.Wait(1.2f);
-    }
-
     [Fact]
     public void NoEnemyLeftCompletesTheLevelPaysAndUnlocksTheNext()
     {
         Game.Boot();
         Play.Level(4);
         Game.Wait(3);
-        DefeatEnemies();
+        Play.DefeatEnemies();
         Assert.Equal(GameManager.GameState.LEVELCOMPLETE, Game.State);
         LevelCompleteMenuLocalize panel = Game.Menu<LevelCompleteMenuLocalize>();
         Assert.Equal(int.Parse(panel.totalCash.text), UserPrefs.totalCoins);
@@ -40,7 +33,7 @@ public class LevelEndTests
         Game.Boot();
         Play.Level(4);
         Game.Wait(3);
-        DefeatEnemies();
+        Play.DefeatEnemies();
         Game.Tap("LevelComplete", "bttnRetry");
         Game.Wait(2.5f);
         Assert.Equal(4, UserPrefs.currentLevel);
@@ -48,7 +41,7 @@ public class LevelEndTests
         Assert.Equal(GameManager.GameState.GAMEPLAY, Game.State);
 
         Game.Wait(6);
-        DefeatEnemies();
+        Play.DefeatEnemies();
         Game.Tap("LevelComplete", "bttnHomeClicked");
         Assert.Equal(GameManager.GameState.MAINMENU, Game.State);
         Assert.Equal("MenusScene", Application.loadedLevelName);
