@@ -45,7 +45,7 @@ public class LevelEndTests
         Game.Tap("LevelComplete", "bttnHomeClicked");
         Assert.Equal(GameManager.GameState.MAINMENU, Game.State);
         Assert.Equal("MenusScene", Application.loadedLevelName);
-        Assert.True(PlayerHost.Find("MainMenu"));
+        Assert.Single(Object.FindObjectsOfType<Transform>(), t => t.name.StartsWith("MainMenu"));
         Assert.Equal(5, UserPrefs.unlockLevelsArrays[0]);
     }
 

@@ -62,7 +62,7 @@ public class PopupAndProgressTests
         Assert.True(UserPrefs.RateUsNeverClicked);
         Assert.Equal(GameManager.GameState.MAINMENU, Game.State);
         Assert.Null(Game.Menu<LevelEnjoyMenuEventListner>());
-        Assert.NotNull(PlayerHost.Find("MainMenu"));
+        Assert.Single(Object.FindObjectsOfType<Transform>(), t => t.name.StartsWith("MainMenu"));
     }
 
     [Fact]

@@ -103,7 +103,7 @@ namespace UnityEngine
             Time.time += scaled;
 
             foreach (MonoBehaviour b in Enabled<MonoBehaviour>())
-                if (!b.started && IsRunning(b))
+                if (!b.started && IsRunning(b) && !DestroyedThisFrame(b))
                 {
                     b.started = true;
                     if (Call(b, "Start", null) is IEnumerator routine)
@@ -250,6 +250,16 @@ namespace UnityEngine
         internal static void ScheduleDestroy(Object obj, float t)
         {
             destroyQueue.Add((obj, Time.time + Math.Max(t, 0)));
+        }
+
+        /// <summary>True when a Destroy without delay waits for the behaviour, its object or a parent: such a behaviour gets no Start.</summary>
+        static bool DestroyedThisFrame(MonoBehaviour b)
+        {
+            foreach (var entry in destroyQueue)
+                for (Transform t = b.transform; entry.at <= Time.time && t != null; t = t.parent)
+                    if (entry.target == b || entry.target == t.gameObject)
+                        return true;
+            return false;
         }
 
         internal static void DestroyNow(Object obj)
