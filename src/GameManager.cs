@@ -4,7 +4,8 @@ using StoreSdk;
 /// <summary>
 /// The game's state machine. ChangeState makes the current state the previous one; a state with a
 /// screen closes the open screen and popup and opens its own from Resources "MenusNew/NAME"; a popup
-/// state opens over the screen; a state without one leaves it open. Coins are kept in UserPrefs.
+/// state opens over the screen; a state without one leaves it open, and a purchase's state goes back to
+/// the one it was asked from when the store answers. Coins are kept in UserPrefs.
 /// </summary>
 public class GameManager : SingeltonBase<GameManager>
 {
@@ -134,10 +135,27 @@ public class GameManager : SingeltonBase<GameManager>
 				SingeltonBase<AdsManager>.Instance.ShowInterstitial();
 			break;
 		case GameState.UNLOCKALLLEVELS:
-			InAppStore.Purchase("unlockalllevels", UnlockAllLevelsResult);
+			InAppStore.Purchase("unlockalllevels", paid =>
+			{
+				currentState = previousState;
+				if (paid)
+				{
+					for (int i = 0; i < UserPrefs.unlockLevelsArrays.Length; i++)
+						UserPrefs.unlockLevelsArrays[i] = UserPrefs.LevelsPerEpisode;
+					UserPrefs.Save();
+					ChangeState(currentState);
+				}
+				ShowIAPResult(paid ? "All levels unlocked" : "Purchase failed");
+			});
 			break;
 		case GameState.LEVELSKIP:
-			InAppStore.Purchase("levelskip", LevelSkipResult);
+			InAppStore.Purchase("levelskip", paid =>
+			{
+				currentState = previousState;
+				if (paid && CarDerby2017.ManagerOperations.instance)
+					CarDerby2017.ManagerOperations.instance.LevelComplete();
+				ShowIAPResult(paid ? "Level skipped" : "Purchase failed");
+			});
 			break;
 		case GameState.RATEUS:
 			ChangeState(previousState);
@@ -148,24 +166,6 @@ public class GameManager : SingeltonBase<GameManager>
 				social.TwitterLogin();
 			break;
 		}
-	}
-
-	void UnlockAllLevelsResult(bool paid)
-	{
-		if (paid)
-		{
-			for (int i = 0; i < UserPrefs.unlockLevelsArrays.Length; i++)
-				UserPrefs.unlockLevelsArrays[i] = UserPrefs.LevelsPerEpisode;
-			UserPrefs.Save();
-		}
-		ShowIAPResult(paid ? "All levels unlocked" : "Purchase failed");
-	}
-
-	void LevelSkipResult(bool paid)
-	{
-		if (paid && CarDerby2017.ManagerOperations.instance)
-			CarDerby2017.ManagerOperations.instance.LevelComplete();
-		ShowIAPResult(paid ? "Level skipped" : "Purchase failed");
 	}
 
 	public void AddCoins(int coins)

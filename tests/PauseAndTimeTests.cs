@@ -76,15 +76,21 @@ public class PauseAndTimeTests
     }
 
     [Fact]
-    public void OutOfTimeGoesHomeToTheVehicleMenuRestartsOrSkipsUnpaid()
+    public void OutOfTimeGoesHomeToTheVehicleMenuRestartsOrSkips()
     {
         Game.Boot();
         Play.Level(4);
         Game.Tap("GameManager", "ChangeState", "TIMEOVER");
         Game.Tap("OutOfTime", "btnSkipClicked");
         Assert.Equal("Purchase failed", Game.Menu<IAPResultHandler>().msg.text);
+        Assert.Equal(GameManager.GameState.TIMEOVER, Game.State);
         Assert.Equal(4, UserPrefs.currentLevel);
         Game.Tap("IAPResult", "OnClickCross");
+        StoreSdk.InAppStore.ApproveNextPurchaseForTest();
+        Game.Tap("OutOfTime", "btnSkipClicked");
+        Assert.Equal("Level skipped", Game.Menu<IAPResultHandler>().msg.text);
+        Assert.Equal(GameManager.GameState.LEVELCOMPLETE, Game.State);
+        Assert.NotNull(Game.Menu<LevelCompleteMenuLocalize>());
 
         Game.Tap("GameManager", "ChangeState", "TIMEOVER");
         Game.Tap("OutOfTime", "btnRestartClicked");

@@ -23,14 +23,24 @@ public class StoreAndPopupTests
     }
 
     [Fact]
-    public void UnlockingAllLevelsIsUnpaidAndTheLevelsStayLocked()
+    public void UnlockingAllLevelsUnpaidKeepsThemLockedPaidOpensThemAndEitherReturnsToTheLevels()
     {
         Game.Boot();
         Game.Tap("Play", "OnClick");
+        Game.Tap("GameManager", "UnlockAllLevelsResult", "true");
         Game.Tap("LevelSelection", "UnlockAllLevels");
         Assert.Equal("Purchase failed", Game.Menu<IAPResultHandler>().msg.text);
+        Assert.Equal(GameManager.GameState.EPISODEMENU, Game.State);
         Assert.Equal(1, UserPrefs.unlockLevelsArrays[0]);
         Assert.Same(PlayerHost.Find("2").GetComponent<LevelSelectionMenuListnerNew>().lockedButtonImage, PlayerHost.Find("2").GetComponent<LevelSelectionMenuListnerNew>().buttonImage.sprite);
+        Game.Tap("IAPResult", "OnClickCross");
+
+        StoreSdk.InAppStore.ApproveNextPurchaseForTest();
+        Game.Tap("LevelSelection", "UnlockAllLevels");
+        Assert.Equal("All levels unlocked", Game.Menu<IAPResultHandler>().msg.text);
+        Assert.Equal(GameManager.GameState.EPISODEMENU, Game.State);
+        Assert.Equal(new[] { 20, 20, 20 }, UserPrefs.unlockLevelsArrays);
+        Assert.Equal("unselected", PlayerHost.Find("20").GetComponent<LevelSelectionMenuListnerNew>().buttonImage.sprite.name);
     }
 
     [Fact]
