@@ -19,8 +19,7 @@ public class LevelBuyCoinListener : MonoBehaviour
 
 	void Start ()
 	{
-	
-	
+		msgLabel.text = string.Format ("You need {0} more coins. \n Buy more?", VehicleUpgradeMenuListener.CoinsNeeded);
 	}
 	
 	void Update ()

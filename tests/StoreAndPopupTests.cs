@@ -65,6 +65,7 @@ public class StoreAndPopupTests
         Game.Boot();
         Play.VehicleMenu();
         Game.Tap("VehicleSelection", "UpgradeEngine");
+        Assert.Equal("You need 300 more coins. \n Buy more?", Game.Menu<LevelBuyCoinListener>().msgLabel.text);
         Game.Tap("LevelBuyCoin", "StoreButton");
         Assert.Equal(GameManager.GameState.STORE, Game.State);
         Game.Tap("Store", "BackBtn");

@@ -37,7 +37,7 @@ public class VehicleMenuTests
         UserPrefs.totalCoins = 400;
         Game.Tap("VehicleSelection", "Play");
         Assert.Equal(GameManager.GameState.OUTOFCOINS, Game.State);
-        Assert.Equal(600, VehicleUpgradeMenuListener.CoinsNeeded);
+        Assert.Equal("You need 600 more coins. \n Buy more?", Game.Menu<LevelBuyCoinListener>().msgLabel.text);
         Game.Tap("LevelBuyCoin", "NoBtnOnBuyCoin");
         Assert.Equal(GameManager.GameState.VEHICLESELECTIONMENU, Game.State);
 
