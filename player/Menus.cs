@@ -63,7 +63,17 @@ static class Menus
         Menu("IAPResult", () => Build.Fill(Build.Add<IAPResultHandler>(Build.Obj("IAPResult"))).gameObject);
         Menu("NoInternet", () => Build.Add<NoIntenetConnection>(Build.Obj("NoInternet")).gameObject);
         Menu("NewVehicleUnlocked", () => Build.Add<NewVehicleUnlockedListner>(Build.Obj("NewVehicleUnlocked")).gameObject);
-        Menu("NewEpisodeUnlocked", () => Build.Fill(Build.Add<NewEpisodeUnlocked>(Build.Obj("NewEpisodeUnlocked"))).gameObject);
+        Menu("NewEpisodeUnlocked", () =>
+        {
+            GameObject popup = Build.Fill(Build.Add<NewEpisodeUnlocked>(Build.Obj("NewEpisodeUnlocked"))).gameObject;
+            Build.Add<InspectorButton>(Build.Obj("Ok", popup), b => b.call = () =>
+            {
+                NewEpisodeUnlocked open = Object.FindObjectOfType<NewEpisodeUnlocked>();
+                open.LevelUnlockedOk();
+                Object.Destroy(open.gameObject);
+            });
+            return popup;
+        });
         Menu("LevelEnjoy", () => Build.Add<LevelEnjoyMenuEventListner>(Build.Obj("LevelEnjoy")).gameObject);
         Menu("Loading", () => Build.Fill(Build.Add<LoadingMenuEventListner>(Build.Obj("Loading"))).gameObject);
         Menu("Pause", () => Build.Fill(Build.Add<PauseMenuEventListner>(Build.Obj("Pause")), ("soundSprite", 2), ("touchSprite", 2), ("steerSprite", 2), ("tiltSprite", 2)).WithImages("soundBtn", "touchControl", "steerControl", "tiltControl"));

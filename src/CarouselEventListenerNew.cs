@@ -10,7 +10,8 @@ public class CarouselEventListenerNew : MonoBehaviour
 
 	void Start()
 	{
-		UserPrefs.currentFontEpisode = UserPrefs.unlockedEpisodeNumber;
+		// Counted from the last episode, as NewEpisodeUnlocked reads it: 2 is episode 2, 1 is episode 3.
+		UserPrefs.currentFontEpisode = 4 - UserPrefs.unlockedEpisodeNumber;
 		updateOverlay();
 	}
 

@@ -21,21 +21,31 @@ public class PopupAndProgressTests
     }
 
     [Fact]
-    public void ANewEpisodeShowsItsPopupAndOkUnlocksItOnTheCarousel()
+    public void ANewEpisodeShowsItsPopupAndOkUnlocksItOnTheCarouselAndCloses()
     {
         Game.Boot();
-        UserPrefs.currentLevel = 20;
-        UserPrefs.unlockLevelsArrays[0] = 20;
         GameObject panel = new GameObject("Panel");
         panel.SetActive(false);
+        UserPrefs.currentLevel = 20;
+        UserPrefs.unlockLevelsArrays[0] = 20;
         panel.AddComponent<LevelCompleteMenuLocalize>().nextLevel();
         Game.Tap("Play", "OnClick");
         CarouselEventListenerNew carousel = Game.Menu<CarouselEventListenerNew>();
         Assert.True(carousel.episodeLockedOverlays[1].activeSelf);
-        Game.Tap("NewEpisodeUnlocked", "LevelUnlockedOk");
+        Game.Tap("Ok", "OnClick");
         Assert.True(UserPrefs.episodeUnlockArray[1]);
         Assert.False(carousel.episodeLockedOverlays[1].activeSelf);
         Assert.True(carousel.episodeLockedOverlays[2].activeSelf);
+        Assert.Null(Game.Menu<NewEpisodeUnlocked>());
+        Assert.Equal(GameManager.GameState.EPISODEMENU, Game.State);
+
+        Game.Tap("LevelSelection", "Back");
+        UserPrefs.isNewEpisodeUnlocked = true;
+        UserPrefs.unlockedEpisodeNumber = 3;
+        Game.Tap("Play", "OnClick");
+        Game.Tap("Ok", "OnClick");
+        Assert.True(UserPrefs.episodeUnlockArray[2]);
+        Assert.False(Game.Menu<CarouselEventListenerNew>().episodeLockedOverlays[2].activeSelf);
     }
 
     [Fact]
