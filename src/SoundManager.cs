@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Plays the game's sounds. Its own AudioSource is the music; MUTESOUND and UNMUTESOUND mute and
-/// unmute every source under it. Callers keep UserPrefs.isSound themselves.
+/// unmute every source under it; it starts muted when the saved UserPrefs.isSound is off. Callers keep
+/// UserPrefs.isSound themselves.
 /// </summary>
 public class SoundManager : SingeltonBase<SoundManager>
 {
@@ -12,6 +13,11 @@ public class SoundManager : SingeltonBase<SoundManager>
 	public AudioSource levelFailSound;
 	public AudioSource vehicleStartSound;
 	public AudioSource vehicleEngineSoundSource;
+
+	void Start()
+	{
+		SetMute(!UserPrefs.isSound);
+	}
 
 	public void PlaySound(GameManager.SoundState sound)
 	{

@@ -100,6 +100,7 @@ public class PopupAndProgressTests
         Assert.Equal(coins, UserPrefs.totalCoins);
         Assert.Equal(1, UserPrefs.accelerometerFactor);
         Assert.False(UserPrefs.isSound);
+        Assert.True(SingeltonBase<SoundManager>.Instance.buttonClickSound.mute);
         Assert.True(UserPrefs.vehicleUnlockArray[1]);
         Assert.Equal(2, UserPrefs.currentVehicle);
         Assert.Equal(2, VehicleManager.vehicleArray[1].engineCurrentUpgradeLevel);
