@@ -153,7 +153,7 @@ static class Menus
             listener.selectedButtonImage = selected;
             listener.unselectedButtonImage = unselected;
             listener.lockedButtonImage = locked;
-            Build.Fill(listener);
+            Build.Fill(listener).LevelNumber.text = level.ToString();
         }
         Build.Fill(manager);
         GameObject carousel = Tagged(Build.Obj("Carousel", menu), "CarouselMenu");
@@ -176,6 +176,8 @@ static class Menus
             manager.vehicles[i] = new MenuVehicle { vehicle = car };
             manager.stats[i] = new VehicleStats { name = VehicleNames[i], price = VehiclePrices[i], topspeed = 50 + 5 * i, control = 60 + 3 * i, accel = 55 + 4 * i };
         }
+        manager.lockedPanel = Build.Obj("lockedPanel", menu);
+        manager.priceLabel = Build.Add<UILabel>(Build.Obj("priceLabel", manager.lockedPanel));
         Build.Fill(manager, ("colliders", 2), ("tempArmors", 0), ("menuCarsArmorListener", 0));
         return menu;
     }
