@@ -79,14 +79,17 @@ public class FighterTests
     {
         var (player, enemy) = OnFootFacingEnemy(10);
         float health = enemy.currHealth;
-        PlayerHost.Run("button SuperJump");
-        Game.Wait(1.5f);
         int damage = 5 + 3 * 2;
-        Assert.Equal(health - damage, enemy.currHealth, 3);
+        for (int jump = 1; jump <= 2; jump++)
+        {
+            PlayerHost.Run("button SuperJump");
+            Game.Wait(1.5f);
+            Assert.Equal(health - jump * damage, enemy.currHealth, 3);
+        }
 
         Game.Tap("Catman", "InitLaserAttack");
         Game.Wait(0.4f);
-        Assert.Equal(health - 2 * damage, enemy.currHealth, 3);
+        Assert.Equal(health - 3 * damage, enemy.currHealth, 3);
         Assert.True(Mathf.Abs(enemy.transform.position.z - player.GetComponent<SpecialPowersHandler>().LeftEyeLaser.positions[1].z) < 0.5f);
     }
 

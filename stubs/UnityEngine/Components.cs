@@ -198,6 +198,7 @@ namespace UnityEngine
         Dictionary<string, object> parameters = new Dictionary<string, object>();
         AnimationClip playing;
         float clipTime;
+        readonly HashSet<string> takenTriggers = new HashSet<string>();
 
         public void SetBool(string name, bool value)
         {
@@ -211,10 +212,13 @@ namespace UnityEngine
         public float GetFloat(string name) => parameters.TryGetValue(name, out object v) && v is float f ? f : 0f;
         public void SetInteger(string name, int value) => parameters[name] = value;
 
+        /// <summary>Sets the trigger; when it starts its clip, the transition taken consumes it at the animator's next update.</summary>
         public void SetTrigger(string name)
         {
             parameters[name] = true;
             Play(name);
+            if (playing?.name == name)
+                takenTriggers.Add(name);
         }
 
         public void ResetTrigger(string name) => parameters[name] = false;
@@ -239,6 +243,9 @@ namespace UnityEngine
 
         internal override void Tick(float dt)
         {
+            foreach (string trigger in takenTriggers)
+                parameters[trigger] = false;
+            takenTriggers.Clear();
             if (playing == null)
                 return;
             float before = clipTime;
