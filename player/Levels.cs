@@ -167,22 +167,27 @@ static class Levels
         powers.RightSideRaycaster = Build.Obj("RightSideRaycaster", fighter, new Vector3(0.5f, 1, 0));
         powers.RightSideRaycaster.transform.rotation = Quaternion.Euler(0, 90, 0);
         Build.Fill(powers, ("Claws", 2), ("FootNailPoints", 2), ("SprintEffects", 0));
-        GrapplingHook grapple = Build.Add<GrapplingHook>(fighter);
-        grapple.GrapplingDistance = 60;
-        grapple.MaximumWeight = 200;
-        grapple.FlySpeed = 0.5f;
-        grapple.LayersToCheckForGrapple = LayerMask.GetMask("Enemy", "Vehicles", "Climbable", "Dynamic", "Ground");
-        grapple.LayersToGraple = LayerMask.GetMask("Dynamic", "Enemy", "Climbable");
-        grapple.DestinationLayer = LayerMask.GetMask("Climbable");
-        Build.Fill(grapple);
-        ClimbingMechanics climbing = Build.Add<ClimbingMechanics>(fighter);
-        climbing.CLimbableObjects = LayerMask.GetMask("Climbable");
-        climbing.ClimbRaycaster = Build.Obj("ClimbRaycaster", fighter, new Vector3(0, 1.2f, 0));
-        climbing.ClimbUpRaycaster = Build.Obj("ClimbUpRaycaster", fighter, new Vector3(0, 2.2f, 0));
-        climbing.ObjectDistance = 1;
-        climbing.ClimbForwardOffset = 1.2f;
-        climbing.TopTrackingRange = 1;
-        Build.Fill(climbing);
+        // The grapple and the climbing are driven by the player's buttons and stick alone.
+        if (layer == "Player")
+        {
+            GrapplingHook grapple = Build.Add<GrapplingHook>(fighter);
+            grapple.GrapplingDistance = 60;
+            grapple.MaximumWeight = 200;
+            grapple.FlySpeed = 0.5f;
+            grapple.ObjectPullForce = 150;
+            grapple.LayersToCheckForGrapple = LayerMask.GetMask("Enemy", "Vehicles", "Climbable", "Dynamic", "Ground");
+            grapple.LayersToGraple = LayerMask.GetMask("Dynamic", "Enemy", "Climbable");
+            grapple.DestinationLayer = LayerMask.GetMask("Climbable");
+            Build.Fill(grapple);
+            ClimbingMechanics climbing = Build.Add<ClimbingMechanics>(fighter);
+            climbing.CLimbableObjects = LayerMask.GetMask("Climbable");
+            climbing.ClimbRaycaster = Build.Obj("ClimbRaycaster", fighter, new Vector3(0, 1.2f, 0));
+            climbing.ClimbUpRaycaster = Build.Obj("ClimbUpRaycaster", fighter, new Vector3(0, 2.2f, 0));
+            climbing.ObjectDistance = 1;
+            climbing.ClimbForwardOffset = 1.2f;
+            climbing.TopTrackingRange = 1;
+            Build.Fill(climbing);
+        }
         Build.Add<GrappleAndClimbingAnimationHandler>(fighter);
         GroundCheck ground = Build.Add<GroundCheck>(fighter);
         ground.GroundCheckObject = Build.Obj("GroundCheck", fighter, new Vector3(0, 0.1f, 0));

@@ -26,8 +26,10 @@ public class GrappleTests
         PlayerHost.Run("button Grapple");
         Game.Wait(0.3f);
         Assert.Equal(GrappleMovement.Drag, player.GetComponent<GrapplingHook>().grappleMovementType);
-        Game.Wait(0.3f);
-        Assert.True(crate.velocity.x < -1);
+        Game.Wait(2.3f);
+        Vector3 apart = crate.transform.position - player.transform.position;
+        Assert.InRange(new Vector2(apart.x, apart.z).magnitude, 0.8f, 2f);
+        Assert.Equal(0, crate.velocity.x, 1);
     }
 
     [Fact]

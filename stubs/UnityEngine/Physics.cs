@@ -326,7 +326,10 @@ namespace UnityEngine
                 e();
         }
 
-        /// <summary>Pushes the pair apart along the axis of least overlap; returns the normal from b to a.</summary>
+        /// <summary>
+        /// Pushes the pair apart along the axis of least overlap; along it, closing bodies leave with their
+        /// common velocity, as with no bounce. Returns the normal from b to a.
+        /// </summary>
         static Vector3 Resolve(Bounds ba, Bounds bb, Rigidbody ra, Rigidbody rb, bool dynA, bool dynB)
         {
             Vector3 d = ba.center - bb.center;
@@ -345,10 +348,9 @@ namespace UnityEngine
                 return normal;
             if (dynA && dynB)
             {
-                float ma = ra.mass, mb = rb.mass;
-                float na = ((ma - mb) * va + 2 * mb * vb) / (ma + mb), nb = ((mb - ma) * vb + 2 * ma * va) / (ma + mb);
-                ra.velocity += normal * (na - va);
-                rb.velocity += normal * (nb - vb);
+                float common = (ra.mass * va + rb.mass * vb) / (ra.mass + rb.mass);
+                ra.velocity += normal * (common - va);
+                rb.velocity += normal * (common - vb);
             }
             else if (dynA)
                 ra.velocity += normal * (vb - va);
