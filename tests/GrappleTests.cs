@@ -38,20 +38,37 @@ public class GrappleTests
         PersonController player = OnFootAt(new Vector3(0, 0, 40), 0);
         ClimbingMechanics climbing = player.GetComponent<ClimbingMechanics>();
         PlayerHost.Run("button Grapple");
-        Game.Wait(0.5f);
+        Game.Wait(1);
         Assert.True(climbing.IsClimbing);
         Assert.True(player.transform.position.z > 43);
+        Assert.True(player.transform.position.y > 0.5f);
 
         PlayerHost.Run("axis Vertical 1");
         Game.Wait(0.5f);
         PlayerHost.Run("axis Vertical 0");
         Assert.True(player.transform.position.z > 44.5f);
         Assert.True(player.transform.position.y > 1.9f);
+        Assert.False(player.GetComponent<Rigidbody>().useGravity);
 
-        player.transform.position = new Vector3(0, 0, 42);
         PlayerHost.Run("axis Vertical -1");
         Game.Wait(0.2f);
         PlayerHost.Run("axis Vertical 0");
         Assert.False(climbing.IsClimbing);
+        Assert.True(player.GetComponent<Rigidbody>().useGravity);
+    }
+
+    [Fact]
+    public void WalkingOffTheWallsTopTheHeroFallsToTheGround()
+    {
+        PersonController player = OnFootAt(new Vector3(0, 0, 40), 0);
+        PlayerHost.Run("button Grapple");
+        Game.Wait(1);
+        PlayerHost.Run("axis Vertical 1");
+        Game.Wait(2);
+        PlayerHost.Run("axis Vertical 0");
+        Game.Wait(1);
+        Assert.True(player.transform.position.z > 46.5f);
+        Assert.InRange(player.transform.position.y, -0.1f, 0.1f);
+        Assert.True(player.GetComponent<GroundCheck>().isGrounded);
     }
 }

@@ -402,7 +402,7 @@ namespace UnityEngine
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) => Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, DefaultRaycastLayers);
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) => Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask);
 
-        /// <summary>The nearest collider of the mask whose bounds the ray enters from outside.</summary>
+        /// <summary>The nearest collider of the mask whose bounds the ray enters from outside or from a face it starts on.</summary>
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
             hitInfo = default;
@@ -429,9 +429,9 @@ namespace UnityEngine
                     float t1 = (b.min[k] - origin[k]) / dir[k], t2 = (b.max[k] - origin[k]) / dir[k];
                     if (t1 > t2)
                         (t1, t2) = (t2, t1);
-                    if (t1 > tMin)
+                    if (t1 > tMin || (hitAxis < 0 && t1 > -1e-4f))
                     {
-                        tMin = t1;
+                        tMin = Math.Max(t1, 0);
                         hitAxis = k;
                     }
                     tMax = Math.Min(tMax, t2);
