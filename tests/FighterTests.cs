@@ -139,6 +139,7 @@ public class FighterTests
             Game.Wait(1);
             Assert.True(Play.Player);
             Assert.NotSame(before, Play.Player);
+            Assert.Equal(115, Play.Player.currHealth, 3);
             Assert.Equal(GameManager.GameState.GAMEPLAY, Game.State);
         }
         Play.Player.transform.position = new Vector3(0, -50, 0);

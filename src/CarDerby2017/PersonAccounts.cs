@@ -201,6 +201,7 @@ namespace CarDerby2017 {
 				temp.personStatus = new PersonStatus (0, temp);
 				Camera.main.GetComponent<CameraController> ().ChangeCameraType (CameraType.FollowPerson, temp.transform);
 			}
+			temp.InitializeHealth ();
 			player = temp;
 			if(CameraObject.instance){CameraObject.instance.InitPlayer ();}
 			Camera.main.GetComponent<CameraController> ().ChangeCameraType (CameraType.FollowPerson, player.transform);
