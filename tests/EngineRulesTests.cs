@@ -93,27 +93,6 @@ public class EngineRulesTests
     }
 
     [Fact]
-    public void StarsFollowTheHealthLeftAndAreNeverLowered()
-    {
-        Game.Boot();
-        Play.Level(4);
-        Game.Wait(3);
-        Constants.curHealth = 50;
-        Play.DefeatEnemies();
-        Assert.Equal(GameManager.GameState.LEVELCOMPLETE, Game.State);
-        int stars = UserPrefs.starsAgainstLevel[3];
-        Assert.Equal(Constants.curHealth > 60 ? 3 : Constants.curHealth > 20 ? 2 : 1, stars);
-
-        UserPrefs.starsAgainstLevel[3] = 3;
-        Game.Tap("LevelComplete", "bttnRetry");
-        Game.Wait(8.5f);
-        Constants.curHealth = 10;
-        Play.DefeatEnemies();
-        Assert.Equal(GameManager.GameState.LEVELCOMPLETE, Game.State);
-        Assert.Equal(3, UserPrefs.starsAgainstLevel[3]);
-    }
-
-    [Fact]
     public void EnergyEmptiesOnUseStaysEmptyUntilReleasedAndRefillsToFull()
     {
         Game.Boot();

@@ -10,12 +10,13 @@ public class LevelEndTests
         Game.Boot();
         Play.Level(4);
         Game.Wait(3);
+        Constants.curHealth = 50;
         Play.DefeatEnemies();
         Assert.Equal(GameManager.GameState.LEVELCOMPLETE, Game.State);
         LevelCompleteMenuLocalize panel = Game.Menu<LevelCompleteMenuLocalize>();
         Assert.Equal(int.Parse(panel.totalCash.text), UserPrefs.totalCoins);
         Assert.True(UserPrefs.totalCoins >= Constants.LEVELCOMPLETEREWARD[2] + 300);
-        Assert.Equal(Constants.curHealth > 60 ? 3 : Constants.curHealth > 20 ? 2 : 1, UserPrefs.starsAgainstLevel[3]);
+        Assert.Equal(2, UserPrefs.starsAgainstLevel[3]);
         Assert.False(Play.Manager.HUD.activeSelf);
 
         Game.Tap("LevelComplete", "bttnContinueClicked");
@@ -28,12 +29,14 @@ public class LevelEndTests
     }
 
     [Fact]
-    public void CompletingGoesHomeOrRetries()
+    public void CompletingGoesHomeOrRetriesAndARetryNeverLowersTheStars()
     {
         Game.Boot();
         Play.Level(4);
         Game.Wait(3);
+        Constants.curHealth = 100;
         Play.DefeatEnemies();
+        Assert.Equal(3, UserPrefs.starsAgainstLevel[3]);
         Game.Tap("LevelComplete", "bttnRetry");
         Game.Wait(2.5f);
         Assert.Equal(4, UserPrefs.currentLevel);
@@ -41,7 +44,9 @@ public class LevelEndTests
         Assert.Equal(GameManager.GameState.GAMEPLAY, Game.State);
 
         Game.Wait(6);
+        Constants.curHealth = 10;
         Play.DefeatEnemies();
+        Assert.Equal(3, UserPrefs.starsAgainstLevel[3]);
         Game.Tap("LevelComplete", "bttnHomeClicked");
         Assert.Equal(GameManager.GameState.MAINMENU, Game.State);
         Assert.Equal("MenusScene", Application.loadedLevelName);

@@ -18,8 +18,9 @@ public class PropsAndDemoTests
         EffectSettings shot = Object.FindObjectsOfType<EffectSettings>().First();
         Assert.True(shot.Target);
         float distance = Vector3.Distance(shot.transform.position, shot.Target.transform.position);
-        Game.Wait(0.2f);
-        Assert.True(!shot || Vector3.Distance(shot.transform.position, shot.Target.transform.position) < distance);
+        Game.Wait(0.05f);
+        Assert.True(shot);
+        Assert.True(Vector3.Distance(shot.transform.position, shot.Target.transform.position) < distance);
 
         AddForce spaceship = Object.FindObjectOfType<AddForce>();
         Assert.Same(spaceship.T, spaceship.M.mainTexture);

@@ -66,6 +66,7 @@ public class StoreAndPopupTests
         Play.VehicleMenu();
         Game.Tap("VehicleSelection", "UpgradeEngine");
         Assert.Equal("You need 300 more coins. \n Buy more?", Game.Menu<LevelBuyCoinListener>().msgLabel.text);
+        Assert.Equal(1, VehicleManager.vehicleArray[0].engineCurrentUpgradeLevel);
         Game.Tap("LevelBuyCoin", "StoreButton");
         Assert.Equal(GameManager.GameState.STORE, Game.State);
         Game.Tap("Store", "BackBtn");

@@ -89,15 +89,4 @@ public class VehicleMenuTests
         Assert.Equal(basePower + 100, car.carSetting.carPower);
         Assert.Equal(baseBrake + 3000, car.carSetting.brakePower);
     }
-
-    [Fact]
-    public void UpgradeWithoutEnoughCoinsGoesToTheOutOfCoinsPopup()
-    {
-        OpenVehicleMenu();
-        UserPrefs.totalCoins = 100;
-        Game.Tap("VehicleSelection", "UpgradeSteer");
-        Assert.Equal(GameManager.GameState.OUTOFCOINS, Game.State);
-        Assert.Equal(100, VehicleUpgradeMenuListener.CoinsNeeded);
-        Assert.Equal(1, VehicleManager.vehicleArray[0].handlingCurrentUpgradeLevel);
-    }
 }
