@@ -57,7 +57,6 @@ namespace UnityEngine
         }
 
         public static void SetAcceleration(Vector3 value) => acceleration = value;
-        public static void SetDeviceOrientation(DeviceOrientation value) => deviceOrientation = value;
 
         internal static void Reset()
         {

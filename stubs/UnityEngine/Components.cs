@@ -13,10 +13,7 @@ namespace UnityEngine
 
     public class Sprite : Object { }
 
-    public class AudioClip : Object
-    {
-        public float length = 1f;
-    }
+    public class AudioClip : Object { }
 
     public class Material : Object
     {
@@ -29,7 +26,6 @@ namespace UnityEngine
         public Texture mainTexture { get; set; }
         public Color color { get; set; } = Color.white;
         public void SetFloat(string property, float value) => properties[property] = value;
-        public float GetFloat(string property) => properties.TryGetValue(property, out object v) ? (float)v : 0f;
         public void SetColor(string property, Color value) => properties[property] = value;
         public void SetTextureOffset(string property, Vector2 offset) => properties[property + "_Offset"] = offset;
         public Vector2 GetTextureOffset(string property) => properties.TryGetValue(property + "_Offset", out object v) ? (Vector2)v : Vector2.zero;
@@ -118,7 +114,6 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
         public float volume = 1f;
         public bool mute;
         public bool loop;

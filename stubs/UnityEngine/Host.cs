@@ -415,7 +415,7 @@ namespace UnityEngine
         }
 
         /// <summary>Throws the exception a script raised during the frame, where ThrowExceptions asks for it.</summary>
-        public static void ThrowFailure()
+        static void ThrowFailure()
         {
             var pending = failure;
             failure = null;

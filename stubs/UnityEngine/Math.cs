@@ -233,7 +233,6 @@ namespace UnityEngine
         public float r, g, b, a;
 
         public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-        public Color(float r, float g, float b) : this(r, g, b, 1) { }
 
         public static Color green => new Color(0, 1, 0, 1);
         public static Color blue => new Color(0, 0, 1, 1);
@@ -304,14 +303,11 @@ namespace UnityEngine
         public static void Log(object message) => Console.WriteLine(message);
         public static void LogError(object message) => Console.WriteLine("Error: " + message);
         public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
     }
 
     public static class Gizmos
     {
-        public static Color color { get; set; }
         public static void DrawSphere(Vector3 center, float radius) { }
     }
 
@@ -327,7 +323,5 @@ namespace UnityEngine
             get { return dir; }
             set { dir = value.normalized; }
         }
-
-        public Vector3 GetPoint(float distance) => origin + dir * distance;
     }
 }

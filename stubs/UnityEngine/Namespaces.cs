@@ -30,13 +30,11 @@ namespace UnityEngine.UI
     {
         public Sprite highlightedSprite;
         public Sprite pressedSprite;
-        public Sprite disabledSprite;
     }
 
     public class Button : Behaviour
     {
         public SpriteState spriteState;
-        public bool interactable = true;
     }
 
     public class GraphicRaycaster : Behaviour { }

@@ -55,8 +55,6 @@ namespace UnityEngine
                 torque += mode == ForceMode.Force ? t / mass : t;
         }
 
-        public void AddForceAtPosition(Vector3 f, Vector3 position) => AddForceAtPosition(f, position, ForceMode.Force);
-
         public void AddForceAtPosition(Vector3 f, Vector3 position, ForceMode mode)
         {
             AddForce(f, mode);
@@ -132,7 +130,6 @@ namespace UnityEngine
     {
         public float mass = 20f;
         public float radius = 0.5f;
-        public float motorTorque, brakeTorque, steerAngle;
     }
 
     public struct Bounds
@@ -155,9 +152,7 @@ namespace UnityEngine
     public struct ContactPoint
     {
         public Vector3 point { get; internal set; }
-        public Vector3 normal { get; internal set; }
         public Collider thisCollider { get; internal set; }
-        public Collider otherCollider { get; internal set; }
     }
 
     public class Collision
@@ -174,10 +169,8 @@ namespace UnityEngine
     {
         public Vector3 point { get; internal set; }
         public Vector3 normal { get; internal set; }
-        public float distance { get; internal set; }
         public Collider collider { get; internal set; }
         public Transform transform => collider ? collider.transform : null;
-        public Rigidbody rigidbody => collider ? collider.attachedRigidbody : null;
     }
 
     public struct LayerMask
@@ -307,8 +300,8 @@ namespace UnityEngine
                         Vector3 lo = new Vector3(Math.Max(ba.min.x, bb.min.x), Math.Max(ba.min.y, bb.min.y), Math.Max(ba.min.z, bb.min.z));
                         Vector3 hi = new Vector3(Math.Min(ba.max.x, bb.max.x), Math.Min(ba.max.y, bb.max.y), Math.Min(ba.max.z, bb.max.z));
                         Vector3 point = (lo + hi) * 0.5f;
-                        var forA = new Collision { relativeVelocity = relative, collider = b, rigidbody = rb, contacts = new[] { new ContactPoint { point = point, normal = normal, thisCollider = a, otherCollider = b } } };
-                        var forB = new Collision { relativeVelocity = -relative, collider = a, rigidbody = ra, contacts = new[] { new ContactPoint { point = point, normal = -normal, thisCollider = b, otherCollider = a } } };
+                        var forA = new Collision { relativeVelocity = relative, collider = b, rigidbody = rb, contacts = new[] { new ContactPoint { point = point, thisCollider = a } } };
+                        var forB = new Collision { relativeVelocity = -relative, collider = a, rigidbody = ra, contacts = new[] { new ContactPoint { point = point, thisCollider = b } } };
                         events.Add(() => Send(a, "OnCollisionEnter", forA));
                         events.Add(() => Send(b, "OnCollisionEnter", forB));
                     }
@@ -393,13 +386,9 @@ namespace UnityEngine
                 rb.gameObject.SendMessage(message, arg);
         }
 
-        public static bool Raycast(Vector3 origin, Vector3 direction) => Raycast(origin, direction, out _, Mathf.Infinity, DefaultRaycastLayers);
+
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) => Raycast(origin, direction, out _, maxDistance, DefaultRaycastLayers);
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) => Raycast(origin, direction, out _, maxDistance, layerMask);
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) => Raycast(origin, direction, out hitInfo, Mathf.Infinity, DefaultRaycastLayers);
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) => Raycast(origin, direction, out hitInfo, maxDistance, DefaultRaycastLayers);
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo) => Raycast(ray.origin, ray.direction, out hitInfo, Mathf.Infinity, DefaultRaycastLayers);
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) => Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, DefaultRaycastLayers);
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) => Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask);
 
         /// <summary>The nearest collider of the mask whose bounds the ray enters from outside or from a face it starts on.</summary>
@@ -443,7 +432,7 @@ namespace UnityEngine
                 normal[hitAxis] = dir[hitAxis] > 0 ? -1 : 1;
                 best = tMin;
                 found = true;
-                hitInfo = new RaycastHit { point = origin + dir * tMin, normal = normal, distance = tMin, collider = c };
+                hitInfo = new RaycastHit { point = origin + dir * tMin, normal = normal, collider = c };
             }
             return found;
         }

@@ -90,11 +90,7 @@ namespace UnityEngine
             set { localRotation = Quaternion.Euler(value); }
         }
 
-        public Vector3 forward
-        {
-            get { return rotation * Vector3.forward; }
-            set { rotation = Quaternion.LookRotation(value); }
-        }
+        public Vector3 forward => rotation * Vector3.forward;
 
         public Vector3 up => rotation * Vector3.up;
         public Vector3 right => rotation * Vector3.right;
@@ -117,14 +113,10 @@ namespace UnityEngine
                 rotation = Quaternion.LookRotation(dir);
         }
 
-        public void Rotate(Vector3 eulers) => Rotate(eulers.x, eulers.y, eulers.z);
-
         public void Rotate(float xAngle, float yAngle, float zAngle)
         {
             localRotation = localRot * Quaternion.Euler(xAngle, yAngle, zAngle);
         }
-
-        public void Translate(Vector3 translation) => Translate(translation.x, translation.y, translation.z);
 
         public void Translate(float x, float y, float z)
         {

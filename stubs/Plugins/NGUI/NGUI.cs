@@ -50,7 +50,6 @@ public class UIPlaySound : MonoBehaviour { }
 public class TweenScale : MonoBehaviour
 {
     public Vector3 from = Vector3.one;
-    public Vector3 to = Vector3.one;
 
     /// <summary>Puts the scale back where the tween starts.</summary>
     public void ResetToBeginning()
