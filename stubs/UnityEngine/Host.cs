@@ -256,9 +256,13 @@ namespace UnityEngine
         static bool DestroyedThisFrame(MonoBehaviour b)
         {
             foreach (var entry in destroyQueue)
-                for (Transform t = b.transform; entry.at <= Time.time && t != null; t = t.parent)
+            {
+                if (entry.at > Time.time)
+                    continue;
+                for (Transform t = b.transform; t != null; t = t.parent)
                     if (entry.target == b || entry.target == t.gameObject)
                         return true;
+            }
             return false;
         }
 

@@ -17,6 +17,12 @@ public class ThirdPersonCharacter : MonoBehaviour
         get { return Physics.Raycast(transform.position + Vector3.up * 0.1f, Vector3.down, groundCheckDistance); }
     }
 
+    /// <summary>With the body's gravity off, a surface right in front of the character holds it.</summary>
+    bool HeldByWall
+    {
+        get { return !body.useGravity && Physics.Raycast(transform.position + Vector3.up * 0.5f, transform.forward, holdDistance); }
+    }
+
     public void Start()
     {
         body = GetComponent<Rigidbody>();
@@ -33,8 +39,7 @@ public class ThirdPersonCharacter : MonoBehaviour
         {
             bool grounded = IsGrounded;
             float up = jump && grounded ? jumpPower : body.velocity.y;
-            bool held = !body.useGravity && Physics.Raycast(transform.position + Vector3.up * 0.5f, transform.forward, holdDistance);
-            if (!grounded && !held)
+            if (!grounded && !HeldByWall)
                 up += Physics.gravity.y * Time.deltaTime;
             body.velocity = new Vector3(horizontal.x, up, horizontal.z);
         }
