@@ -42,6 +42,15 @@ public class GameManager : SingeltonBase<GameManager>
 		ChangeState(GameState.MAINMENU);
 	}
 
+	/// <summary>
+	/// Home asked before the menu scene's load (the out-of-coins popup) loses its main menu to the load: it opens again.
+	/// </summary>
+	void OnLevelWasLoaded(int level)
+	{
+		if (currentState == GameState.MAINMENU && Application.loadedLevelName == "MenusScene")
+			OpenMenu("MainMenu");
+	}
+
 	public GameState GetCurrentGameState()
 	{
 		return currentState;

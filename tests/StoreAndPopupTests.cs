@@ -80,6 +80,10 @@ public class StoreAndPopupTests
         Game.Tap("LevelBuyCoin", "HomeButton");
         Assert.Equal(GameManager.GameState.MAINMENU, Game.State);
         Assert.Equal("MenusScene", Application.loadedLevelName);
+        Game.Wait(0.1f);
+        Assert.Single(Object.FindObjectsOfType<Transform>(), t => t.name.StartsWith("MainMenu"));
+        Game.Tap("Play", "OnClick");
+        Assert.Equal(GameManager.GameState.EPISODEMENU, Game.State);
     }
 
     [Fact]

@@ -166,6 +166,7 @@ namespace UnityEngine
             loadedLevel = sceneOrder.IndexOf(name);
             loadedLevelName = name;
             Build(build);
+            SendAll("OnLevelWasLoaded", loadedLevel);
         }
 
         internal static void LoadScene(int index)
@@ -328,11 +329,11 @@ namespace UnityEngine
             return list;
         }
 
-        static void SendAll(string message)
+        static void SendAll(string message, object arg = null)
         {
             foreach (MonoBehaviour b in Enabled<MonoBehaviour>())
                 if (b.started && IsRunning(b))
-                    Call(b, message, null);
+                    Call(b, message, arg);
         }
 
         internal static MethodInfo[] FindMethods(Type type, string name)
