@@ -18,6 +18,11 @@ public class DerbyLevelTests
         Assert.Equal(PersonMode.Drive, Play.Player.personMode);
         Assert.All(manager.personAccounts.enemies, e => Assert.True(e.IsInCar));
         Assert.Same(Play.Player, manager.carAccounts.cars[0].occupyingPersonStatus);
+        Assert.True(manager.carAccounts.cars[0].carController.isPlayerCar);
+        GameObject prefab = manager.carAccounts.carPrefabs[UserPrefs.currentVehicle - 1];
+        Assert.False(prefab.GetComponent<CarController>().isPlayerCar);
+        prefab.GetComponent<CarHealth>().isPlayer = true;
+        Object.Destroy(Object.Instantiate(prefab));
 
         Vector3[] before = manager.carAccounts.cars.Select(c => c.carController.transform.position).ToArray();
         Game.Wait(3);

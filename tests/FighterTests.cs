@@ -142,8 +142,11 @@ public class FighterTests
             Assert.Equal(115, Play.Player.currHealth, 3);
             Assert.Equal(GameManager.GameState.GAMEPLAY, Game.State);
         }
-        Play.Player.transform.position = new Vector3(0, -50, 0);
+        PersonController last = Play.Player;
+        Play.Manager.playerInTrigger = true;
         Game.Wait(2);
+        Assert.False(last);
+        Assert.True(Play.Manager.personAccounts.enemies[0].IsAlive());
         Assert.Equal(GameManager.GameState.CRASHED, Game.State);
     }
 }

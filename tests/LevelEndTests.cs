@@ -1,3 +1,4 @@
+using System.Linq;
 using CarDerby2017;
 using UnityEngine;
 using Xunit;
@@ -82,6 +83,9 @@ public class LevelEndTests
         Game.Boot();
         Play.Level(4);
         Game.Wait(3);
+        CarStatus wreck = Play.Manager.carAccounts.cars.First(c => !c.occupied);
+        for (int hit = 0; hit < 2; hit++)
+            wreck.carHealth.TakeDamage(1000, true);
         PersonController first = Play.Player;
         first.TakeDamage(1000);
         Game.Wait(2.2f);
@@ -96,6 +100,7 @@ public class LevelEndTests
         Assert.True(Play.Player);
         Assert.NotSame(first, Play.Player);
         Assert.True(Play.Manager.levelPlaying);
+        Assert.False(Play.Manager.carAccounts.cars[wreck.carID].IsAlive());
     }
 
     [Fact]

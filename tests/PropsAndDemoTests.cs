@@ -56,6 +56,10 @@ public class PropsAndDemoTests
         Game.Wait(1.5f);
         Assert.Equal(0, spare.carController.transform.eulerAngles.z, 0);
         Assert.Equal(40, spare.carController.transform.eulerAngles.y, 0);
+        spare.carController.transform.position = new Vector3(-100, 6, 0);
+        spare.carController.transform.rotation = Quaternion.Euler(0, 40, -5);
+        Game.Wait(1.5f);
+        Assert.Equal(355, spare.carController.transform.eulerAngles.z, 0);
 
         spare.carController.transform.position = new Vector3(0, -30, 0);
         Game.Wait(0.5f);

@@ -125,9 +125,9 @@ namespace CarDerby2017
                 else
                 {
                     // The random index starts at 1, so car 0 (the player's spawn slot outside the
-                    // demo) is never picked. Only targetToFollow changes here, so targetRigidBody
-                    // stays the one cached from car 1.
+                    // demo) is never picked. targetRigidBody follows the picked car.
                     targetToFollow = ManagerOperations.instance.carAccounts.cars[Random.Range(1, ManagerOperations.instance.carAccounts.cars.Length)].carController.transform;
+                    targetRigidBody = targetToFollow.GetComponent<Rigidbody>();
                     cameraType = CameraType.FollowCar;
                 }
                 yield return new WaitForSeconds(5);

@@ -79,11 +79,11 @@ namespace CarDerby2017
         // -1  from the upgrade index
         public void RespawnPlayerCar()
         {
-            // Every dead slot, not only the player's, is refilled with a new player car at spawn
-            // 0.
+            // Only the player's slot, 0, is refilled with a new player car at spawn 0 when it is
+            // dead.
             for (int i = 0; i < cars.Length; i++)
             {
-                if (!cars[i].IsAlive())
+                if (i == 0 && !cars[i].IsAlive())
                 {
                     cars[i] = new CarStatus(i, SpawnNewCar(carSpawningTransforms[0], UserPrefs.currentVehicle - 1, true));
                 }
@@ -174,9 +174,7 @@ namespace CarDerby2017
             if (isPlayersCar)
             {
                 tempCar = Instantiate(carPrefabs[carIndexInPrefabs]) as GameObject;
-                // This sets the flag on the prefab asset, not the spawned copy. Every later
-                // instance of that prefab inherits it.
-                carPrefabs[carIndexInPrefabs].GetComponent<CarController>().isPlayerCar = true;
+                tempCar.GetComponent<CarController>().isPlayerCar = true;
             }
             else
             {

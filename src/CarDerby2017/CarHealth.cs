@@ -37,16 +37,15 @@ namespace CarDerby2017
 		void Awake()
 		{
 			carController = GetComponent<CarController>();
+			if (ManagerOperations.instance && ManagerOperations.instance.HUD)
+			{
+				eventListenerHUD = ManagerOperations.instance.HUD.GetComponent<HUDMenuEventListner>();
+			}
 			emissionModule = smoke.emission;
 			ResetHealth();
 			SetBarColorSizeAndSmoke();
 			healthCanvas.enabled = false;
 			GetCollisionSoundSource();
-
-			if (ManagerOperations.instance && ManagerOperations.instance.HUD)
-			{
-				eventListenerHUD = ManagerOperations.instance.HUD.GetComponent<HUDMenuEventListner>();
-			}
 
 			if (ManagerOperations.instance)
 			{
@@ -382,7 +381,7 @@ namespace CarDerby2017
 			switch (l)
 			{
 				case 0:
-					int index1 = Random.Range(0, 1);
+					int index1 = Random.Range(0, 2);
 					for (int i = 0; i < guards.Length; i++)
 					{
 						if (i != index1)
@@ -393,7 +392,7 @@ namespace CarDerby2017
 					break;
 
 				case 1:
-					int index2 = Random.Range(0, 1);
+					int index2 = Random.Range(0, 2);
 					int index3 = 2;
 					for (int i = 0; i < guards.Length; i++)
 					{
@@ -405,9 +404,9 @@ namespace CarDerby2017
 					break;
 
 				case 2:
-					int index4 = Random.Range(0, 1);
+					int index4 = Random.Range(0, 2);
 					int index5 = 2;
-					int index6 = Random.Range(3, 4);
+					int index6 = Random.Range(3, 5);
 					for (int i = 0; i < guards.Length; i++)
 					{
 						if (i != index4 && i != index5 && i != index6)
@@ -418,9 +417,9 @@ namespace CarDerby2017
 					break;
 
 				case 3:
-					int index7 = Random.Range(0, 1);
+					int index7 = Random.Range(0, 2);
 					int index8 = 2;
-					int index9 = Random.Range(3, 4);
+					int index9 = Random.Range(3, 5);
 					int index10 = 5;
 					for (int i = 0; i < guards.Length; i++)
 					{
@@ -432,9 +431,9 @@ namespace CarDerby2017
 					break;
 
 				case 4:
-					int index11 = Random.Range(0, 1);
+					int index11 = Random.Range(0, 2);
 					int index12 = 2;
-					int index13 = Random.Range(3, 4);
+					int index13 = Random.Range(3, 5);
 					int index14 = 5;
 					int index15 = 6;
 					for (int i = 0; i < guards.Length; i++)

@@ -28,9 +28,9 @@ namespace CarDerby2017
 			// tilt of more than 20 degrees on x or z is levelled to that earlier yaw.
 			yield return null;
 
-			// Euler angles come back in 0..360, so a small negative tilt reads as near 360 and
-			// also passes this check.
-			if (Mathf.Abs(oldLocalEulerAngles.x) > 20 || Mathf.Abs(oldLocalEulerAngles.z) > 20)
+			// Euler angles come back in 0..360, so each is read as a signed angle from 0: a small
+			// negative tilt near 360 does not pass this check.
+			if (Mathf.Abs(Mathf.DeltaAngle(0, oldLocalEulerAngles.x)) > 20 || Mathf.Abs(Mathf.DeltaAngle(0, oldLocalEulerAngles.z)) > 20)
 			{
 				Vector3 newLocalEulerAngles = new Vector3(0, oldLocalEulerAngles.y, 0);
 				objectToRotate.transform.localEulerAngles = newLocalEulerAngles;

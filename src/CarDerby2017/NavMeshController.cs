@@ -31,9 +31,10 @@ namespace CarDerby2017
 			agent.updateRotation = false;
 			agent.updatePosition = true;
 
-			// One enumerator is reused; restarting it after it was stopped resumes it where it
-			// left off.
-			coroutine = MoveTowardsTarget();
+			// One enumerator is reused, also when AssignTarget ran this before the engine's Start;
+			// restarting it after it was stopped resumes it where it left off.
+			if (coroutine == null)
+				coroutine = MoveTowardsTarget();
 		}
 
 		public void AssignTarget(Transform targetTransform, Transform frontTargetTransform, Transform backTargetTransform)

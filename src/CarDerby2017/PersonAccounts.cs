@@ -198,6 +198,8 @@ namespace CarDerby2017 {
 				temp.isPlayer = false;
 			} else {
 				temp.isPlayer = true;
+				temp.transform.gameObject.layer = LayerMask.NameToLayer("Player");
+				temp.GetComponent<SpecialPowersHandler>().AttackMask = LayerMask.GetMask(new string[] { "Enemy", "Vehicles" });
 				temp.personStatus = new PersonStatus (0, temp);
 				Camera.main.GetComponent<CameraController> ().ChangeCameraType (CameraType.FollowPerson, temp.transform);
 			}

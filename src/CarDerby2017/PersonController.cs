@@ -938,9 +938,9 @@ namespace CarDerby2017
       while(true)
       {
         yield return new WaitForSeconds(0.5f);
-        // Checked every 0.5 s; a set playerInTrigger kills or respawns this person whatever its
+        // Checked every 0.5 s; a set playerInTrigger kills or respawns the player whatever its
         // height, so it must be cleared first to fire only once.
-        if(transform.position.y < minHeight - 25 || ManagerOperations.instance.playerInTrigger)
+        if(transform.position.y < minHeight - 25 || (isPlayer && ManagerOperations.instance.playerInTrigger))
         {
           
             ManagerOperations.instance.playerInTrigger = false;

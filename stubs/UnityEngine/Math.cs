@@ -272,6 +272,7 @@ namespace UnityEngine
         public static float Sign(float f) => f >= 0 ? 1f : -1f;
         public static float Floor(float f) => (float)Math.Floor(f);
         public static int FloorToInt(float f) => (int)Math.Floor(f);
+        public static float DeltaAngle(float current, float target) => (float)(((target - current) % 360 + 540) % 360 - 180);
     }
 
     public static class Random
