@@ -204,7 +204,7 @@ public class HUDMenuEventListner : MonoBehaviour {
         // FixedUpdate adds Time.deltaTime, which inside FixedUpdate is the fixed step, so the
         // timer tracks game time and stops while Time.timeScale is 0 after pause. Example: time
         // 125.4 shows "2 : 05".
-        timerLabel.text = string.Format("{0:0} : {1:00}", Mathf.Floor(time / 60), time % 60);
+        timerLabel.text = string.Format("{0:0} : {1:00}", Mathf.Floor(time / 60), Mathf.Floor(time % 60));
         // While inside a fan trigger, steering also pushes the player car sideways with an
         // acceleration force in its local right axis, on top of the normal steer input.
         if(playerInFanTrigger && ManagerOperations.instance.personAccounts.player!=null && ManagerOperations.instance.personAccounts.player.carControl != null)
@@ -238,6 +238,8 @@ public class HUDMenuEventListner : MonoBehaviour {
             //tilt phone
             if (Input.acceleration.x * 2 < -0.4f || Input.acceleration.x * 2 > 0.4f)
                 steerPressedTime = Input.acceleration.x * 1.5f;
+            else
+                steerPressedTime = 0;
         }
         // The turn sign is written every step from steerPressedTime, before the null check on
         // target, so it still updates when no vehicle is assigned. The later indicator checks read
@@ -1170,15 +1172,14 @@ public class HUDMenuEventListner : MonoBehaviour {
 
     public void SetCurrentPlayerHealth(float newHealth)
     {
-        // Player health toggles the vehicle health bar's parent, not the player bar. Its fill is
-        // still written to playerHealthBar.
+        // Player health toggles the player health bar's parent and writes its fill.
         if (newHealth == 0)
         {
-            healthBar.transform.parent.gameObject.SetActive(false);
+            playerHealthBar.transform.parent.gameObject.SetActive(false);
         }
         else
         {
-            healthBar.transform.parent.gameObject.SetActive(true);
+            playerHealthBar.transform.parent.gameObject.SetActive(true);
         }
         playerHealthBar.fillAmount = newHealth;
         Constants.curPlayerHealth = newHealth * 100f;

@@ -131,7 +131,7 @@ public class LevelCompleteMenuLocalize : MonoBehaviour {
 
 			
 			//game analytics
-			SingeltonBase<GAManager>.Instance.LogProgressionEvent(GAProgressionStatus.Complete,"level complete","episode " + UserPrefs.currentEpisode, "level " + UserPrefs.currentLevel,UserPrefs.starsAgainstLevel[UserPrefs.currentLevel-1]);
+			SingeltonBase<GAManager>.Instance.LogProgressionEvent(GAProgressionStatus.Complete,"level complete","episode " + UserPrefs.currentEpisode, "level " + UserPrefs.currentLevel,(UserPrefs.currentEpisode == 1 ? UserPrefs.starsAgainstLevel : UserPrefs.starsAgainstLevel1)[UserPrefs.currentLevel-1]);
 			
 			
 			SingeltonBase<SubMenusManager>.Instance.DisableHud();

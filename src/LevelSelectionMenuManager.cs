@@ -28,9 +28,9 @@ public class LevelSelectionMenuManager: MonoBehaviour
 	
 	public void RefreshStatus()
 	{
-		// Shows the page holding the highest unlocked level of the first episode, at 8 per page;
+		// Shows the page holding the highest unlocked level of the current episode, at 8 per page;
 		// e.g. 9 unlocked gives (9-1)/8 = page 1.
-		int panel = (UserPrefs.unlockLevelsArrays [0]-1)/ levelsPerPanel;
+		int panel = (UserPrefs.unlockLevelsArrays [UserPrefs.currentEpisode - 1]-1)/ levelsPerPanel;
 		
 		currentPanel = panel;
 		

@@ -61,6 +61,9 @@ public class DrivingTests
         Game.Wait(0.1f);
         Assert.Equal(-0.75f, HUDMenuEventListner.steerPressedTime, 3);
         Assert.Equal(-1, WheelControllerGenericNew.curStatus.turn);
+        PlayerHost.Run("tilt 0.1");
+        Game.Wait(0.1f);
+        Assert.Equal(0, WheelControllerGenericNew.curStatus.turn);
     }
 
     [Fact]
