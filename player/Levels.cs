@@ -108,7 +108,7 @@ static class Levels
         GameObject nail = Build.Obj("Nail");
         Build.Add<SphereCollider>(nail).isTrigger = true;
         Build.Add<Rigidbody>(nail).useGravity = false;
-        Build.Add<ProjectileNails>(nail).NailSpeed = 1500;
+        Build.Add<ProjectileNails>(nail).NailSpeed = 25;
         return nail;
     }
 
@@ -173,7 +173,7 @@ static class Levels
             GrapplingHook grapple = Build.Add<GrapplingHook>(fighter);
             grapple.GrapplingDistance = 60;
             grapple.MaximumWeight = 200;
-            grapple.FlySpeed = 0.5f;
+            grapple.FlySpeed = 30;
             grapple.ObjectPullForce = 150;
             grapple.LayersToCheckForGrapple = LayerMask.GetMask("Enemy", "Vehicles", "Climbable", "Dynamic", "Ground");
             grapple.LayersToGraple = LayerMask.GetMask("Dynamic", "Enemy", "Climbable");

@@ -114,7 +114,7 @@ public class ClimbingMechanics : MonoBehaviour
         }
         else if (v < 0 || h > 0 || h < 0)
         {
-            if (IsClimbing &groundCheck.isGrounded)
+            if (IsClimbing & (groundCheck.isGrounded | ((h>0||h<0) & !CanClimb)))
             {
                 ClimbDown();
             }

@@ -188,7 +188,7 @@ public class GrapplingHook : MonoBehaviour
     {
         
         animationManager.SetGrapplingPose(false);
-        if (!IsInvoking("Hide_Whip") & WhipMesh.activeSelf)
+        if (!IsInvoking("Hide_Whip") && WhipMesh && WhipMesh.activeSelf)
             Invoke("Hide_Whip", 0.6f);
 
     }
@@ -227,8 +227,8 @@ public class GrapplingHook : MonoBehaviour
             GrapplingTried = true;
 
         }
-        // GrapplingTried stays true for a single frame only.
-        if (GrapplingTried)
+        // GrapplingTried stays true for a single frame only: the next Update clears it.
+        else if (GrapplingTried)
         {
             GrapplingTried = false;
         }
@@ -284,9 +284,10 @@ public class GrapplingHook : MonoBehaviour
                 {
                     case GrappleMovement.None:
 
-                        // Each frame in this state queues another NullifyGrapple; the first to run
-                        // clears GrapplingObject and ends the calls.
-                        Invoke("NullifyGrapple", 0.2f);
+                        // One NullifyGrapple is queued at a time; it clears GrapplingObject and
+                        // ends the calls.
+                        if (!IsInvoking("NullifyGrapple"))
+                            Invoke("NullifyGrapple", 0.2f);
                         break;
                     case GrappleMovement.Drag:
                        
@@ -300,9 +301,8 @@ public class GrapplingHook : MonoBehaviour
                         GetComponent<Rigidbody>().isKinematic = true ;
                        
                         EnableGravityEffect(false);
-                        // FlySpeed is a distance per frame because it is not scaled by deltaTime:
-                        // 20 means up to 20 units every frame.
-                        transform.position = Vector3.MoveTowards(transform.position, GrapplingPoint, FlySpeed);
+                        // FlySpeed is a distance per second: 20 means up to 20 units every second.
+                        transform.position = Vector3.MoveTowards(transform.position, GrapplingPoint, FlySpeed * Time.deltaTime);
                        
                         animationManager.SetFlying(true);
                         // On arrival, landing in mid air attaches the player to the wall in a

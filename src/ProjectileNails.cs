@@ -15,9 +15,8 @@ public class ProjectileNails : MonoBehaviour {
         // inspector value.
         NailDamage = 1 + (UserPrefs.currentLevel-1) * 1.5f;
         rb = GetComponent<Rigidbody>();
-        // Scaling by Time.deltaTime makes the launch speed depend on the frame time at spawn, so
-        // NailSpeed alone does not fix the velocity.
-        rb.AddForce(transform.forward * NailSpeed * Time.deltaTime, ForceMode.VelocityChange);
+        // NailSpeed alone fixes the launch velocity, whatever the frame time at spawn.
+        rb.AddForce(transform.forward * NailSpeed, ForceMode.VelocityChange);
         Destroy(gameObject, DestroyTime);
 
     }

@@ -127,7 +127,7 @@ public class SpecialPowersHandler : MonoBehaviour
             if (trailFx.gameObject.GetComponent<TrailRenderer>())
             {
                 trailFx.gameObject.GetComponent<TrailRenderer>().startWidth = .25f;
-                trailFx.gameObject.GetComponent<TrailRenderer>().startWidth = 0f;
+                trailFx.gameObject.GetComponent<TrailRenderer>().endWidth = 0f;
             }
         }
 
@@ -283,8 +283,8 @@ public class SpecialPowersHandler : MonoBehaviour
     public float RightOffset = 5;
     public IEnumerator ApplyForceOnAllObjectsUnderRadius(int DividedBy = 1, bool IsJumpForce = false)
     {
-        // A new empty GameObject is created on every call and written over handled entries in the
-        // local array.
+        // A new empty GameObject is created on every call, written over handled entries in the
+        // local array, and destroyed at the end.
         GameObject G = new GameObject();
         // The short wait pushes the overlap test to after the current frame's movement.
         yield return new WaitForSeconds(.01f);
@@ -318,6 +318,7 @@ public class SpecialPowersHandler : MonoBehaviour
             // and leaves the list as it is.
             EnemiesinRadius.Clear();
         }
+        Destroy(G);
     }
     public bool IsCar(GameObject G)
     {
@@ -638,11 +639,10 @@ public class SpecialPowersHandler : MonoBehaviour
 
     private void DrawFakeLaser()
     {
-        // Local position is used with world directions, then z is pushed 5 units more along the
-        // world z axis.
-        Vector3 FakeTarget = transform.localPosition + transform.forward * 5f + transform.up * HeightOffset;
+        // The beam ends 10 units ahead of the hero along his forward, HeightOffset up.
+        Vector3 FakeTarget = transform.position + transform.forward * 5f + transform.up * HeightOffset;
         FakeTarget.x += 0;
-        FakeTarget.z += 5f;
+        FakeTarget += transform.forward * 5f;
         DrawLeftEyeLaser(FakeTarget);
         DrawRightEyeLaser(FakeTarget);
     }
