@@ -112,9 +112,9 @@ public class ClimbingMechanics : MonoBehaviour
                 Invoke("ResetLedgeClimbing", 0.2f);
             }
         }
-        else if (v < 0 || h > 0 || h < 0)
+        else if ((v < 0 || h > 0 || h < 0) && groundCheck.isGrounded)
         {
-            if (IsClimbing & (groundCheck.isGrounded | ((h>0||h<0) & !CanClimb)))
+            if (IsClimbing &groundCheck.isGrounded)
             {
                 ClimbDown();
             }
