@@ -18,7 +18,7 @@ public class AdsManager : SingeltonBase<AdsManager>
 			UnityAdsHelper.ShowAd("rewardedVideo");
 			return;
 		}
-		GameManager gameManager = SingeltonBase<GameManager>.Instance;
+		GameManager gameManager = GameManager.Instance;
 		gameManager.SetCurrentGameState(gameManager.GetPreviousGameState());
 		gameManager.ShowPopup("NoInternet");
 	}

@@ -74,7 +74,7 @@ public class GameManager : SingeltonBase<GameManager>
 
 	public void ChangeState(SoundState sound)
 	{
-		SingeltonBase<SoundManager>.Instance.PlaySound(sound);
+		SoundManager.Instance.PlaySound(sound);
 	}
 
 	public void ChangeState(GameState state)
@@ -135,13 +135,13 @@ public class GameManager : SingeltonBase<GameManager>
 			Time.timeScale = 1;
 			break;
 		case GameState.GAMEPLAYEXIT:
-			SingeltonBase<SubMenusManager>.Instance.DestroyHud();
+			SubMenusManager.Instance.DestroyHud();
 			CloseMenus();
 			Application.LoadLevel("MenusScene");
 			break;
 		case GameState.SHOWAD:
 			if (!UserPrefs.isIgnoreAds)
-				SingeltonBase<AdsManager>.Instance.ShowInterstitial();
+				AdsManager.Instance.ShowInterstitial();
 			break;
 		case GameState.UNLOCKALLLEVELS:
 			InAppStore.Purchase("unlockalllevels", paid =>
@@ -194,7 +194,7 @@ public class GameManager : SingeltonBase<GameManager>
 	/// </summary>
 	public void AddTime(int seconds)
 	{
-		GameObject hud = SingeltonBase<SubMenusManager>.Instance.hud;
+		GameObject hud = SubMenusManager.Instance.hud;
 		if (hud)
 			hud.GetComponent<HUDMenuEventListner>().time -= seconds;
 	}

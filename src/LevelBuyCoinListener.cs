@@ -34,51 +34,51 @@ public class LevelBuyCoinListener : MonoBehaviour
 	/// </summary>
 	public void YesBtnOnBuyCoinClicked()
 	{
-		if (SingeltonBase<GameManager>.Instance.GetPreviousGameState () == GameManager.GameState.CRASHED) {
+		if (GameManager.Instance.GetPreviousGameState () == GameManager.GameState.CRASHED) {
 			//destroy current instance of the gui preab
 			Destroy (GameObject.FindGameObjectWithTag ("LevelBuyCoin"));
 			Resources.UnloadUnusedAssets ();
 			//Return to the previous state.
-			SingeltonBase<GameManager>.Instance.ChangeState (GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.CRASHED);
+			GameManager.Instance.ChangeState (GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.CRASHED);
 			//Load coin store.
-			SingeltonBase<GameManager>.Instance.ChangeState (GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.STORE);
-		} else if (SingeltonBase<GameManager>.Instance.GetPreviousGameState () == GameManager.GameState.TIMEOVER) {
+			GameManager.Instance.ChangeState (GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.STORE);
+		} else if (GameManager.Instance.GetPreviousGameState () == GameManager.GameState.TIMEOVER) {
 			//destroy current instance of the gui preab
 			Destroy (GameObject.FindGameObjectWithTag ("LevelBuyCoin"));
 			Resources.UnloadUnusedAssets ();
 			//Return to the previous state.
-			SingeltonBase<GameManager>.Instance.ChangeState (GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.TIMEOVER);
+			GameManager.Instance.ChangeState (GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.TIMEOVER);
 			//Load coin store.
-			SingeltonBase<GameManager>.Instance.ChangeState (GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.STORE);
-		} else if (SingeltonBase<GameManager>.Instance.GetPreviousGameState () == GameManager.GameState.VEHICLESELECTIONMENU) {
+			GameManager.Instance.ChangeState (GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.STORE);
+		} else if (GameManager.Instance.GetPreviousGameState () == GameManager.GameState.VEHICLESELECTIONMENU) {
 			//destroy current instance of the gui preab
 			Destroy (GameObject.FindGameObjectWithTag ("VehicleSelectionMenu"));
 			Resources.UnloadUnusedAssets ();
 			//Load vehicleMenu
-			SingeltonBase<GameManager>.Instance.ChangeState (GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.VEHICLESELECTIONMENU);
+			GameManager.Instance.ChangeState (GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.VEHICLESELECTIONMENU);
 			//Load coin store.
-			SingeltonBase<GameManager>.Instance.ChangeState (GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.STORE);
-		} else if (SingeltonBase<GameManager>.Instance.GetPreviousGameState () == GameManager.GameState.EPISODEMENU) {
+			GameManager.Instance.ChangeState (GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.STORE);
+		} else if (GameManager.Instance.GetPreviousGameState () == GameManager.GameState.EPISODEMENU) {
 			//destroy current instance of the gui preab
 			Destroy (GameObject.FindGameObjectWithTag ("EpisodeMenu"));
 			Resources.UnloadUnusedAssets ();
 			//Load episodeMenu
-			SingeltonBase<GameManager>.Instance.ChangeState (GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.EPISODEMENU);
+			GameManager.Instance.ChangeState (GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.EPISODEMENU);
 			//Load coin store.
-			SingeltonBase<GameManager>.Instance.ChangeState (GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.STORE);
-		} else if (SingeltonBase<GameManager>.Instance.GetPreviousGameState () == GameManager.GameState.MODESELECTIONMENU) {
+			GameManager.Instance.ChangeState (GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.STORE);
+		} else if (GameManager.Instance.GetPreviousGameState () == GameManager.GameState.MODESELECTIONMENU) {
 			//destroy current instance of the gui preab
 			Destroy (GameObject.FindGameObjectWithTag ("ModeSelectionMenu"));
 			Resources.UnloadUnusedAssets ();
 			//Load modeSelectionMenu
-			SingeltonBase<GameManager>.Instance.ChangeState (GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.MODESELECTIONMENU);
+			GameManager.Instance.ChangeState (GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.MODESELECTIONMENU);
 			//Load coin store.
-			SingeltonBase<GameManager>.Instance.ChangeState (GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.STORE);
+			GameManager.Instance.ChangeState (GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.STORE);
 		} else {
 			//destroy current instance of the gui preab
 			Destroy (GameObject.FindGameObjectWithTag ("LevelBuyCoin"));
 			//Load coin store.
-			SingeltonBase<GameManager>.Instance.ChangeState (GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.STORE);
+			GameManager.Instance.ChangeState (GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.STORE);
 		}
 	}
 
@@ -88,6 +88,6 @@ public class LevelBuyCoinListener : MonoBehaviour
 	public void NoBtnOnBuyCoin()
 	{
 		//Load Last state with out destroying current popup instance
-		SingeltonBase<GameManager>.Instance.ChangeState (GameManager.SoundState.BUTTONCLICKSOUND, SingeltonBase<GameManager>.Instance.GetPreviousGameState ());
+		GameManager.Instance.ChangeState (GameManager.SoundState.BUTTONCLICKSOUND, GameManager.Instance.GetPreviousGameState ());
 	}
 }

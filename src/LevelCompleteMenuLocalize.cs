@@ -37,7 +37,7 @@ public class LevelCompleteMenuLocalize : MonoBehaviour {
 
 	}
 	void Start () {
-		SingeltonBase<GameManager>.Instance.ChangeState (GameManager.SoundState.APPLAUSESOUND);
+		GameManager.Instance.ChangeState (GameManager.SoundState.APPLAUSESOUND);
 
 		// Disabling the follow camera freezes the view behind the results panel; the check avoids
 		// a null reference when no main camera or controller exists.
@@ -50,7 +50,7 @@ public class LevelCompleteMenuLocalize : MonoBehaviour {
 		{            
 			multiplayerPanel.SetActive(true);
 			careerModePanel.SetActive(false);
-			SingeltonBase<GAManager>.Instance.LogDesignEvent("YouWon:MultiplayerMode");  //game analytics
+			GAManager.Instance.LogDesignEvent("YouWon:MultiplayerMode");  //game analytics
 			UserPrefs.Save();
 			int MultiplayerReward =  300;
 
@@ -73,7 +73,7 @@ public class LevelCompleteMenuLocalize : MonoBehaviour {
 
 			totalCash.text = (UserPrefs.LEVELCOMPLETE_TotalCoins).ToString();
 
-                SingeltonBase<GameManager>.Instance.AddCoins (UserPrefs.LEVELCOMPLETE_TotalCoins);
+                GameManager.Instance.AddCoins (UserPrefs.LEVELCOMPLETE_TotalCoins);
 
 
 		}
@@ -131,10 +131,10 @@ public class LevelCompleteMenuLocalize : MonoBehaviour {
 
 			
 			//game analytics
-			SingeltonBase<GAManager>.Instance.LogProgressionEvent(GAProgressionStatus.Complete,"level complete","episode " + UserPrefs.currentEpisode, "level " + UserPrefs.currentLevel,(UserPrefs.currentEpisode == 1 ? UserPrefs.starsAgainstLevel : UserPrefs.starsAgainstLevel1)[UserPrefs.currentLevel-1]);
+			GAManager.Instance.LogProgressionEvent(GAProgressionStatus.Complete,"level complete","episode " + UserPrefs.currentEpisode, "level " + UserPrefs.currentLevel,(UserPrefs.currentEpisode == 1 ? UserPrefs.starsAgainstLevel : UserPrefs.starsAgainstLevel1)[UserPrefs.currentLevel-1]);
 			
 			
-			SingeltonBase<SubMenusManager>.Instance.DisableHud();
+			SubMenusManager.Instance.DisableHud();
 			UserPrefs.Save();
 
 			// The displayed total is reward + random health bonus + random penalty amount, and the
@@ -153,7 +153,7 @@ public class LevelCompleteMenuLocalize : MonoBehaviour {
 			totalCash.text = (Constants.LEVELCOMPLETEREWARD [2] + healthBonus + penaltyAmount).ToString ();
 
 			UserPrefs.LEVELCOMPLETE_TotalCoins = (Constants.LEVELCOMPLETEREWARD[2] + UserPrefs.timeBonus);
-            SingeltonBase<GameManager>.Instance.AddCoins(Constants.LEVELCOMPLETEREWARD [2] + healthBonus + penaltyAmount);
+            GameManager.Instance.AddCoins(Constants.LEVELCOMPLETEREWARD [2] + healthBonus + penaltyAmount);
 		}
         UserPrefs.Save();
 
@@ -161,33 +161,33 @@ public class LevelCompleteMenuLocalize : MonoBehaviour {
 
 	public	void bttnContinueClicked()
 	{
-		SingeltonBase<GameManager>.Instance.ChangeState (GameManager.GameState.SHOWAD);
+		GameManager.Instance.ChangeState (GameManager.GameState.SHOWAD);
 		// Progress must advance before saving and loading so the next scene starts on the new
 		// level.
 		nextLevel();
-		SingeltonBase<SoundManager>.Instance.StopLevelCompleteSound();
+		SoundManager.Instance.StopLevelCompleteSound();
 		UserPrefs.Save();
 
-		SingeltonBase<GameManager>.Instance.ChangeState (GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.LOADING);
-		StartCoroutine(SingeltonBase<MenuManager>.Instance.LoadScene (1.0f));
+		GameManager.Instance.ChangeState (GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.LOADING);
+		StartCoroutine(MenuManager.Instance.LoadScene (1.0f));
 	}
 
 	public void bttnHomeClicked()
 	{
-		SingeltonBase<GameManager>.Instance.ChangeState (GameManager.GameState.SHOWAD);
+		GameManager.Instance.ChangeState (GameManager.GameState.SHOWAD);
 
 		// Multiplayer wins do not move career progress.
 		if (!UserPrefs.isMultiplayerMode) {
 			nextLevel();
 		}
 
-		SingeltonBase<SubMenusManager>.Instance.DestroyHud();
+		SubMenusManager.Instance.DestroyHud();
 		Resources.UnloadUnusedAssets ();
 
 		UserPrefs.Save();
 
-		SingeltonBase<GameManager>.Instance.ChangeState (GameManager.GameState.GAMEPLAYEXIT);
-        SingeltonBase<GameManager>.Instance.ChangeState (GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.MAINMENU);
+		GameManager.Instance.ChangeState (GameManager.GameState.GAMEPLAYEXIT);
+        GameManager.Instance.ChangeState (GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.MAINMENU);
     }
 
 	public void nextLevel()
@@ -218,7 +218,7 @@ public class LevelCompleteMenuLocalize : MonoBehaviour {
 
 	public void bttnTweetPressed() 
 	{
-		SingeltonBase<GameManager>.Instance.ChangeState (GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.TWEETDAILOG);
+		GameManager.Instance.ChangeState (GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.TWEETDAILOG);
 	}
 
 	void playAnimationOnLabels()
@@ -235,15 +235,15 @@ public class LevelCompleteMenuLocalize : MonoBehaviour {
 
 	public void bttnRetry()
 	{
-		SingeltonBase<GameManager>.Instance.ChangeState (GameManager.GameState.SHOWAD);
+		GameManager.Instance.ChangeState (GameManager.GameState.SHOWAD);
 		UserPrefs.Save();
 		// Resets the time scale in case it was changed during play, so the reloaded level runs at
 		// normal speed.
 		Time.timeScale = 1.0f;
 		Resources.UnloadUnusedAssets();
-		SingeltonBase<SubMenusManager>.Instance.DestroyHud();
+		SubMenusManager.Instance.DestroyHud();
 		Resources.UnloadUnusedAssets ();
-		SingeltonBase<GameManager>.Instance.ChangeState (GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.LOADING);
-		StartCoroutine(SingeltonBase<MenuManager>.Instance.LoadScene (1.0f));
+		GameManager.Instance.ChangeState (GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.LOADING);
+		StartCoroutine(MenuManager.Instance.LoadScene (1.0f));
 	}
 }

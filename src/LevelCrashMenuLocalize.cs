@@ -17,11 +17,11 @@ public class LevelCrashMenuLocalize : MonoBehaviour
     /// </summary>
     void OnDestroy()
     {
-        SingeltonBase<SubMenusManager>.Instance.EnableHud();
+        SubMenusManager.Instance.EnableHud();
     }
     void Start()
     {
-        SingeltonBase<SubMenusManager>.Instance.DisableHud();
+        SubMenusManager.Instance.DisableHud();
         // At 60 or more mistakes the label reads "60". Below that it keeps the text it already
         // has.
         if (UserPrefs.mistakes >= 60)
@@ -32,14 +32,14 @@ public class LevelCrashMenuLocalize : MonoBehaviour
         if (UserPrefs.isMultiplayerMode)
         {
             //multiplayer crash
-            SingeltonBase<GAManager>.Instance.LogDesignEvent("YouLost:MultiplayerMode");
+            GAManager.Instance.LogDesignEvent("YouLost:MultiplayerMode");
             careerModePanel.SetActive(false);
             multiplayerModePanel.SetActive(true);
         }
         else
         {
             //careermode crash
-            SingeltonBase<GAManager>.Instance.LogProgressionEvent(GameAnalyticsSDK.GAProgressionStatus.Fail, "level fail", "episode " + UserPrefs.currentEpisode, "level " + UserPrefs.currentLevel, 0);
+            GAManager.Instance.LogProgressionEvent(GameAnalyticsSDK.GAProgressionStatus.Fail, "level fail", "episode " + UserPrefs.currentEpisode, "level " + UserPrefs.currentLevel, 0);
             careerModePanel.SetActive(true);
             multiplayerModePanel.SetActive(false);
         }
@@ -49,29 +49,29 @@ public class LevelCrashMenuLocalize : MonoBehaviour
     {
         // Order: the ad state comes first, then the engine is silenced, then gameplay is exited,
         // and only then is the main menu entered.
-        SingeltonBase<GameManager>.Instance.ChangeState(GameManager.GameState.SHOWAD);
+        GameManager.Instance.ChangeState(GameManager.GameState.SHOWAD);
         UserPrefs.adCounter++;
 
-        SingeltonBase<SoundManager>.Instance.vehicleEngineSoundSource.volume = 0;
+        SoundManager.Instance.vehicleEngineSoundSource.volume = 0;
 
         Resources.UnloadUnusedAssets();
-        SingeltonBase<GameManager>.Instance.ChangeState(GameManager.GameState.GAMEPLAYEXIT);
-        SingeltonBase<GameManager>.Instance.ChangeState(GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.MAINMENU);
+        GameManager.Instance.ChangeState(GameManager.GameState.GAMEPLAYEXIT);
+        GameManager.Instance.ChangeState(GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.MAINMENU);
     }
 
     public void bttnRetry()
     {
-        SingeltonBase<GameManager>.Instance.ChangeState(GameManager.GameState.SHOWAD);
-        SingeltonBase<GameManager>.Instance.ChangeState(GameManager.SoundState.UNMUTESOUND);
+        GameManager.Instance.ChangeState(GameManager.GameState.SHOWAD);
+        GameManager.Instance.ChangeState(GameManager.SoundState.UNMUTESOUND);
         UserPrefs.Save();
         Time.timeScale = 1;
 
         Resources.UnloadUnusedAssets();
-        SingeltonBase<SubMenusManager>.Instance.DestroyHud();
+        SubMenusManager.Instance.DestroyHud();
 
         Resources.UnloadUnusedAssets();
-        SingeltonBase<GameManager>.Instance.ChangeState(GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.LOADING);
-        StartCoroutine(SingeltonBase<MenuManager>.Instance.LoadScene(1f));
+        GameManager.Instance.ChangeState(GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.LOADING);
+        StartCoroutine(MenuManager.Instance.LoadScene(1f));
     }
 
     /// <summary>
@@ -80,9 +80,9 @@ public class LevelCrashMenuLocalize : MonoBehaviour
     /// </summary>
     public void btnRevive()
     {
-        SingeltonBase<SoundManager>.Instance.vehicleEngineSoundSource.volume = 1;
-        Debug.Log("GameState current: " + SingeltonBase<GameManager>.Instance.GetCurrentGameState());
-        SingeltonBase<GameManager>.Instance.ChangeState(GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.REVIVE);
+        SoundManager.Instance.vehicleEngineSoundSource.volume = 1;
+        Debug.Log("GameState current: " + GameManager.Instance.GetCurrentGameState());
+        GameManager.Instance.ChangeState(GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.REVIVE);
         UnityAdsHelper.isRewardedAd = true;
         UnityAdsHelper.ShowAd("rewardedVideo");
         Destroy(gameObject);

@@ -7,7 +7,7 @@ public class LevelEnjoyMenuEventListner : MonoBehaviour
 
     void Start()
     {
-        SingeltonBase<SubMenusManager>.Instance.DisableHud();
+        SubMenusManager.Instance.DisableHud();
     }
     // Update is called once per frame
     void Update()
@@ -17,7 +17,7 @@ public class LevelEnjoyMenuEventListner : MonoBehaviour
 
     public void onClickYes()
     {
-        SingeltonBase<GameManager>.Instance.ChangeState(GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.RATEUS);
+        GameManager.Instance.ChangeState(GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.RATEUS);
 
     }
     /// <summary>
@@ -27,6 +27,6 @@ public class LevelEnjoyMenuEventListner : MonoBehaviour
     public void onClickNo()
     {
         UserPrefs.RateUsNeverClicked = true;
-        SingeltonBase<GameManager>.Instance.ChangeState(GameManager.SoundState.BUTTONCLICKSOUND, SingeltonBase<GameManager>.Instance.GetPreviousGameState());
+        GameManager.Instance.ChangeState(GameManager.SoundState.BUTTONCLICKSOUND, GameManager.Instance.GetPreviousGameState());
     }
 }

@@ -8,8 +8,8 @@ public class LevelFailUpgradeVehicle : MonoBehaviour {
         Debug.LogError("YesButtonPressed");
         // Gameplay is exited before the vehicle menu opens. The No button only logs and leaves the
         // popup in place.
-        SingeltonBase<GameManager>.Instance.ChangeState(GameManager.GameState.GAMEPLAYEXIT);
-        SingeltonBase<GameManager>.Instance.ChangeState(GameManager.GameState.VEHICLESELECTIONMENU);
+        GameManager.Instance.ChangeState(GameManager.GameState.GAMEPLAYEXIT);
+        GameManager.Instance.ChangeState(GameManager.GameState.VEHICLESELECTIONMENU);
     }
 
     public void NoButtonPressed()

@@ -18,7 +18,7 @@ public class LevelOutOfCoins : MonoBehaviour
 
     public void HomeButton()
     {
-        SingeltonBase<GameManager>.Instance.ChangeState(GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.MAINMENU);
+        GameManager.Instance.ChangeState(GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.MAINMENU);
         Application.LoadLevel("MenusScene");
     }
 
@@ -34,7 +34,7 @@ public class LevelOutOfCoins : MonoBehaviour
         Resources.UnloadUnusedAssets();
         // Unity defers Destroy to the end of the frame, so this line still runs after the popup is
         // destroyed.
-        SingeltonBase<GameManager>.Instance.ChangeState(GameManager.SoundState.BUTTONCLICKSOUND, SingeltonBase<GameManager>.Instance.GetPreviousGameState());
+        GameManager.Instance.ChangeState(GameManager.SoundState.BUTTONCLICKSOUND, GameManager.Instance.GetPreviousGameState());
     }
 
     /// <summary>
@@ -43,47 +43,47 @@ public class LevelOutOfCoins : MonoBehaviour
     /// </summary>
     public void StoreButton()
     {
-        SingeltonBase<GAManager>.Instance.LogDesignEvent("MainMenu:Shop");
-        if (SingeltonBase<GameManager>.Instance.GetPreviousGameState() == GameManager.GameState.CRASHED)
+        GAManager.Instance.LogDesignEvent("MainMenu:Shop");
+        if (GameManager.Instance.GetPreviousGameState() == GameManager.GameState.CRASHED)
         {
             Destroy(gameObject);
             Resources.UnloadUnusedAssets();
-            SingeltonBase<GameManager>.Instance.ChangeState(GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.CRASHED);
-            SingeltonBase<GameManager>.Instance.ChangeState(GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.STORE);
+            GameManager.Instance.ChangeState(GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.CRASHED);
+            GameManager.Instance.ChangeState(GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.STORE);
         }
-        else if (SingeltonBase<GameManager>.Instance.GetPreviousGameState() == GameManager.GameState.TIMEOVER)
+        else if (GameManager.Instance.GetPreviousGameState() == GameManager.GameState.TIMEOVER)
         {
             Destroy(gameObject);
             Resources.UnloadUnusedAssets();
-            SingeltonBase<GameManager>.Instance.ChangeState(GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.TIMEOVER);
-            SingeltonBase<GameManager>.Instance.ChangeState(GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.STORE);
+            GameManager.Instance.ChangeState(GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.TIMEOVER);
+            GameManager.Instance.ChangeState(GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.STORE);
         }
-        else if (SingeltonBase<GameManager>.Instance.GetPreviousGameState() == GameManager.GameState.VEHICLESELECTIONMENU)
+        else if (GameManager.Instance.GetPreviousGameState() == GameManager.GameState.VEHICLESELECTIONMENU)
         {
             // For vehicle selection, the current state is set directly, with no click sound or
             // transition. This popup is not destroyed here.
-            SingeltonBase<GameManager>.Instance.SetCurrentGameState(GameManager.GameState.VEHICLESELECTIONMENU);
-            SingeltonBase<GameManager>.Instance.ChangeState(GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.STORE);
+            GameManager.Instance.SetCurrentGameState(GameManager.GameState.VEHICLESELECTIONMENU);
+            GameManager.Instance.ChangeState(GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.STORE);
         }
-        else if (SingeltonBase<GameManager>.Instance.GetPreviousGameState() == GameManager.GameState.EPISODEMENU)
+        else if (GameManager.Instance.GetPreviousGameState() == GameManager.GameState.EPISODEMENU)
         {
-            SingeltonBase<GameManager>.Instance.ChangeState(GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.EPISODEMENU);
-            SingeltonBase<GameManager>.Instance.ChangeState(GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.STORE);
+            GameManager.Instance.ChangeState(GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.EPISODEMENU);
+            GameManager.Instance.ChangeState(GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.STORE);
         }
-        else if (SingeltonBase<GameManager>.Instance.GetPreviousGameState() == GameManager.GameState.MODESELECTIONMENU)
+        else if (GameManager.Instance.GetPreviousGameState() == GameManager.GameState.MODESELECTIONMENU)
         {
             // From mode selection, the menu tagged ModeSelectionMenu is destroyed instead of this
             // popup.
             Destroy(GameObject.FindGameObjectWithTag("ModeSelectionMenu"));
             Resources.UnloadUnusedAssets();
-            SingeltonBase<GameManager>.Instance.ChangeState(GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.MODESELECTIONMENU);
-            SingeltonBase<GameManager>.Instance.ChangeState(GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.STORE);
+            GameManager.Instance.ChangeState(GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.MODESELECTIONMENU);
+            GameManager.Instance.ChangeState(GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.STORE);
         }
         else
         {
             // For any other previous state, the popup is removed and the store opens directly.
             Destroy(gameObject);
-            SingeltonBase<GameManager>.Instance.ChangeState(GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.STORE);
+            GameManager.Instance.ChangeState(GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.STORE);
         }
     }
 }

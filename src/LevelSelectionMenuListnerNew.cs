@@ -96,10 +96,10 @@ public class LevelSelectionMenuListnerNew : MonoBehaviour
 			{   
 				UserPrefs.currentLevel = int.Parse (name);
 				
-				SingeltonBase<GAManager>.Instance.LogDesignEvent ("LevelSelectionMenu:Level" + UserPrefs.currentLevel + ":Selected");
+				GAManager.Instance.LogDesignEvent ("LevelSelectionMenu:Level" + UserPrefs.currentLevel + ":Selected");
 				
-				SingeltonBase<GameManager>.Instance.ChangeState (GameManager.SoundState.BUTTONCLICKSOUND);
-				SingeltonBase<MenuManager>.Instance.SwitchNextMenu();
+				GameManager.Instance.ChangeState (GameManager.SoundState.BUTTONCLICKSOUND);
+				MenuManager.Instance.SwitchNextMenu();
 			} 
 			else if(CurrentLevelClicked-1 == UserPrefs.unlockLevelsArrays[UserPrefs.currentEpisode - 1])
 			{
@@ -107,13 +107,13 @@ public class LevelSelectionMenuListnerNew : MonoBehaviour
 				
 				// Only the level right after the highest unlocked one reaches here; e.g. with 5
 				// unlocked, 6 lands here and 7 falls through.
-				SingeltonBase<GameManager>.Instance.ChangeState (GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.LOCKEDLEVELUNLOCK);
+				GameManager.Instance.ChangeState (GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.LOCKEDLEVELUNLOCK);
 			}
 			else 
 			{
 				
 				
-				SingeltonBase<GameManager>.Instance.ChangeState (GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.LEVELNOTUNLOCKED);
+				GameManager.Instance.ChangeState (GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.LEVELNOTUNLOCKED);
 			}
 		}
 

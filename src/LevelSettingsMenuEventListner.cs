@@ -55,8 +55,8 @@ public class LevelSettingsMenuEventListner : MonoBehaviour
 	
 	public void ShowShopMenu()
 	{
-		SingeltonBase<GAManager>.Instance.LogDesignEvent ("MainMenu:Shop");
-		SingeltonBase<GameManager>.Instance.ChangeState (GameManager.SoundState.BUTTONCLICKSOUND,GameManager.GameState.STORE);
+		GAManager.Instance.LogDesignEvent ("MainMenu:Shop");
+		GameManager.Instance.ChangeState (GameManager.SoundState.BUTTONCLICKSOUND,GameManager.GameState.STORE);
 	}
 	
 	
@@ -67,7 +67,7 @@ public class LevelSettingsMenuEventListner : MonoBehaviour
 		// Frees assets that are no longer referenced before going back to the main menu.
 		Resources.UnloadUnusedAssets();
 		
-		SingeltonBase<GameManager>.Instance.ChangeState (GameManager.SoundState.BUTTONCLICKSOUND,GameManager.GameState.MAINMENU);
+		GameManager.Instance.ChangeState (GameManager.SoundState.BUTTONCLICKSOUND,GameManager.GameState.MAINMENU);
 	}
 
 	public void OpenPrivacyPolicy()
@@ -83,7 +83,7 @@ public class LevelSettingsMenuEventListner : MonoBehaviour
 		// accelerometerFactor values: 0 steer, 1 tilt, 2 touch. InitializeControls matches only
 		// these three and leaves sprites unchanged for any other value.
 		UserPrefs.accelerometerFactor = 0;
-		SingeltonBase<GAManager>.Instance.LogDesignEvent("SettingsMenu:Controls:Steer");
+		GAManager.Instance.LogDesignEvent("SettingsMenu:Controls:Steer");
 		UserPrefs.Save();
 		InitializeControls();
 		
@@ -93,7 +93,7 @@ public class LevelSettingsMenuEventListner : MonoBehaviour
 
 		
 		UserPrefs.accelerometerFactor = 1;
-		SingeltonBase<GAManager>.Instance.LogDesignEvent("SettingsMenu:Controls:Tilt");
+		GAManager.Instance.LogDesignEvent("SettingsMenu:Controls:Tilt");
 		UserPrefs.Save();
 		InitializeControls();
 		
@@ -102,7 +102,7 @@ public class LevelSettingsMenuEventListner : MonoBehaviour
 	{
 		
 		UserPrefs.accelerometerFactor = 2;
-		SingeltonBase<GAManager>.Instance.LogDesignEvent("SettingsMenu:Controls:Touch");
+		GAManager.Instance.LogDesignEvent("SettingsMenu:Controls:Touch");
 		UserPrefs.Save();
 		InitializeControls();
 		
@@ -115,13 +115,13 @@ public class LevelSettingsMenuEventListner : MonoBehaviour
 		// button from the saved flag.
 		if (UserPrefs.isSound) 
 		{
-			SingeltonBase<GameManager>.Instance.ChangeState (GameManager.SoundState.MUTESOUND);
+			GameManager.Instance.ChangeState (GameManager.SoundState.MUTESOUND);
 			soundBtn.GetComponent<UIPlaySound>().enabled = true;
 			UserPrefs.isSound = false;
 		} 
 		else 
 		{
-			SingeltonBase<GameManager>.Instance.ChangeState (GameManager.SoundState.UNMUTESOUND);
+			GameManager.Instance.ChangeState (GameManager.SoundState.UNMUTESOUND);
 			UserPrefs.isSound = true;
 			soundBtn.GetComponent<UIPlaySound>().enabled = false;
 		}
@@ -137,7 +137,7 @@ public class LevelSettingsMenuEventListner : MonoBehaviour
 		
 		if (UserPrefs.isSound) 
 		{
-			SingeltonBase<GameManager>.Instance.ChangeState (GameManager.SoundState.MUTESOUND);
+			GameManager.Instance.ChangeState (GameManager.SoundState.MUTESOUND);
 			UserPrefs.isSound = false;
 			// soundSprite index 0 is the muted look and index 1 the sound-on look, as in
 			// UpdateSoundButtonState.
@@ -145,7 +145,7 @@ public class LevelSettingsMenuEventListner : MonoBehaviour
 		} 
 		else 
 		{
-			SingeltonBase<GameManager>.Instance.ChangeState (GameManager.SoundState.UNMUTESOUND);
+			GameManager.Instance.ChangeState (GameManager.SoundState.UNMUTESOUND);
 			UserPrefs.isSound = true;
 			soundBtn.GetComponent<Image>().sprite = soundSprite[1];
 		}
@@ -236,7 +236,7 @@ public class LevelSettingsMenuEventListner : MonoBehaviour
 		// resolution values: 0 high, 1 medium, 2 low.
 		UserPrefs.resolution = 0;
 
-		SingeltonBase<GAManager>.Instance.LogDesignEvent("SettingsMenu:Graphics:High");
+		GAManager.Instance.LogDesignEvent("SettingsMenu:Graphics:High");
 		ChangeRes();
 	}
 	
@@ -246,7 +246,7 @@ public class LevelSettingsMenuEventListner : MonoBehaviour
 		
 		UserPrefs.resolution = 1;
 
-		SingeltonBase<GAManager>.Instance.LogDesignEvent("SettingsMenu:Graphics:Med");
+		GAManager.Instance.LogDesignEvent("SettingsMenu:Graphics:Med");
 		ChangeRes();
 	}
 	
@@ -256,7 +256,7 @@ public class LevelSettingsMenuEventListner : MonoBehaviour
 		
 		UserPrefs.resolution = 2;
 
-		SingeltonBase<GAManager>.Instance.LogDesignEvent("SettingsMenu:Graphics:Low");
+		GAManager.Instance.LogDesignEvent("SettingsMenu:Graphics:Low");
 		ChangeRes();
 	}
 	public void ChangeRes()

@@ -34,7 +34,7 @@ public class LoadingMenuEventListner : MonoBehaviour
 	{
 		UserPrefs.isloading = true;
 		
-		SingeltonBase<GameManager>.Instance.ChangeState (GameManager.SoundState.MUTESOUND);
+		GameManager.Instance.ChangeState (GameManager.SoundState.MUTESOUND);
 		
 		
 		// Kept alive across the scene load so the coroutines can finish in the new scene.
@@ -116,10 +116,10 @@ public class LoadingMenuEventListner : MonoBehaviour
 		if(UserPrefs.isSound)
 		{
 			
-			SingeltonBase<GameManager>.Instance.ChangeState (GameManager.SoundState.UNMUTESOUND);
+			GameManager.Instance.ChangeState (GameManager.SoundState.UNMUTESOUND);
 		}
-		SingeltonBase<AdsManager>.Instance.isLevelStart = true;
-		SingeltonBase<GameManager>.Instance.ChangeState (GameManager.GameState.GAMEPLAY);
+		AdsManager.Instance.isLevelStart = true;
+		GameManager.Instance.ChangeState (GameManager.GameState.GAMEPLAY);
 		
 		// Destroying runs OnDestroy, which clears isloading and restores music if this screen
 		// muted it.
@@ -132,7 +132,7 @@ public class LoadingMenuEventListner : MonoBehaviour
 	public void OnTouchToStartPress()
 	{
 		
-		SingeltonBase<GameManager>.Instance.ChangeState (GameManager.GameState.GAMEPLAY);
+		GameManager.Instance.ChangeState (GameManager.GameState.GAMEPLAY);
 		
 		Destroy(gameObject);
 	}

@@ -14,22 +14,22 @@ public class MenuManager : SingeltonBase<MenuManager>
 
 	public void SwitchNextMenu()
 	{
-		int index = System.Array.IndexOf(menuOrder, SingeltonBase<GameManager>.Instance.GetCurrentGameState());
+		int index = System.Array.IndexOf(menuOrder, GameManager.Instance.GetCurrentGameState());
 		if (index + 1 < menuOrder.Length)
 		{
-			SingeltonBase<GameManager>.Instance.ChangeState(menuOrder[index + 1]);
+			GameManager.Instance.ChangeState(menuOrder[index + 1]);
 		}
 		else
 		{
-			SingeltonBase<GameManager>.Instance.ChangeState(GameManager.GameState.LOADING);
+			GameManager.Instance.ChangeState(GameManager.GameState.LOADING);
 			StartCoroutine(LoadScene(0f));
 		}
 	}
 
 	public void SwitchPreviousMenu()
 	{
-		int index = System.Array.IndexOf(menuOrder, SingeltonBase<GameManager>.Instance.GetCurrentGameState());
-		SingeltonBase<GameManager>.Instance.ChangeState(menuOrder[Mathf.Max(index - 1, 0)]);
+		int index = System.Array.IndexOf(menuOrder, GameManager.Instance.GetCurrentGameState());
+		GameManager.Instance.ChangeState(menuOrder[Mathf.Max(index - 1, 0)]);
 	}
 
 	public IEnumerator LoadScene(float delay)

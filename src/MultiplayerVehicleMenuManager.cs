@@ -82,8 +82,8 @@ public class MultiplayerVehicleMenuManager : MonoBehaviour
 	{
 		if (UserPrefs.vehicleUnlockArray[UserPrefs.currentVehicle - 1])
 		{
-			SingeltonBase<GAManager>.Instance.LogDesignEvent(string.Concat("VehicleSelectionMenu:Vehicle", UserPrefs.currentVehicle, "Selected"));
-			SingeltonBase<MenuManager>.Instance.SwitchNextMenu();
+			GAManager.Instance.LogDesignEvent(string.Concat("VehicleSelectionMenu:Vehicle", UserPrefs.currentVehicle, "Selected"));
+			MenuManager.Instance.SwitchNextMenu();
 		}
 		else
 		{
@@ -93,12 +93,12 @@ public class MultiplayerVehicleMenuManager : MonoBehaviour
 
 	public void Back()
 	{
-		SingeltonBase<MenuManager>.Instance.SwitchPreviousMenu();
+		MenuManager.Instance.SwitchPreviousMenu();
 	}
 
 	public void Shop()
 	{
-		SingeltonBase<GameManager>.Instance.ChangeState(GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.STORE);
+		GameManager.Instance.ChangeState(GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.STORE);
 	}
 
 	/// <summary>
@@ -108,9 +108,9 @@ public class MultiplayerVehicleMenuManager : MonoBehaviour
 	public void FreeCoins()
 	{		
 		disableColliders(false);
-		SingeltonBase<GameManager>.Instance.ChangeState(GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.FREECOINS);
+		GameManager.Instance.ChangeState(GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.FREECOINS);
 		UnityAdsHelper.isRewardedAd = true;
-		SingeltonBase<AdsManager>.Instance.ShowRewardedVideo();
+		AdsManager.Instance.ShowRewardedVideo();
 	}
 
 	public void NextVehicle()
@@ -239,10 +239,10 @@ public class MultiplayerVehicleMenuManager : MonoBehaviour
 	public void ApplyEngineUpgrade()
 	{
 		int num = VehicleManager.multiplayerVehicleArray[UserPrefs.currentVehicle - 1].engineUpgradePrice[VehicleManager.multiplayerVehicleArray[UserPrefs.currentVehicle - 1].engineCurrentUpgradeLevel - 1];
-		SingeltonBase<GameManager>.Instance.SubtractCoins(num);
+		GameManager.Instance.SubtractCoins(num);
 		VehicleManager.multiplayerVehicleArray[UserPrefs.currentVehicle - 1].engineCurrentUpgradeLevel++;
 		// The level is logged minus one, which is the level before this upgrade.
-		SingeltonBase<GAManager>.Instance.LogDesignEvent(string.Concat("Vehicle Engine Upgraded - " + VehicleManager.multiplayerVehicleArray[UserPrefs.currentVehicle - 1].name + "- UPGRADE_Level - ", VehicleManager.multiplayerVehicleArray[UserPrefs.currentVehicle - 1].engineCurrentUpgradeLevel-1));
+		GAManager.Instance.LogDesignEvent(string.Concat("Vehicle Engine Upgraded - " + VehicleManager.multiplayerVehicleArray[UserPrefs.currentVehicle - 1].name + "- UPGRADE_Level - ", VehicleManager.multiplayerVehicleArray[UserPrefs.currentVehicle - 1].engineCurrentUpgradeLevel-1));
 		SetVehicleStatus();
 		// Saved after the status refresh, so a failed save does not stop the UI from updating.
 		SaveandLoad.Save();
@@ -251,9 +251,9 @@ public class MultiplayerVehicleMenuManager : MonoBehaviour
 	public void ApplySteerUpgrade()
 	{
 		int num = VehicleManager.multiplayerVehicleArray[UserPrefs.currentVehicle - 1].handlingUpgradePrice[VehicleManager.multiplayerVehicleArray[UserPrefs.currentVehicle - 1].handlingCurrentUpgradeLevel - 1];
-		SingeltonBase<GameManager>.Instance.SubtractCoins(num);
+		GameManager.Instance.SubtractCoins(num);
 		VehicleManager.multiplayerVehicleArray[UserPrefs.currentVehicle - 1].handlingCurrentUpgradeLevel++;
-		SingeltonBase<GAManager>.Instance.LogDesignEvent(string.Concat("Vehicle Handling Upgraded - " + VehicleManager.multiplayerVehicleArray[UserPrefs.currentVehicle - 1].name + "- UPGRADE_Level - ", VehicleManager.multiplayerVehicleArray[UserPrefs.currentVehicle - 1].handlingCurrentUpgradeLevel-1));
+		GAManager.Instance.LogDesignEvent(string.Concat("Vehicle Handling Upgraded - " + VehicleManager.multiplayerVehicleArray[UserPrefs.currentVehicle - 1].name + "- UPGRADE_Level - ", VehicleManager.multiplayerVehicleArray[UserPrefs.currentVehicle - 1].handlingCurrentUpgradeLevel-1));
 		SetVehicleStatus();
 		SaveandLoad.Save();
 	}
@@ -261,9 +261,9 @@ public class MultiplayerVehicleMenuManager : MonoBehaviour
 	public void ApplyBrakesUpgarde()
 	{
 		int num = VehicleManager.multiplayerVehicleArray[UserPrefs.currentVehicle - 1].brakeUpgradePrice[VehicleManager.multiplayerVehicleArray[UserPrefs.currentVehicle - 1].brakeCurrentUpgradeLevel - 1];
-		SingeltonBase<GameManager>.Instance.SubtractCoins(num);
+		GameManager.Instance.SubtractCoins(num);
 		VehicleManager.multiplayerVehicleArray[UserPrefs.currentVehicle - 1].brakeCurrentUpgradeLevel++;
-		SingeltonBase<GAManager>.Instance.LogDesignEvent(string.Concat("Vehicle health Upgraded - " + VehicleManager.multiplayerVehicleArray[UserPrefs.currentVehicle - 1].name + "- UPGRADE_Level - ", VehicleManager.multiplayerVehicleArray[UserPrefs.currentVehicle - 1].brakeCurrentUpgradeLevel-1));
+		GAManager.Instance.LogDesignEvent(string.Concat("Vehicle health Upgraded - " + VehicleManager.multiplayerVehicleArray[UserPrefs.currentVehicle - 1].name + "- UPGRADE_Level - ", VehicleManager.multiplayerVehicleArray[UserPrefs.currentVehicle - 1].brakeCurrentUpgradeLevel-1));
 		SetVehicleStatus();
 		SaveandLoad.Save();
 	}
@@ -285,14 +285,14 @@ public class MultiplayerVehicleMenuManager : MonoBehaviour
 			if (UserPrefs.totalCoins >= num)
 			{
 				Constants.POPUP_MESSAGE = "Upgrade engine for " + num + " coins?";
-				SingeltonBase<GameManager>.Instance.ChangeState(GameManager.GameState.CONFIRMENGINEUPGRADE);
+				GameManager.Instance.ChangeState(GameManager.GameState.CONFIRMENGINEUPGRADE);
 			}
 			else
 			{
 				// The shortfall is shared with the out-of-coins popup; with 300 coins and a price
 				// of 500 it shows 200.
 				VehicleUpgradeMenuListener.CoinsNeeded = num - UserPrefs.totalCoins;
-				SingeltonBase<GameManager>.Instance.ChangeState(GameManager.GameState.OUTOFCOINS);
+				GameManager.Instance.ChangeState(GameManager.GameState.OUTOFCOINS);
 			}
 		}
 	}
@@ -310,12 +310,12 @@ public class MultiplayerVehicleMenuManager : MonoBehaviour
 			if (UserPrefs.totalCoins >= num)
 			{
 				Constants.POPUP_MESSAGE = "Upgrade handling for " + num + " coins?";
-				SingeltonBase<GameManager>.Instance.ChangeState(GameManager.GameState.CONFIRMSTEERINGUPGRADE);
+				GameManager.Instance.ChangeState(GameManager.GameState.CONFIRMSTEERINGUPGRADE);
 			}
 			else
 			{
 				VehicleUpgradeMenuListener.CoinsNeeded = num - UserPrefs.totalCoins;
-				SingeltonBase<GameManager>.Instance.ChangeState(GameManager.GameState.OUTOFCOINS);
+				GameManager.Instance.ChangeState(GameManager.GameState.OUTOFCOINS);
 			}
 		}
 	}
@@ -332,12 +332,12 @@ public class MultiplayerVehicleMenuManager : MonoBehaviour
 			if (UserPrefs.totalCoins >= num)
 			{
 				Constants.POPUP_MESSAGE = "Upgrade health for " + num + " coins?";
-				SingeltonBase<GameManager>.Instance.ChangeState(GameManager.GameState.CONFIRMBRAKESUPGRADE);
+				GameManager.Instance.ChangeState(GameManager.GameState.CONFIRMBRAKESUPGRADE);
 			}
 			else
 			{
 				VehicleUpgradeMenuListener.CoinsNeeded = num - UserPrefs.totalCoins;
-				SingeltonBase<GameManager>.Instance.ChangeState(GameManager.GameState.OUTOFCOINS);
+				GameManager.Instance.ChangeState(GameManager.GameState.OUTOFCOINS);
 			}
 		}
 	}
@@ -357,22 +357,22 @@ public class MultiplayerVehicleMenuManager : MonoBehaviour
 		{
 			Constants.POPUP_MESSAGE = "Do you want to unlock this Car for $" + price + "?";
 			Constants.isUnlock = true;
-			SingeltonBase<GameManager>.Instance.ChangeState(GameManager.GameState.VEHICLEUNLOCK);
+			GameManager.Instance.ChangeState(GameManager.GameState.VEHICLEUNLOCK);
 		}
 		else
 		{
 			VehicleUpgradeMenuListener.CoinsNeeded = price - UserPrefs.totalCoins;
 			Constants.POPUP_MESSAGE = string.Format("You need {0} more coins to unlock. \n Buy more?", VehicleUpgradeMenuListener.CoinsNeeded);
-			SingeltonBase<GameManager>.Instance.ChangeState(GameManager.GameState.OUTOFCOINS);
+			GameManager.Instance.ChangeState(GameManager.GameState.OUTOFCOINS);
 		}
 	}
 
 	public void VehiclePurchaseSuccessfull()
 	{
-		SingeltonBase<GAManager>.Instance.LogDesignEvent("VehicleSelectionMenu:Vehicle" + UserPrefs.currentVehicle + "Unlocked");
+		GAManager.Instance.LogDesignEvent("VehicleSelectionMenu:Vehicle" + UserPrefs.currentVehicle + "Unlocked");
 		int price = stats[UserPrefs.currentVehicle - 1].price;
 		// Coins are subtracted here, after the confirmation, and not in BuyVehicle.
-		SingeltonBase<GameManager>.Instance.SubtractCoins(price);
+		GameManager.Instance.SubtractCoins(price);
 		UserPrefs.vehicleUnlockArray[UserPrefs.currentVehicle - 1] = true;
 		UserPrefs.Save();
 		SetVehicleStatus();
@@ -396,8 +396,8 @@ public class MultiplayerVehicleMenuManager : MonoBehaviour
 	{
 		if (UserPrefs.vehicleUnlockArray[UserPrefs.currentVehicle - 1])
 		{
-			SingeltonBase<GAManager>.Instance.LogDesignEvent(string.Concat("VehicleSelectionMenu:Vehicle", UserPrefs.currentVehicle, "Selected"));
-			SingeltonBase<MenuManager>.Instance.SwitchNextMenu();
+			GAManager.Instance.LogDesignEvent(string.Concat("VehicleSelectionMenu:Vehicle", UserPrefs.currentVehicle, "Selected"));
+			MenuManager.Instance.SwitchNextMenu();
 		}
 		else
 		{

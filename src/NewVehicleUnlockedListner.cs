@@ -21,7 +21,7 @@ public class NewVehicleUnlockedListner : MonoBehaviour {
 	public void OnClickCross()
 	{
 
-		SingeltonBase<GameManager>.Instance.ChangeState(SingeltonBase<GameManager>.Instance.GetPreviousGameState());
+		GameManager.Instance.ChangeState(GameManager.Instance.GetPreviousGameState());
 		Destroy(gameObject);
 	}
 }

@@ -9,19 +9,19 @@ public class OutOfTimeEventListner : MonoBehaviour
 
     void OnDestroy()
     {
-        SingeltonBase<SubMenusManager>.Instance.EnableHud();
+        SubMenusManager.Instance.EnableHud();
     }
 
     void Start()
     {
-        SingeltonBase<SubMenusManager>.Instance.DisableHud();
+        SubMenusManager.Instance.DisableHud();
         // When currentLevel is 20 or more, the panel hides itself at once. The rest of Start still
         // runs.
         if ((UserPrefs.currentLevel + 1) > 20)
         {
             NGUITools.SetActive(this.gameObject, false);
         }
-        SingeltonBase<SubMenusManager>.Instance.EnableBackground();
+        SubMenusManager.Instance.EnableBackground();
         // Sound is switched off while this panel is up. isAudioDisabled records that this panel
         // did it, so the exit buttons restore sound only in that case.
         if (UserPrefs.isSound)
@@ -70,10 +70,10 @@ public class OutOfTimeEventListner : MonoBehaviour
 
     public void btnHomeClicked()
     {
-        SingeltonBase<GameManager>.Instance.ChangeState(GameManager.GameState.SHOWAD);
+        GameManager.Instance.ChangeState(GameManager.GameState.SHOWAD);
 
-        SingeltonBase<GameManager>.Instance.ChangeState(GameManager.GameState.GAMEPLAYEXIT);
-        SingeltonBase<GameManager>.Instance.ChangeState(GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.VEHICLESELECTIONMENU);
+        GameManager.Instance.ChangeState(GameManager.GameState.GAMEPLAYEXIT);
+        GameManager.Instance.ChangeState(GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.VEHICLESELECTIONMENU);
         if (UserPrefs.isAudioDisabled)
         {
             UserPrefs.isSound = true;
@@ -84,10 +84,10 @@ public class OutOfTimeEventListner : MonoBehaviour
     public void btnRestartClicked()
     {
         Time.timeScale = 1;
-        SingeltonBase<GameManager>.Instance.ChangeState(GameManager.GameState.SHOWAD);
-        SingeltonBase<SubMenusManager>.Instance.DestroyHud();
+        GameManager.Instance.ChangeState(GameManager.GameState.SHOWAD);
+        SubMenusManager.Instance.DestroyHud();
         Resources.UnloadUnusedAssets();
-        SingeltonBase<GameManager>.Instance.ChangeState(GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.GAMEPLAY);
+        GameManager.Instance.ChangeState(GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.GAMEPLAY);
         if (UserPrefs.isAudioDisabled)
         {
             UserPrefs.isSound = true;
@@ -100,7 +100,7 @@ public class OutOfTimeEventListner : MonoBehaviour
 
     public void btnSkipClicked()
     {
-        SingeltonBase<GameManager>.Instance.ChangeState(GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.LEVELSKIP);
+        GameManager.Instance.ChangeState(GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.LEVELSKIP);
 
     }
 
@@ -110,12 +110,12 @@ public class OutOfTimeEventListner : MonoBehaviour
         // refusal nothing is logged and the panel stays open.
         if (UserPrefs.totalCoins > price)
         {
-            SingeltonBase<GAManager>.Instance.LogDesignEvent("CoinCons:LevelTimeUp:Boost:tb" + price + ":Lvl#" + UserPrefs.currentLevel);
-            SingeltonBase<GameManager>.Instance.SubtractCoins(price);
-            SingeltonBase<GameManager>.Instance.AddTime(fuel);
+            GAManager.Instance.LogDesignEvent("CoinCons:LevelTimeUp:Boost:tb" + price + ":Lvl#" + UserPrefs.currentLevel);
+            GameManager.Instance.SubtractCoins(price);
+            GameManager.Instance.AddTime(fuel);
             UserPrefs.Save();
             Resources.UnloadUnusedAssets();
-            SingeltonBase<GameManager>.Instance.ChangeState(GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.GAMEPLAY);
+            GameManager.Instance.ChangeState(GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.GAMEPLAY);
 
         }
     }

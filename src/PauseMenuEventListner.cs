@@ -25,7 +25,7 @@ public class PauseMenuEventListner : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        SingeltonBase<SubMenusManager>.Instance.DisableHud();
+        SubMenusManager.Instance.DisableHud();
         SetSoundButtonState();
         InitializeControls();
         // Re-reads accelerometerFactor every 0.25 s, so the buttons follow changes made outside
@@ -50,10 +50,10 @@ public class PauseMenuEventListner : MonoBehaviour
         ManagerOperations.instance.gamePaused = false;
         if (UserPrefs.isSound)
         {
-            SingeltonBase<SoundManager>.Instance.PlayVehicleSound();
-            SingeltonBase<GameManager>.Instance.ChangeState(GameManager.SoundState.UNMUTESOUND);
+            SoundManager.Instance.PlayVehicleSound();
+            GameManager.Instance.ChangeState(GameManager.SoundState.UNMUTESOUND);
         }
-        SingeltonBase<SubMenusManager>.Instance.EnableHud();
+        SubMenusManager.Instance.EnableHud();
     }
 
     public void ChangeControlToSteer()
@@ -62,7 +62,7 @@ public class PauseMenuEventListner : MonoBehaviour
         // accelerometerFactor: 0 is steer, 1 is tilt, 2 is touch. InitializeControls leaves the
         // sprites unchanged for any other value.
         UserPrefs.accelerometerFactor = 0;
-        SingeltonBase<GAManager>.Instance.LogDesignEvent("SettingsMenu:Controls:Steer");
+        GAManager.Instance.LogDesignEvent("SettingsMenu:Controls:Steer");
         UserPrefs.Save();
         InitializeControls();
     }
@@ -71,7 +71,7 @@ public class PauseMenuEventListner : MonoBehaviour
     {
         Debug.Log("ChangeControlToTilt");
         UserPrefs.accelerometerFactor = 1;
-        SingeltonBase<GAManager>.Instance.LogDesignEvent("SettingsMenu:Controls:Tilt");
+        GAManager.Instance.LogDesignEvent("SettingsMenu:Controls:Tilt");
         UserPrefs.Save();
         InitializeControls();
     }
@@ -80,7 +80,7 @@ public class PauseMenuEventListner : MonoBehaviour
     {
         Debug.Log("ChangeControlToTouch");
         UserPrefs.accelerometerFactor = 2;
-        SingeltonBase<GAManager>.Instance.LogDesignEvent("SettingsMenu:Controls:Touch");
+        GAManager.Instance.LogDesignEvent("SettingsMenu:Controls:Touch");
         UserPrefs.Save();
         InitializeControls();
     }
@@ -89,13 +89,13 @@ public class PauseMenuEventListner : MonoBehaviour
     {
         if (UserPrefs.isSound)
         {
-            SingeltonBase<GameManager>.Instance.ChangeState(GameManager.SoundState.MUTESOUND);
+            GameManager.Instance.ChangeState(GameManager.SoundState.MUTESOUND);
             UserPrefs.isSound = false;
             soundBtn.GetComponent<Image>().sprite = soundSprite[0];
         }
         else
         {
-            SingeltonBase<GameManager>.Instance.ChangeState(GameManager.SoundState.UNMUTESOUND);
+            GameManager.Instance.ChangeState(GameManager.SoundState.UNMUTESOUND);
             UserPrefs.isSound = true;
             soundBtn.GetComponent<Image>().sprite = soundSprite[1];
         }
@@ -146,13 +146,13 @@ public class PauseMenuEventListner : MonoBehaviour
         // down.
         ManagerOperations.instance.CNCControls.SetActive(false);
         HUDMenuEventListner.isPaused = false;
-        SingeltonBase<GameManager>.Instance.ChangeState(GameManager.GameState.SHOWAD);
+        GameManager.Instance.ChangeState(GameManager.GameState.SHOWAD);
         UserPrefs.Save();
         Time.timeScale = 1;
         Resources.UnloadUnusedAssets();
-        SingeltonBase<SubMenusManager>.Instance.DestroyHud();
+        SubMenusManager.Instance.DestroyHud();
         Resources.UnloadUnusedAssets();
-        SingeltonBase<GameManager>.Instance.ChangeState(GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.LOADING);
+        GameManager.Instance.ChangeState(GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.LOADING);
         if (UserPrefs.isAudioDisabled)
         {
             UserPrefs.isSound = true;
@@ -166,12 +166,12 @@ public class PauseMenuEventListner : MonoBehaviour
     public void onClickResume()
     {
         HUDMenuEventListner.isPaused = false;
-        SingeltonBase<SubMenusManager>.Instance.EnableHud();
+        SubMenusManager.Instance.EnableHud();
         Time.timeScale = 1;
         UserPrefs.Save();
         Time.timeScale = 1;
         // Resuming returns to the state that was active before the pause.
-        SingeltonBase<GameManager>.Instance.ChangeState(GameManager.SoundState.BUTTONCLICKSOUND, SingeltonBase<GameManager>.Instance.GetPreviousGameState());
+        GameManager.Instance.ChangeState(GameManager.SoundState.BUTTONCLICKSOUND, GameManager.Instance.GetPreviousGameState());
         if (UserPrefs.isAudioDisabled)
         {
             UserPrefs.isSound = true;
@@ -181,15 +181,15 @@ public class PauseMenuEventListner : MonoBehaviour
 
     public void onClickExit()
     {
-        SingeltonBase<GameManager>.Instance.ChangeState(GameManager.GameState.SHOWAD);
+        GameManager.Instance.ChangeState(GameManager.GameState.SHOWAD);
         HUDMenuEventListner.isPaused = false;
         Time.timeScale = 1;
         // Same order as the crash panel's continue: the ad, then the engine silenced, then
         // gameplay exit, then the main menu.
-        SingeltonBase<SoundManager>.Instance.vehicleEngineSoundSource.volume = 0;
+        SoundManager.Instance.vehicleEngineSoundSource.volume = 0;
         Resources.UnloadUnusedAssets();
-        SingeltonBase<GameManager>.Instance.ChangeState(GameManager.GameState.GAMEPLAYEXIT);
-        SingeltonBase<GameManager>.Instance.ChangeState(GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.MAINMENU);
+        GameManager.Instance.ChangeState(GameManager.GameState.GAMEPLAYEXIT);
+        GameManager.Instance.ChangeState(GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.MAINMENU);
         if (UserPrefs.isAudioDisabled)
         {
             UserPrefs.isSound = true;

@@ -52,8 +52,8 @@ public class StoreMenuEventListner : MonoBehaviour
 	/// </summary>
 	public void BackBtn()
 	{
-		Debug.Log ("Previous Game State : +" + SingeltonBase<GameManager>.Instance.GetPreviousGameState ());
-		SingeltonBase<GameManager>.Instance.ChangeState (GameManager.SoundState.BUTTONCLICKSOUND, SingeltonBase<GameManager>.Instance.GetPreviousGameState ());
+		Debug.Log ("Previous Game State : +" + GameManager.Instance.GetPreviousGameState ());
+		GameManager.Instance.ChangeState (GameManager.SoundState.BUTTONCLICKSOUND, GameManager.Instance.GetPreviousGameState ());
 		Destroy (gameObject);
 		Resources.UnloadUnusedAssets ();
 
@@ -95,7 +95,7 @@ public class StoreMenuEventListner : MonoBehaviour
 
 	public void restore()
 	{
-		SingeltonBase<GameManager>.Instance.Restore ();
+		GameManager.Instance.Restore ();
 	}
 
 	public void newRestoreButton()

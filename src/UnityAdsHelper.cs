@@ -22,7 +22,7 @@ public static class UnityAdsHelper
 		isRewardedAd = false;
 		if (result != ShowResult.Finished)
 			return;
-		GameManager gameManager = SingeltonBase<GameManager>.Instance;
+		GameManager gameManager = GameManager.Instance;
 		if (gameManager.GetCurrentGameState() == GameManager.GameState.REVIVE)
 		{
 			CarDerby2017.ManagerOperations.instance.VideoAdWatchedRevivePlayer();

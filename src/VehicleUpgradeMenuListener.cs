@@ -18,12 +18,12 @@ public class VehicleUpgradeMenuListener : MonoBehaviour
 	public void Yes()
 	{
 		MultiplayerVehicleMenuManager vehicleMenu = FindObjectOfType<MultiplayerVehicleMenuManager>();
-		switch (SingeltonBase<GameManager>.Instance.GetCurrentGameState())
+		switch (GameManager.Instance.GetCurrentGameState())
 		{
 		case GameManager.GameState.VEHICLEUNLOCK:
 			vehicleMenu.VehiclePurchaseSuccessfull();
 			No();
-			SingeltonBase<GameManager>.Instance.ShowPopup("NewVehicleUnlocked");
+			GameManager.Instance.ShowPopup("NewVehicleUnlocked");
 			return;
 		case GameManager.GameState.CONFIRMENGINEUPGRADE:
 			vehicleMenu.ApplyEngineUpgrade();
@@ -41,6 +41,6 @@ public class VehicleUpgradeMenuListener : MonoBehaviour
 	public void No()
 	{
 		Constants.isUnlock = false;
-		SingeltonBase<GameManager>.Instance.ChangeState(GameManager.SoundState.BUTTONCLICKSOUND, SingeltonBase<GameManager>.Instance.GetPreviousGameState());
+		GameManager.Instance.ChangeState(GameManager.SoundState.BUTTONCLICKSOUND, GameManager.Instance.GetPreviousGameState());
 	}
 }

@@ -23,7 +23,7 @@ namespace CarDerby2017
     {
       // The state is checked only between shots, so the loop ends once gameplay ends and it cannot
       // restart on its own.
-      while (SingeltonBase<GameManager>.Instance.GetCurrentGameState() == GameManager.GameState.GAMEPLAY)
+      while (GameManager.Instance.GetCurrentGameState() == GameManager.GameState.GAMEPLAY)
       {
         CreateARandomShotAtPole(Random.Range(0, poles.Length));
         // The next shot comes 0 to 2 seconds later.
