@@ -25,20 +25,20 @@ public class StoreMenuEventListner : MonoBehaviour
 	{
 		coinslbl.text = UserPrefs.totalCoins.ToString ();
 
-		(arrayOfCoins [4].packageAmountlbl.GetComponent (typeof(UILabel)) as  UILabel).text = "$ 19.99";		
-		(arrayOfCoins [4].PackageCoinslbl.GetComponent (typeof(UILabel)) as  UILabel).text = "120,000";
+		arrayOfCoins [4].packageAmountlbl.text = "$ 19.99";		
+		arrayOfCoins [4].PackageCoinslbl.text = "120,000";
 		
-		(arrayOfCoins [3].packageAmountlbl.GetComponent (typeof(UILabel)) as  UILabel).text = "$ 9.99";		
-		(arrayOfCoins [3].PackageCoinslbl.GetComponent (typeof(UILabel)) as  UILabel).text = "50,000";
+		arrayOfCoins [3].packageAmountlbl.text = "$ 9.99";		
+		arrayOfCoins [3].PackageCoinslbl.text = "50,000";
 		
-		(arrayOfCoins [2].packageAmountlbl.GetComponent (typeof(UILabel)) as  UILabel).text = "$ 4.99";		
-		(arrayOfCoins [2].PackageCoinslbl.GetComponent (typeof(UILabel)) as  UILabel).text = "20,000";
+		arrayOfCoins [2].packageAmountlbl.text = "$ 4.99";		
+		arrayOfCoins [2].PackageCoinslbl.text = "20,000";
 	
-		(arrayOfCoins [1].packageAmountlbl.GetComponent (typeof(UILabel)) as  UILabel).text = "$ 1.99";		
-		(arrayOfCoins [1].PackageCoinslbl.GetComponent (typeof(UILabel)) as  UILabel).text = "7,000";
+		arrayOfCoins [1].packageAmountlbl.text = "$ 1.99";		
+		arrayOfCoins [1].PackageCoinslbl.text = "7,000";
 		
-		(arrayOfCoins [0].packageAmountlbl.GetComponent (typeof(UILabel)) as  UILabel).text = "$ 0.99";		
-		(arrayOfCoins [0].PackageCoinslbl.GetComponent (typeof(UILabel)) as  UILabel).text = "3,000";
+		arrayOfCoins [0].packageAmountlbl.text = "$ 0.99";		
+		arrayOfCoins [0].PackageCoinslbl.text = "3,000";
 
 	}
 

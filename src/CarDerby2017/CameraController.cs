@@ -155,8 +155,8 @@ namespace CarDerby2017
         void StartFireworkSpells()
         {
             Transform carTransform = ManagerOperations.instance.carAccounts.cars[1].carController.transform;
-            GameObject tempObj1 = Instantiate(spellFantasyPrefab) as GameObject;
-            GameObject tempObj2 = Instantiate(spellFantasyPrefab) as GameObject;
+            GameObject tempObj1 = Instantiate(spellFantasyPrefab);
+            GameObject tempObj2 = Instantiate(spellFantasyPrefab);
             // The two effects sit 3 units ahead of car 1, one 2 units to its right and one 2 units
             // to its left, and both are removed after 5 seconds.
             tempObj1.transform.position = carTransform.position + carTransform.forward * 3 + carTransform.right * 2;

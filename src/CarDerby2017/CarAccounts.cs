@@ -173,12 +173,12 @@ namespace CarDerby2017
             GameObject tempCar;
             if (isPlayersCar)
             {
-                tempCar = Instantiate(carPrefabs[carIndexInPrefabs]) as GameObject;
+                tempCar = Instantiate(carPrefabs[carIndexInPrefabs]);
                 tempCar.GetComponent<CarController>().isPlayerCar = true;
             }
             else
             {
-                tempCar = Instantiate(carPrefabsReskinned[carIndexInPrefabs]) as GameObject;
+                tempCar = Instantiate(carPrefabsReskinned[carIndexInPrefabs]);
                 handleAiAddOn(tempCar);
             }
 

@@ -226,7 +226,7 @@ namespace CarDerby2017
 		{
 			if (dieCameraPrefab)
 			{
-				GameObject obj = Instantiate(dieCameraPrefab, transform.position, Quaternion.identity) as GameObject;
+				GameObject obj = Instantiate(dieCameraPrefab, transform.position, Quaternion.identity);
 				obj.SetActive(true);
 				// The die camera removes itself after 2 seconds.
 				Destroy(obj, 2);
