@@ -77,7 +77,7 @@ public class HealthPlayer : MonoBehaviour
 			if(health == 0)
 			{
 				gameObject.SetActive(false);
-				GameObject current = Instantiate(ragdoll, transform.position, transform.rotation);
+				Instantiate(ragdoll, transform.position, transform.rotation);
 			}
         }
         

@@ -230,7 +230,6 @@ public class LevelCompleteMenuLocalize : MonoBehaviour {
 
 	void setEpisodeMessage()
 	{
-		string messageString = string.Empty;
 	}
 
 	public void bttnRetry()

@@ -3,9 +3,6 @@ using CarDerby2017;
 
 public class NewVehicleUnlockedListner : MonoBehaviour {
 
-	public NewVehicleUnlockedListner()
-	{}
-
 	void Start () {
 		
 	}

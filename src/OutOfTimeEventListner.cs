@@ -2,11 +2,6 @@ using UnityEngine;
 
 public class OutOfTimeEventListner : MonoBehaviour
 {
-    public OutOfTimeEventListner()
-    {
-        
-    }
-
     void OnDestroy()
     {
         SubMenusManager.Instance.EnableHud();

@@ -77,8 +77,7 @@ public class PowersPoseHandler : MonoBehaviour
 		// state the call does nothing.
 		if (anim.GetCurrentAnimatorStateInfo (0).IsName ("Grounded") | anim.GetCurrentAnimatorStateInfo (0).IsName ("FightMode")) {
 			// Only 1 means true. 0, 2 and any other value mean false.
-			bool d = c == 1;
-			Anim.SetBool (IsHit, d);
+			Anim.SetBool (IsHit, c == 1);
 		}
 	}
 

@@ -641,7 +641,6 @@ public class SpecialPowersHandler : MonoBehaviour
     {
         // The beam ends 10 units ahead of the hero along his forward, HeightOffset up.
         Vector3 FakeTarget = transform.position + transform.forward * 5f + transform.up * HeightOffset;
-        FakeTarget.x += 0;
         FakeTarget += transform.forward * 5f;
         DrawLeftEyeLaser(FakeTarget);
         DrawRightEyeLaser(FakeTarget);
