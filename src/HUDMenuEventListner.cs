@@ -512,8 +512,8 @@ public class HUDMenuEventListner : MonoBehaviour {
             msgPanel.gameObject.SetActive(true);
         msgPanel.alpha = 0;
         
-        beltOn.SetActive(value: false);
-        beltOff.SetActive(value: true);
+        beltOn.SetActive(false);
+        beltOff.SetActive(true);
     }
 
     public void ini_bttns()
@@ -522,8 +522,8 @@ public class HUDMenuEventListner : MonoBehaviour {
         leftindiTween.enabled = false;
         rightindiTween.enabled = false;
         engineTween.enabled = false;
-        btnseatBeltOn.SetActive(value: false);
-        btnseatBeltOff.SetActive(value: true);
+        btnseatBeltOn.SetActive(false);
+        btnseatBeltOff.SetActive(true);
 
 
 
@@ -533,23 +533,23 @@ public class HUDMenuEventListner : MonoBehaviour {
         btnrightIndiOff.SetActive(!rightindi);
 
 
-        btnwiperOn.SetActive(value: false);
-        btnwiperOff.SetActive(value: true);
-        btnengineOn.SetActive(value: true);
-        btnengineOff.SetActive(value: false);
+        btnwiperOn.SetActive(false);
+        btnwiperOff.SetActive(true);
+        btnengineOn.SetActive(true);
+        btnengineOff.SetActive(false);
 
       
-        sportsModeOffBtn.SetActive(value: true);
-        sportsModeOnBtn.SetActive(value: false);
+        sportsModeOffBtn.SetActive(true);
+        sportsModeOnBtn.SetActive(false);
 
         // The lights array is index-based from lightsposition 1. The entry for the current
         // position is switched on first, then every entry after index 0 is switched off, so a
         // position above 1 would be hidden again.
-        lights[lightsposition - 1].SetActive(value: true);
+        lights[lightsposition - 1].SetActive(true);
 
         for (int i = 1; i < lights.Length; i++)
         {
-            lights[i].SetActive(value: false);
+            lights[i].SetActive(false);
         }
     }
 

@@ -49,10 +49,10 @@ public class MultiplayerVehicleMenuManager : MonoBehaviour
 		VehicleManager = GameObject.FindGameObjectWithTag("VehicleManager").GetComponent<VehicleManager>();
 		posx		   = platform.transform.localPosition.x;
 		SetVehicleStatus();
-		tempArmors			= base.GetComponentsInChildren<ArmorUpgradeListener>();
+		tempArmors			= GetComponentsInChildren<ArmorUpgradeListener>();
 		menuCarsArmorListener = this.GetComponentsInChildren<CarDerby2017.MenuCarsArmorListener>();
 		UpdateMenuCarsArmor();
-		base.Invoke("UpdateMenuCarsArmor",0.1f);
+		Invoke("UpdateMenuCarsArmor",0.1f);
 	}
 	
 	/// <summary>
@@ -123,7 +123,7 @@ public class MultiplayerVehicleMenuManager : MonoBehaviour
 		// The stand is put off screen at x = -3 and eased back to its start x, so the new car
 		// slides in from the left; PreviousVehicle uses +3 to slide in from the right.
 		platform.transform.localPosition = new Vector3(-3f, platform.transform.localPosition.y, platform.transform.localPosition.z);
-		iTween.MoveTo(platform, iTween.Hash(new object[] { "x", posx, "time", 0.8f, "isLocal", true, "easeType", iTween.EaseType.easeOutCubic }));
+		iTween.MoveTo(platform, iTween.Hash("x", posx, "time", 0.8f, "isLocal", true, "easeType", iTween.EaseType.easeOutCubic));
 		SetVehicleStatus();
 		menuCarsArmorListener = this.GetComponentsInChildren<CarDerby2017.MenuCarsArmorListener>();
 		UpdateMenuCarsArmor();
@@ -136,7 +136,7 @@ public class MultiplayerVehicleMenuManager : MonoBehaviour
 		UserPrefs.currentVehicle = currentVehicleIndex + 1;
 		vehicles[currentVehicleIndex].vehicle.SetActive(true);
 		platform.transform.localPosition = new Vector3(3f, platform.transform.localPosition.y, platform.transform.localPosition.z);
-		iTween.MoveTo(platform, iTween.Hash(new object[] { "x", posx, "time", 0.6f, "isLocal", true, "easeType", iTween.EaseType.easeOutCubic }));
+		iTween.MoveTo(platform, iTween.Hash("x", posx, "time", 0.6f, "isLocal", true, "easeType", iTween.EaseType.easeOutCubic));
 		SetVehicleStatus();
 		menuCarsArmorListener = this.GetComponentsInChildren<CarDerby2017.MenuCarsArmorListener>();
 		UpdateMenuCarsArmor();
@@ -149,8 +149,8 @@ public class MultiplayerVehicleMenuManager : MonoBehaviour
 	private void SetVehicleStatus()
 	{
 		Manage_Upgrade_Buttons();
-		base.StartCoroutine(SetVehicleUpgradesStatus());
-		base.StartCoroutine(EnableSelectedCar());
+		StartCoroutine(SetVehicleUpgradesStatus());
+		StartCoroutine(EnableSelectedCar());
 	}
 
 	/// <summary>

@@ -81,14 +81,14 @@ namespace CarDerby2017 {
                     if (ManagerOperations.instance.isDemoScene) {
                         tempPersonController.isPlayer = false;
                         tempPersonController.transform.gameObject.layer = LayerMask.NameToLayer("Enemy");
-                        tempPersonController.GetComponent<SpecialPowersHandler>().AttackMask = LayerMask.GetMask(new string[] { "Player", "Vehicles" });
+                        tempPersonController.GetComponent<SpecialPowersHandler>().AttackMask = LayerMask.GetMask("Player", "Vehicles");
                         tempPersonController.personStatus = new PersonStatus(0, tempPersonController);
                         tempPersonController.InitializeHealth();
                     }
                     else {
                         tempPersonController.isPlayer = true;
                         tempPersonController.transform.gameObject.layer = LayerMask.NameToLayer("Player");
-                        tempPersonController.GetComponent<SpecialPowersHandler>().AttackMask = LayerMask.GetMask(new string[] { "Enemy", "Vehicles" });
+                        tempPersonController.GetComponent<SpecialPowersHandler>().AttackMask = LayerMask.GetMask("Enemy", "Vehicles");
                         tempPersonController.personStatus = new PersonStatus(0, tempPersonController);
                         if (ManagerOperations.instance.spawningOutsideMainArena && UserPrefs.currentLevel != 2) {
                             Camera.main.GetComponent<CameraController>().ChangeCameraType(CameraType.GivingRoundView, ManagerOperations.instance.carWaypoints.GetFirstWaypoint());
@@ -109,7 +109,7 @@ namespace CarDerby2017 {
                     tempPersonController = SpawnNewPerson(personSpawningTransforms[(playerSpawnPoint + i) % personSpawningTransforms.Length], false);
                     tempPersonController.isPlayer = false;
                     tempPersonController.transform.gameObject.layer = LayerMask.NameToLayer("Enemy");
-                    tempPersonController.GetComponent<SpecialPowersHandler>().AttackMask = LayerMask.GetMask(new string[] { "Player", "Vehicles" });
+                    tempPersonController.GetComponent<SpecialPowersHandler>().AttackMask = LayerMask.GetMask("Player", "Vehicles");
                     enemies[i - 1] = new PersonStatus(i - 1, tempPersonController);
                     tempPersonController.personStatus = enemies[i-1];
                     tempPersonController.InitializeHealth();
@@ -162,7 +162,7 @@ namespace CarDerby2017 {
                          PersonController temp = SpawnNewPerson (personSpawningTransforms[spawnPoint], false);
                         temp.isPlayer = false;
                         temp.transform.gameObject.layer = LayerMask.NameToLayer("Enemy");
-                        temp.GetComponent<SpecialPowersHandler>().AttackMask = LayerMask.GetMask(new string[] { "Player", "Vehicles" });
+                        temp.GetComponent<SpecialPowersHandler>().AttackMask = LayerMask.GetMask("Player", "Vehicles");
                         enemies[i] = new PersonStatus (i, temp);
                         temp.personStatus = enemies[i];
                         temp.InitializeHealth();
@@ -199,7 +199,7 @@ namespace CarDerby2017 {
 			} else {
 				temp.isPlayer = true;
 				temp.transform.gameObject.layer = LayerMask.NameToLayer("Player");
-				temp.GetComponent<SpecialPowersHandler>().AttackMask = LayerMask.GetMask(new string[] { "Enemy", "Vehicles" });
+				temp.GetComponent<SpecialPowersHandler>().AttackMask = LayerMask.GetMask("Enemy", "Vehicles");
 				temp.personStatus = new PersonStatus (0, temp);
 				Camera.main.GetComponent<CameraController> ().ChangeCameraType (CameraType.FollowPerson, temp.transform);
 			}
