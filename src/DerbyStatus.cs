@@ -30,7 +30,7 @@ public class DerbyStatus {
     /// Matches only when the given transform is the very one carrying this car's input component; a
     /// child or parent transform of the same car returns false.
     /// </summary>
-    public bool ISThisDerby(Transform derbyTransform) {
+    public bool IsThisDerby(Transform derbyTransform) {
         if (derbyTransform == vehicleUserInput.transform) {
             return true;
         }

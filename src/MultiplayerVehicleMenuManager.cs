@@ -238,8 +238,8 @@ public class MultiplayerVehicleMenuManager : MonoBehaviour
 	/// </summary>
 	public void ApplyEngineUpgrade()
 	{
-		int num = VehicleManager.multiplayerVehicleArray[UserPrefs.currentVehicle - 1].engineUpgradePrice[VehicleManager.multiplayerVehicleArray[UserPrefs.currentVehicle - 1].engineCurrentUpgradeLevel - 1];
-		GameManager.Instance.SubtractCoins(num);
+		int price = VehicleManager.multiplayerVehicleArray[UserPrefs.currentVehicle - 1].engineUpgradePrice[VehicleManager.multiplayerVehicleArray[UserPrefs.currentVehicle - 1].engineCurrentUpgradeLevel - 1];
+		GameManager.Instance.SubtractCoins(price);
 		VehicleManager.multiplayerVehicleArray[UserPrefs.currentVehicle - 1].engineCurrentUpgradeLevel++;
 		// The level is logged minus one, which is the level before this upgrade.
 		GAManager.Instance.LogDesignEvent(string.Concat("Vehicle Engine Upgraded - " + VehicleManager.multiplayerVehicleArray[UserPrefs.currentVehicle - 1].name + "- UPGRADE_Level - ", VehicleManager.multiplayerVehicleArray[UserPrefs.currentVehicle - 1].engineCurrentUpgradeLevel-1));
@@ -250,8 +250,8 @@ public class MultiplayerVehicleMenuManager : MonoBehaviour
 
 	public void ApplySteerUpgrade()
 	{
-		int num = VehicleManager.multiplayerVehicleArray[UserPrefs.currentVehicle - 1].handlingUpgradePrice[VehicleManager.multiplayerVehicleArray[UserPrefs.currentVehicle - 1].handlingCurrentUpgradeLevel - 1];
-		GameManager.Instance.SubtractCoins(num);
+		int price = VehicleManager.multiplayerVehicleArray[UserPrefs.currentVehicle - 1].handlingUpgradePrice[VehicleManager.multiplayerVehicleArray[UserPrefs.currentVehicle - 1].handlingCurrentUpgradeLevel - 1];
+		GameManager.Instance.SubtractCoins(price);
 		VehicleManager.multiplayerVehicleArray[UserPrefs.currentVehicle - 1].handlingCurrentUpgradeLevel++;
 		GAManager.Instance.LogDesignEvent(string.Concat("Vehicle Handling Upgraded - " + VehicleManager.multiplayerVehicleArray[UserPrefs.currentVehicle - 1].name + "- UPGRADE_Level - ", VehicleManager.multiplayerVehicleArray[UserPrefs.currentVehicle - 1].handlingCurrentUpgradeLevel-1));
 		SetVehicleStatus();
@@ -260,8 +260,8 @@ public class MultiplayerVehicleMenuManager : MonoBehaviour
 
 	public void ApplyBrakesUpgarde()
 	{
-		int num = VehicleManager.multiplayerVehicleArray[UserPrefs.currentVehicle - 1].brakeUpgradePrice[VehicleManager.multiplayerVehicleArray[UserPrefs.currentVehicle - 1].brakeCurrentUpgradeLevel - 1];
-		GameManager.Instance.SubtractCoins(num);
+		int price = VehicleManager.multiplayerVehicleArray[UserPrefs.currentVehicle - 1].brakeUpgradePrice[VehicleManager.multiplayerVehicleArray[UserPrefs.currentVehicle - 1].brakeCurrentUpgradeLevel - 1];
+		GameManager.Instance.SubtractCoins(price);
 		VehicleManager.multiplayerVehicleArray[UserPrefs.currentVehicle - 1].brakeCurrentUpgradeLevel++;
 		GAManager.Instance.LogDesignEvent(string.Concat("Vehicle health Upgraded - " + VehicleManager.multiplayerVehicleArray[UserPrefs.currentVehicle - 1].name + "- UPGRADE_Level - ", VehicleManager.multiplayerVehicleArray[UserPrefs.currentVehicle - 1].brakeCurrentUpgradeLevel-1));
 		SetVehicleStatus();
@@ -280,18 +280,18 @@ public class MultiplayerVehicleMenuManager : MonoBehaviour
 		}
 		if (VehicleManager.multiplayerVehicleArray[UserPrefs.currentVehicle - 1].engineCurrentUpgradeLevel < 4)
 		{
-			int num = VehicleManager.multiplayerVehicleArray[UserPrefs.currentVehicle - 1].engineUpgradePrice[VehicleManager.multiplayerVehicleArray[UserPrefs.currentVehicle - 1].engineCurrentUpgradeLevel - 1];
+			int price = VehicleManager.multiplayerVehicleArray[UserPrefs.currentVehicle - 1].engineUpgradePrice[VehicleManager.multiplayerVehicleArray[UserPrefs.currentVehicle - 1].engineCurrentUpgradeLevel - 1];
 		
-			if (UserPrefs.totalCoins >= num)
+			if (UserPrefs.totalCoins >= price)
 			{
-				Constants.POPUP_MESSAGE = "Upgrade engine for " + num + " coins?";
+				Constants.POPUP_MESSAGE = "Upgrade engine for " + price + " coins?";
 				GameManager.Instance.ChangeState(GameManager.GameState.CONFIRMENGINEUPGRADE);
 			}
 			else
 			{
 				// The shortfall is shared with the out-of-coins popup; with 300 coins and a price
 				// of 500 it shows 200.
-				VehicleUpgradeMenuListener.CoinsNeeded = num - UserPrefs.totalCoins;
+				VehicleUpgradeMenuListener.CoinsNeeded = price - UserPrefs.totalCoins;
 				GameManager.Instance.ChangeState(GameManager.GameState.OUTOFCOINS);
 			}
 		}
@@ -306,15 +306,15 @@ public class MultiplayerVehicleMenuManager : MonoBehaviour
 		}
 		if (VehicleManager.multiplayerVehicleArray[UserPrefs.currentVehicle - 1].handlingCurrentUpgradeLevel < 4)
 		{
-			int num = VehicleManager.multiplayerVehicleArray[UserPrefs.currentVehicle - 1].handlingUpgradePrice[VehicleManager.multiplayerVehicleArray[UserPrefs.currentVehicle - 1].handlingCurrentUpgradeLevel - 1];
-			if (UserPrefs.totalCoins >= num)
+			int price = VehicleManager.multiplayerVehicleArray[UserPrefs.currentVehicle - 1].handlingUpgradePrice[VehicleManager.multiplayerVehicleArray[UserPrefs.currentVehicle - 1].handlingCurrentUpgradeLevel - 1];
+			if (UserPrefs.totalCoins >= price)
 			{
-				Constants.POPUP_MESSAGE = "Upgrade handling for " + num + " coins?";
+				Constants.POPUP_MESSAGE = "Upgrade handling for " + price + " coins?";
 				GameManager.Instance.ChangeState(GameManager.GameState.CONFIRMSTEERINGUPGRADE);
 			}
 			else
 			{
-				VehicleUpgradeMenuListener.CoinsNeeded = num - UserPrefs.totalCoins;
+				VehicleUpgradeMenuListener.CoinsNeeded = price - UserPrefs.totalCoins;
 				GameManager.Instance.ChangeState(GameManager.GameState.OUTOFCOINS);
 			}
 		}
@@ -328,15 +328,15 @@ public class MultiplayerVehicleMenuManager : MonoBehaviour
 		}
 		if (VehicleManager.multiplayerVehicleArray[UserPrefs.currentVehicle - 1].brakeCurrentUpgradeLevel < 4)
 		{
-			int num = VehicleManager.multiplayerVehicleArray[UserPrefs.currentVehicle - 1].brakeUpgradePrice[VehicleManager.multiplayerVehicleArray[UserPrefs.currentVehicle - 1].brakeCurrentUpgradeLevel - 1];
-			if (UserPrefs.totalCoins >= num)
+			int price = VehicleManager.multiplayerVehicleArray[UserPrefs.currentVehicle - 1].brakeUpgradePrice[VehicleManager.multiplayerVehicleArray[UserPrefs.currentVehicle - 1].brakeCurrentUpgradeLevel - 1];
+			if (UserPrefs.totalCoins >= price)
 			{
-				Constants.POPUP_MESSAGE = "Upgrade health for " + num + " coins?";
+				Constants.POPUP_MESSAGE = "Upgrade health for " + price + " coins?";
 				GameManager.Instance.ChangeState(GameManager.GameState.CONFIRMBRAKESUPGRADE);
 			}
 			else
 			{
-				VehicleUpgradeMenuListener.CoinsNeeded = num - UserPrefs.totalCoins;
+				VehicleUpgradeMenuListener.CoinsNeeded = price - UserPrefs.totalCoins;
 				GameManager.Instance.ChangeState(GameManager.GameState.OUTOFCOINS);
 			}
 		}

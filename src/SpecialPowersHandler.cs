@@ -528,10 +528,10 @@ public class SpecialPowersHandler : MonoBehaviour
         foreach (GameObject Point in NailPoints)
         {
             GameObject Projectile = Instantiate(NailPrefab, Point.transform.position, Point.transform.rotation);
-            ProjectileNails Nail1 = Projectile.GetComponent<ProjectileNails>();
+            ProjectileNails nail = Projectile.GetComponent<ProjectileNails>();
             // Nails thrown by the player are marked as player attacks; all others target the
             // "Player" tag.
-            Nail1.IsEnemyAttack = personController.isPlayer ? false : true;
+            nail.IsEnemyAttack = personController.isPlayer ? false : true;
         }
     }
     public void InitNailAttack()

@@ -155,14 +155,14 @@ namespace CarDerby2017
         void StartFireworkSpells()
         {
             Transform carTransform = ManagerOperations.instance.carAccounts.cars[1].carController.transform;
-            GameObject tempObj1 = Instantiate(spellFantasyPrefab);
-            GameObject tempObj2 = Instantiate(spellFantasyPrefab);
+            GameObject rightSpell = Instantiate(spellFantasyPrefab);
+            GameObject leftSpell = Instantiate(spellFantasyPrefab);
             // The two effects sit 3 units ahead of car 1, one 2 units to its right and one 2 units
             // to its left, and both are removed after 5 seconds.
-            tempObj1.transform.position = carTransform.position + carTransform.forward * 3 + carTransform.right * 2;
-            tempObj2.transform.position = carTransform.position + carTransform.forward * 3 - carTransform.right * 2;
-            CommonMethods.instance.DestroyGameObjecUsingCoroutine(tempObj1, 5);
-            CommonMethods.instance.DestroyGameObjecUsingCoroutine(tempObj2, 5);
+            rightSpell.transform.position = carTransform.position + carTransform.forward * 3 + carTransform.right * 2;
+            leftSpell.transform.position = carTransform.position + carTransform.forward * 3 - carTransform.right * 2;
+            CommonMethods.instance.DestroyGameObjecUsingCoroutine(rightSpell, 5);
+            CommonMethods.instance.DestroyGameObjecUsingCoroutine(leftSpell, 5);
         }
 
 

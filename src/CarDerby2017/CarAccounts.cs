@@ -193,28 +193,28 @@ namespace CarDerby2017
 
         void handleAiAddOn(GameObject car)
         {
-            CarHealth temp = car.GetComponent<CarHealth>();
+            CarHealth carHealth = car.GetComponent<CarHealth>();
             // Opponent armour rises with level: 0 up to level 3, 1 for levels 4 and 5, 2 for 6 to
             // 9, 3 for 10 to 14, and 4 from 15 on.
             if (UserPrefs.currentLevel <= 3)
             {
-                temp.SetAIArmor(0);
+                carHealth.SetAIArmor(0);
             }
             else if (UserPrefs.currentLevel < 6)
             {
-                temp.SetAIArmor(1);
+                carHealth.SetAIArmor(1);
             }
             else if (UserPrefs.currentLevel < 10)
             {
-                temp.SetAIArmor(2);
+                carHealth.SetAIArmor(2);
             }
             else if (UserPrefs.currentLevel < 15)
             {
-                temp.SetAIArmor(3);
+                carHealth.SetAIArmor(3);
             }
             else
             {
-                temp.SetAIArmor(4);
+                carHealth.SetAIArmor(4);
             }
         }
 

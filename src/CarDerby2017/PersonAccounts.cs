@@ -159,13 +159,13 @@ namespace CarDerby2017 {
                         // Enemy respawn points are random and may coincide with another fighter's
                         // point.
                         int spawnPoint = UnityEngine.Random.Range(0, personSpawningTransforms.Length);
-                         PersonController temp = SpawnNewPerson (personSpawningTransforms[spawnPoint], false);
-                        temp.isPlayer = false;
-                        temp.transform.gameObject.layer = LayerMask.NameToLayer("Enemy");
-                        temp.GetComponent<SpecialPowersHandler>().AttackMask = LayerMask.GetMask("Player", "Vehicles");
-                        enemies[i] = new PersonStatus (i, temp);
-                        temp.personStatus = enemies[i];
-                        temp.InitializeHealth();
+                         PersonController newEnemy = SpawnNewPerson (personSpawningTransforms[spawnPoint], false);
+                        newEnemy.isPlayer = false;
+                        newEnemy.transform.gameObject.layer = LayerMask.NameToLayer("Enemy");
+                        newEnemy.GetComponent<SpecialPowersHandler>().AttackMask = LayerMask.GetMask("Player", "Vehicles");
+                        enemies[i] = new PersonStatus (i, newEnemy);
+                        newEnemy.personStatus = enemies[i];
+                        newEnemy.InitializeHealth();
                     }
 				}
 			}
@@ -190,21 +190,21 @@ namespace CarDerby2017 {
 			// death handling.
 			yield return new WaitForSeconds (0.1f);
 			int playerSpawnPoint = UnityEngine.Random.Range (0, personSpawningTransforms.Length);
-			PersonController temp = SpawnNewPerson (personSpawningTransforms[playerSpawnPoint], true);
+			PersonController newPlayer = SpawnNewPerson (personSpawningTransforms[playerSpawnPoint], true);
 			// Hides the ragdoll and shows the mesh so the new player appears alive.
-			temp.Ragdoll.SetActive (false);
-            temp.personMesh.gameObject.SetActive (true);
+			newPlayer.Ragdoll.SetActive (false);
+            newPlayer.personMesh.gameObject.SetActive (true);
 			if (ManagerOperations.instance.isDemoScene) {
-				temp.isPlayer = false;
+				newPlayer.isPlayer = false;
 			} else {
-				temp.isPlayer = true;
-				temp.transform.gameObject.layer = LayerMask.NameToLayer("Player");
-				temp.GetComponent<SpecialPowersHandler>().AttackMask = LayerMask.GetMask("Enemy", "Vehicles");
-				temp.personStatus = new PersonStatus (0, temp);
-				Camera.main.GetComponent<CameraController> ().ChangeCameraType (CameraType.FollowPerson, temp.transform);
+				newPlayer.isPlayer = true;
+				newPlayer.transform.gameObject.layer = LayerMask.NameToLayer("Player");
+				newPlayer.GetComponent<SpecialPowersHandler>().AttackMask = LayerMask.GetMask("Enemy", "Vehicles");
+				newPlayer.personStatus = new PersonStatus (0, newPlayer);
+				Camera.main.GetComponent<CameraController> ().ChangeCameraType (CameraType.FollowPerson, newPlayer.transform);
 			}
-			temp.InitializeHealth ();
-			player = temp;
+			newPlayer.InitializeHealth ();
+			player = newPlayer;
 			if(CameraObject.instance){CameraObject.instance.InitPlayer ();}
 			Camera.main.GetComponent<CameraController> ().ChangeCameraType (CameraType.FollowPerson, player.transform);
 		}
@@ -267,7 +267,7 @@ namespace CarDerby2017 {
 		}
 
 		PersonController SpawnNewPerson(Transform spawnTransform, bool isPlayer){
-            PlayerType temp = UserPrefs.playerType;
+            PlayerType heroType = UserPrefs.playerType;
 			GameObject newPerson;
             if (isPlayer)
             {
@@ -288,7 +288,7 @@ namespace CarDerby2017 {
                 do
                 {
                     enemyType = UnityEngine.Random.Range(0, enemyPrefab.Length);
-                } while (enemyType == temp.GetHashCode());
+                } while (enemyType == heroType.GetHashCode());
 
                 newPerson = Instantiate(enemyPrefab[enemyType]);
                 newPerson.tag = "Enemy";

@@ -147,7 +147,7 @@ namespace CarDerby2017
 
         case PersonMode.Drive:
           carControl.ResetVehicleControllerControls();
-          StartCoroutine(GetOutCat());
+          StartCoroutine(GetOutCar());
           personMode = PersonMode.Busy;
           ManagerOperations.instance.HUD.GetComponent<HUDMenuEventListner>().ToggleButtonForSit(personMode);
          
@@ -342,7 +342,7 @@ namespace CarDerby2017
 
             carControl.StopAIMovement();
             carControl.ResetVehicleControllerControls();
-            StartCoroutine(GetOutCat());
+            StartCoroutine(GetOutCar());
             // With the player on foot the AI always goes to Combat; otherwise there is a 4 in 10
             // chance it goes Busy and 6 in 10 that it fights.
             if(ManagerOperations.instance.personAccounts.player.personStatus.IsInCar == false)
@@ -530,7 +530,7 @@ namespace CarDerby2017
       }
       if(carControl && isPlayer)
       {
-        // The player's car gets double mass and top speed; GetOutCat puts back OriginalMass and
+        // The player's car gets double mass and top speed; GetOutCar puts back OriginalMass and
         // OriginalMaxSpeed, so those must hold the values from before this change.
         carControl.objectRigidbody.mass *= 2;
         carControl.VC.carSetting.LimitForwardSpeed *= 2;
@@ -541,7 +541,7 @@ namespace CarDerby2017
     /// isTargetExit forces Combat; it is set when the player pulls an AI out to fight. Before
     /// calling, set carControl's inputs and the mode.
     /// </summary>
-    private IEnumerator GetOutCat(bool isTargetExit = false)
+    private IEnumerator GetOutCar(bool isTargetExit = false)
     {
 
       DebugNew.Log(this.gameObject + " Is coming Out of Car");
@@ -597,14 +597,14 @@ namespace CarDerby2017
       transform.eulerAngles = tempEulerAngles;
       EnableColliderAndGravity();
 
-      int temp = Random.Range(0, 10);
+      int roll = Random.Range(0, 10);
       if (isTargetExit)
       {
         personMode = PersonMode.Combat;
       }
       else
       {
-        if (temp < 4)
+        if (roll < 4)
           personMode = PersonMode.FreeWalk;
         else
           personMode = PersonMode.Combat;
@@ -654,7 +654,7 @@ namespace CarDerby2017
               followingEnemy = item.personController;
               item.personController.carControl.StopAIMovement();
               item.personController.carControl.ResetVehicleControllerControls();
-              StartCoroutine(item.personController.GetOutCat(true));
+              StartCoroutine(item.personController.GetOutCar(true));
               DebugNew.Log(item.personController.gameObject + isPlayer.ToString() + "is coming Out for player");
               break;
             }
