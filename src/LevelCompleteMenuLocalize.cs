@@ -84,7 +84,7 @@ public class LevelCompleteMenuLocalize : MonoBehaviour {
             multiplayerPanel.SetActive(false);
             
             // Level 20 is the last in an episode and gets its own panel.
-            if(UserPrefs.currentLevel == 20)
+            if(UserPrefs.currentLevel == UserPrefs.LevelsPerEpisode)
             {
                 normalPanel.SetActive(false);
                 lastLevelpanel.SetActive(true);
@@ -197,7 +197,7 @@ public class LevelCompleteMenuLocalize : MonoBehaviour {
 		if (UserPrefs.currentLevel == UserPrefs.unlockLevelsArrays [UserPrefs.currentEpisode-1]) {
 			// Past level 20 the episode is done; only episode 1 unlocks a following episode,
 			// marking it at index currentEpisode-1 and flagging it as new.
-			if (UserPrefs.unlockLevelsArrays [UserPrefs.currentEpisode-1] + 1 <= 20) {
+			if (UserPrefs.unlockLevelsArrays [UserPrefs.currentEpisode-1] + 1 <= UserPrefs.LevelsPerEpisode) {
 				UserPrefs.unlockLevelsArrays [UserPrefs.currentEpisode-1] += 1;
 			} else {
                     
@@ -211,7 +211,7 @@ public class LevelCompleteMenuLocalize : MonoBehaviour {
 		}
 
 		// currentLevel stays at 20 on the last level rather than going past the episode.
-		if (UserPrefs.currentLevel != 20) {
+		if (UserPrefs.currentLevel != UserPrefs.LevelsPerEpisode) {
 			UserPrefs.currentLevel += 1;
 		}
 	}

@@ -12,7 +12,7 @@ public class OutOfTimeEventListner : MonoBehaviour
         SubMenusManager.Instance.DisableHud();
         // When currentLevel is 20 or more, the panel hides itself at once. The rest of Start still
         // runs.
-        if ((UserPrefs.currentLevel + 1) > 20)
+        if ((UserPrefs.currentLevel + 1) > UserPrefs.LevelsPerEpisode)
         {
             NGUITools.SetActive(this.gameObject, false);
         }
