@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class MenuJobsTests
+public class MenuTests
 {
     [Fact]
     public void StartMakesEachManagerOnceLoadsTheSavesAndOpensTheMainMenu()
